@@ -1,0 +1,35 @@
+using System.Linq;
+using ContactZoo.Controllers;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+namespace ContactZoo.Level
+{
+    public class MoodBonus : LevelBonus
+    {
+        public override BONUS_TYPE BonusType => BONUS_TYPE.MOOD;
+        
+        public override void OnPointerClick(PointerEventData eventData)
+        {
+            // Sad customers are those at the global minimum mood, which is taken over all
+            // customers, including leaving ones, so the set can be empty.
+            var _mostSadCustomers = Singleton<BaseLevelController>.Instance
+                .Customers.Where(x => x.CurrentState != Characters.CustomerController.States.Leaving)
+                .Where(y => y.CurrentMood == Singleton<BaseLevelController>.Instance.Customers.Min(z => z.CurrentMood));
+
+            if (_mostSadCustomers.Count() > 0)
+            {
+                // Among equally sad customers, the one with least mood time left gets the boost;
+                // Approximately tolerates float noise.
+                var customer = _mostSadCustomers.Where(x =>
+                    Mathf.Approximately(x.MoodTimeLeft, _mostSadCustomers.Min(y => y.MoodTimeLeft))).FirstOrDefault();
+                if (customer != null)
+                {
+                    customer.IncreaseMoodTime(_floatValue);    
+                }
+            }
+            
+            base.OnPointerClick(eventData);
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace ContactZoo.Level
+{
+	/// <summary>
+	/// Generate does nothing.
+	/// </summary>
+	public class WalkableArea : Singleton<WalkableArea>
+	{
+		public void Generate()
+		{
+		}
+	}
+}

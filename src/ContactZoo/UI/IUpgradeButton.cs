@@ -1,0 +1,10 @@
+namespace ContactZoo.UI
+{
+    /// <summary>
+    /// Called when the player confirms an upgrade.
+    /// </summary>
+    public interface IUpgradeButton
+    {
+        void OnConfirmClick();
+    }
+}
