@@ -1,5 +1,4 @@
 using ContactZoo.Saving;
-using GameSettings;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
@@ -60,10 +59,10 @@ namespace ContactZoo
             _buttonCanvas.gameObject.SetActive(false);
             // Returns to the chapters scene and swaps the audio banks from gameplay to menu music,
             // as a normal exit would.
-            SceneLoadManager.LoadChaptersScene(() =>
+            GameSettings.SceneLoadManager.LoadChaptersScene(() =>
             {
                 WwiseAudioLoaderService.Instance.LoadBank("MusicMenu");
-                WwiseAudioControlService.Instance.TriggerMusicEvent(GameConfig.MenuMusic);
+                WwiseAudioControlService.Instance.TriggerMusicEvent(GameSettings.GameConfig.MenuMusic);
                 WwiseAudioLoaderService.Instance.UnloadBank("GameplaySounds");
                 WwiseAudioLoaderService.Instance.UnloadBank("MinigameSounds");
             });
@@ -74,10 +73,10 @@ namespace ContactZoo
             // A toggle: a second press turns the level unlock off again.
             GameSettings.IsLevelsCheat = !GameSettings.IsLevelsCheat;
             _buttonCanvas.gameObject.SetActive(false);
-            SceneLoadManager.LoadChaptersScene(() =>
+            GameSettings.SceneLoadManager.LoadChaptersScene(() =>
             {
                 WwiseAudioLoaderService.Instance.LoadBank("MusicMenu");
-                WwiseAudioControlService.Instance.TriggerMusicEvent(GameConfig.MenuMusic);
+                WwiseAudioControlService.Instance.TriggerMusicEvent(GameSettings.GameConfig.MenuMusic);
                 WwiseAudioLoaderService.Instance.UnloadBank("GameplaySounds");
                 WwiseAudioLoaderService.Instance.UnloadBank("MinigameSounds");
             });

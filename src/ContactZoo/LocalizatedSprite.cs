@@ -1,4 +1,5 @@
 using UnityEngine;
+using ContactZoo.Translate;
 
 namespace ContactZoo
 {

@@ -355,7 +355,7 @@ namespace ContactZoo.Characters
         }
 
         /// <summary>
-        /// While the mood is not MEDIUM, raises IsUgly (ANGRY) or IsFun (any other mood) every 5
+        /// While the mood is not MEDIUM, raises IsUgly (BAD) or IsFun (any other mood) every 5
         /// seconds.
         /// </summary>
         private IEnumerator MoodAnimationCoroutine()
@@ -363,7 +363,7 @@ namespace ContactZoo.Characters
             while (CurrentMood != CustomerMood.MEDIUM)
             {
                 yield return new WaitForSeconds(5f);
-                var paramName = CurrentMood == CustomerMood.ANGRY ? ANIMATOR_IS_UGLY_STR : ANIMATOR_IS_FUN_STR;
+                var paramName = CurrentMood == CustomerMood.BAD ? ANIMATOR_IS_UGLY_STR : ANIMATOR_IS_FUN_STR;
                 _animator.SetBool(paramName, true);
             }
         }
@@ -402,14 +402,14 @@ namespace ContactZoo.Characters
         /// <summary>
         /// Subtracts time scaled by the chair multiplier. On reaching zero the mood drops one step
         /// and the timer refills in full, so any leftover below zero is discarded. Reaching zero
-        /// while ANGRY makes the visitor leave.
+        /// while BAD makes the visitor leave.
         /// </summary>
         public void DecreaseMoodTime(float val)
         {
             MoodTimeLeft -= val * _moodDecreaseCoeff;
             if (MoodTimeLeft <= 0)
             {
-                if (CurrentMood != CustomerMood.ANGRY)
+                if (CurrentMood != CustomerMood.BAD)
                 {
                     SetMood(GameSettings.GetPrevMood(CurrentMood), true);
                 }
@@ -474,7 +474,7 @@ namespace ContactZoo.Characters
 
         /// <summary>
         /// Bonus visitors score one station's worth, others score per station passed. Example: 10
-        /// per station, 3 stations, GOOD coefficient 0.5, VIP gives 30 × 1.5 × 2 = 90. ANGRY adds
+        /// per station, 3 stations, GOOD coefficient 0.5, VIP gives 30 × 1.5 × 2 = 90. BAD adds
         /// nothing, so its multiplier is 1.
         /// </summary>
         public int CalculateScore(bool isBonus)

@@ -72,11 +72,11 @@ namespace ContactZoo.Characters
 
                     // TryGetNextCustomer is reached here and again in Sit, so one arrival triggers
                     // it twice.
-                    _levelController.TryGetNextCustomer();
+                    _levelController.TryGetNextCustomer(false);
                 });
             }
 
-            _levelController.TryGetNextCustomer();
+            _levelController.TryGetNextCustomer(false);
         }
 
         private void Sit()
@@ -88,7 +88,7 @@ namespace ContactZoo.Characters
             
             if (_levelController != null)
             { 
-                _levelController.TryGetNextCustomer();                
+                _levelController.TryGetNextCustomer(false);                
             }
 
         }

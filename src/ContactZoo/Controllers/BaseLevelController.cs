@@ -5,7 +5,6 @@ using ContactZoo.Cameras;
 using ContactZoo.Characters;
 using ContactZoo.Configs;
 using ContactZoo.Level;
-using ContactZoo.Misc;
 using ContactZoo.Saving;
 using ContactZoo.UI;
 using UnityEngine;

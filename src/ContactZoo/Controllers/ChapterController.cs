@@ -2,16 +2,15 @@ using UnityEngine;
 using UnityEngine.Events;
 using ContactZoo.Level;
 using ContactZoo.Cameras;
-using GameLanguage;
 using ContactZoo.Saving;
 using ContactZoo.Sound;
 using ContactZoo.UI;
 using ContactZoo.Configs;
-using ContactZoo.GoogleAnalytics;
 using System.Linq;
 using ContactZoo.Chapter;
 using TMPro;
 using UnityEngine.UI;
+using ContactZoo.Translate;
 
 namespace ContactZoo.Controllers
 {

@@ -265,14 +265,14 @@ namespace ContactZoo.Controllers
                 _tutorialController.ShowStep(10);
                 foreach (var customer in Customers)
                 {
-                    if (customer.CurrentState != CustomerController.States.Exit &&
+                    if (customer.CurrentState != CustomerController.States.Leaving &&
                         customer.CurrentState != CustomerController.States.Service)
                     {
                         customer.StartMoodDecrease();
                     }
                 }
 
-                _levelUIManager.TimeSlider.Init(Config.LevelTime);
+                _levelUIManager.TimeSlider.Init(Config.LevelTime, null, true);
                 GenerateCustomer();
                 TryGetNextCustomer(false);
             }

@@ -30,9 +30,9 @@ namespace ContactZoo.Level
         {
             MinigameResult minigameResult = Instantiate(_minigameReaction);
             
-            // A right choice maps to Right and any other choice to Bad; the reaction reuses the
+            // A right choice maps to GOOD and any other choice to BAD; the reaction reuses the
             // MinigameResult animation.
-            minigameResult.StartAnimation(isRight ? CompleteStates.Right : CompleteStates.Bad, 
+            minigameResult.StartAnimation(isRight ? CompleteStates.GOOD : CompleteStates.BAD, 
                 position, callback);
         }
         

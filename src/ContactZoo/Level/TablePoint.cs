@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using System.Collections.Generic;
 using ContactZoo.Controllers;
-using ContactZoo.Variables;
 using ContactZoo.Characters;
 using ContactZoo.Pathfinding;
 using ContactZoo.Translate;
@@ -220,7 +219,7 @@ namespace ContactZoo.Level
                 if (Player != null)
                     Player.SetService(_assignedCustomers > 0, true);
 
-                int score = thisCustomer.CalculateScore();
+                int score = thisCustomer.CalculateScore(false);
                 Singleton<SpecialEffectController>.Instance.ShowResultText(score, thisCustomer.UI.transform.position);
                 Singleton<BaseLevelController>.Instance.StatisticManager.AddCustomerCount(thisCustomer.CurrentMood);
                 GlobalSingleton<WwiseAudioControlService>.Instance.TriggerEvent("Play_Cash");

@@ -8,6 +8,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using ContactZoo.Translate;
 
 namespace ContactZoo.Menu
 {
@@ -226,7 +227,7 @@ namespace ContactZoo.Menu
 
             SaveManager.Instance.Save();
             GameSettings.SelectLastChapter();
-            GameSettings.SceneLoadManager.LoadChaptersScene();
+            GameSettings.SceneLoadManager.LoadChaptersScene(null);
         }
 
         /// <summary>

@@ -7,6 +7,7 @@ using ContactZoo.UI;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using ContactZoo.Translate;
 
 namespace ContactZoo.Menu
 {

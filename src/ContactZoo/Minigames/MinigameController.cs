@@ -1,4 +1,3 @@
-using ContactZoo.Data;
 using ContactZoo.Level;
 using UnityEngine;
 

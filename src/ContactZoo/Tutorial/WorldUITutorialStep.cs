@@ -1,4 +1,3 @@
-using ContactZoo.Gameplay;
 using ContactZoo.UI;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using ContactZoo.Room;
 using ContactZoo.Sound;
 using UnityEngine;
 

@@ -3,6 +3,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using ContactZoo.Translate;
 
 namespace ContactZoo.UI
 {

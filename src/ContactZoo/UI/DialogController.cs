@@ -3,6 +3,7 @@ using ContactZoo.Sound;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using ContactZoo.Translate;
 
 namespace ContactZoo.UI
 {
@@ -77,7 +78,7 @@ namespace ContactZoo.UI
 					// With no localized text, the raw key is shown instead.
 					text = speech.Text;
 				}
-				if (speech.Position == DialogSpeechPosition.Left)
+				if (speech.Position == DialogAvatarPositions.LEFT)
 				{
 					_leftContainer.SetupContainer(avatar, speech.IsMirror, text, _rightContainer);
 				}

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using ContactZoo.Configs;
 using ContactZoo.Dialogs;
-using ContactZoo.Room;
 using ContactZoo.Saving;
 using ContactZoo.Sound;
 using TMPro;

@@ -7,6 +7,7 @@ using ContactZoo.Controllers;
 using ContactZoo.Saving;
 using ContactZoo.Characters;
 using ContactZoo.Sound;
+using ContactZoo.Translate;
 
 namespace ContactZoo.UI
 {
@@ -272,7 +273,7 @@ namespace ContactZoo.UI
             // soon as the next scene is active.
             switch (_levelController.LevelType)
             {
-                case LevelTypes.Standard:
+                case LevelTypes.STANDARD:
                     StandardLevelController levelController = _levelController as StandardLevelController;
                     _startUIController.SetupUpgradeButtons(levelController.LevelPoints);
 

@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using ContactZoo.Translate;
 
 namespace ContactZoo.UI
 {
@@ -68,7 +69,7 @@ namespace ContactZoo.UI
                         TryChangeScreen();
                         // The main menu is reloaded after the switch so the layout is rebuilt for
                         // the new resolution.
-                        GameSettings.SceneLoadManager.LoadMainMenu();
+                        GameSettings.SceneLoadManager.LoadMainMenu(null);
                     }, () =>
                        {
                            _confirmPanel.Toggle(false);
