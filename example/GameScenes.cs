@@ -6,6 +6,7 @@ using ContactZoo.Pathfinding;
 using ContactZoo.Scenes;
 using ContactZoo.UI;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Example
 {
@@ -24,7 +25,12 @@ namespace Example
                 // The logo's fade has no art here, so the scene skips it.
                 Engine.SetField(new GameObject("Startup").AddComponent<Startup>(), "_playLogo", false);
                 new GameObject("ApplicationFocus").AddComponent<ApplicationFocusController>();
-                Engine.SetField(new GameObject("CheatPanel").AddComponent<CheatPanel>(), "_buttonCanvas", Inactive("CheatCanvas"));
+                // The cheat buttons sit on their own canvas, hidden until Ctrl + A.
+                GameObject cheatCanvas = Inactive("CheatCanvas");
+                CheatPanel cheats = new GameObject("CheatPanel").AddComponent<CheatPanel>();
+                Engine.SetField(cheats, "_buttonCanvas", cheatCanvas);
+                Engine.SetField(cheats, "_moneyButton", Child<Button>(cheatCanvas, "MoneyButton"));
+                Engine.SetField(cheats, "_levelButton", Child<Button>(cheatCanvas, "LevelButton"));
             });
             Engine.RegisterScene(1, "MainMenu", () =>
             {
@@ -47,7 +53,10 @@ namespace Example
             });
             Engine.RegisterScene(4, "Chapters", () =>
             {
-                new GameObject("Chapters").AddComponent<ChapterController>();
+                Engine.SetField(new GameObject("Chapters").AddComponent<ChapterController>(), "_chapterObjectPrefab",
+                    Resources.Load<ContactZoo.Chapter.ChapterObject>("Prefabs/Map/ChapterObject"));
+                Object.Instantiate(Resources.Load<GameObject>("Prefabs/Map/LevelResultsPanel")).name = "LevelResultsPanel";
+                new GameObject("BackButton").AddComponent<BackButton>();
                 Closed<SettingsPanel>();
                 Closed<ConfirmPanel>();
             });
@@ -58,6 +67,13 @@ namespace Example
             GameObject gameObject = new GameObject(name);
             gameObject.SetActive(false);
             return gameObject;
+        }
+
+        private static T Child<T>(GameObject parent, string name) where T : Component
+        {
+            GameObject child = new GameObject(name);
+            child.transform.SetParent(parent.transform, false);
+            return child.AddComponent<T>();
         }
 
         private static T Closed<T>() where T : Component

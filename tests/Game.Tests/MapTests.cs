@@ -1,0 +1,235 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ContactZoo;
+using ContactZoo.Chapter;
+using ContactZoo.Configs;
+using ContactZoo.Characters;
+using ContactZoo.Controllers;
+using ContactZoo.Level;
+using ContactZoo.Menu;
+using ContactZoo.Saving;
+using ContactZoo.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class MapTests
+    {
+        private const string Tutorial = "chapter1_tutorial", Level1 = "chapter1_level1", Bonus = "chapter1_bonus";
+
+        /// <summary>Boot, create the first profile, New Game, the map. `played` gives the save the
+        /// progress that earlier sessions would have left in it.</summary>
+        private static GameSave Arrive(Action<GameSave> played = null)
+        {
+            World.Boot();
+            World.RunToScene(1);
+            CreateProfilePanel create = World.Find<CreateProfilePanel>();
+            World.Get<TMP_InputField>(create, "_inputField").text = "Ann";
+            World.Click(World.Get<Button>(create, "_confirmButton"));
+            World.Find<MainMenuController>().NewGameClick();
+            GameSave save = SaveManager.Instance.SaveData.CurrentProfile.CurrentSave;
+            if (played != null)
+            {
+                played(save);
+                SaveManager.Instance.Save();
+            }
+            World.RunToScene(4);
+            return save;
+        }
+
+        // A level's id starts with its chapter's ("chapter1_...").
+        private static LevelSave Level(GameSave save, string id) =>
+            save.Progress[id.Substring(0, 8)].ChapterProgress.Single(x => x.ID == id);
+
+        private static void Done(GameSave save, string id, bool expert = false)
+        {
+            Level(save, id).IsDone = true;
+            Level(save, id).IsExpertDone = expert;
+        }
+
+        private static void Seen(GameSave save, string chapter) => save.Progress[chapter].IsBeginComicsShown = true;
+
+        private static string Text(object target, string field) => World.Get<TMP_Text>(target, field).text;
+
+        private static ChapterObject Node(string levelId) =>
+            World.Get<ChapterObject>(UnityEngine.Object.FindObjectsOfType<ChapterNode>().Single(n => n.LevelConfig.ID == levelId), "_chapterObject");
+
+        /// <summary>"open" when the node's play button shows, else its icon: locked, silver, gold.</summary>
+        private static string State(string levelId) =>
+            World.Get<Button>(Node(levelId), "_playButton").gameObject.activeSelf ? "open" : World.Get<Image>(Node(levelId), "_icon").sprite.name;
+
+        private static ChapterController Map => World.Find<ChapterController>();
+        private static ComicsController Comics => World.Find<ComicsController>();
+
+        /// <summary>The texts of the bubbles shown on the top page.</summary>
+        private static string[] Bubbles() =>
+            World.Get<ComicsPageObject>(Comics, "_currentPage").GetComponentsInChildren<ComicsBubbleObject>().Select(b => b.Text.text).ToArray();
+
+        private static void Slide(int direction)
+        {
+            World.Click(World.Get<Button>(World.Find<ChapterSlider>(), direction < 0 ? "_leftButton" : "_rightButton"));
+            Engine.RunSeconds(1);
+        }
+
+        [Fact]
+        public void J12_FirstVisit_ShowsTheBeginComicsBubbleByBubble_ThenTheFirstLevel()
+        {
+            Arrive();
+
+            SaveManager.Instance.Load();
+            Assert.True(SaveManager.Instance.SaveData.CurrentProfile.CurrentSave.Progress["chapter1"].IsBeginComicsShown);
+            Assert.Equal(new[] { "open", "NodeLocked", "NodeLocked" }, new[] { State(Tutorial), State(Level1), State(Bonus) });
+            Assert.Equal("NodeLocked", State("chapter2_tutorial"));
+            Assert.True(World.Find<ChapterUIManager>() != null);
+            Assert.Contains("Play_CutSceneMusic", AkSoundEngine.PostedEvents);
+            Assert.Equal(new[] { "A little contact zoo has opened in Australia." }, Bubbles());
+
+            Comics.OnPointerClick(null);
+            Assert.Equal(new[] { "A little contact zoo has opened in Australia.", "The keeper waits for the first visitors." }, Bubbles());
+            Comics.OnPointerClick(null);
+            Assert.Equal(new[] { "Let's make every visitor happy!" }, Bubbles());
+            Comics.OnPointerClick(null);
+
+            // The chapter's first level starts by itself after its begin comics.
+            Assert.Equal(Tutorial, GameSettings.CurrentLevel.ID);
+            Assert.Equal(3, GameSettings.SceneLoadManager.NextSceneIndex);
+            World.NoExceptions();
+        }
+
+        [Fact]
+        public void J12_Progress_UnlocksLevelsAndTheNextChapter_EndComicsOnceAllIsDone_ButtonsReplayThem()
+        {
+            // Chapter 1 done (tutorial silver, level 1 gold, bonus left): chapter 2 opens and is
+            // chosen; its begin comics come once, can be skipped, and its button replays them.
+            GameSave save = Arrive(s => { Seen(s, "chapter1"); Done(s, Tutorial); Done(s, Level1, true); });
+            Assert.Equal("chapter2", GameSettings.CurrentChapter.ID);
+            Assert.Equal(new[] { "NodeSilver", "NodeGold", "open", "open" }, new[] { State(Tutorial), State(Level1), State(Bonus), State("chapter2_tutorial") });
+            Assert.Equal("NodeBaseGold", World.Get<Image>(Node(Level1), "_baseImage").sprite.name);
+            Assert.True(save.Progress["chapter2"].IsBeginComicsShown);
+            Assert.Equal(new[] { "Welcome to Brazil, the zoo's new home." }, Bubbles());
+            World.Click(World.Get<Button>(Comics, "_skipButton"));
+            Assert.Null(World.Find<ChapterUIManager>());
+            Assert.Equal("Play_MenuMusic", AkSoundEngine.PostedEvents.Last());
+            Assert.False(World.Get<Button>(Map, "_endComicsButton").gameObject.activeSelf);
+            World.Click(World.Get<Button>(Map, "_beginComicsButton"));
+            Assert.Equal(new[] { "Welcome to Brazil, the zoo's new home." }, Bubbles());
+            World.Click(World.Get<Button>(Comics, "_skipButton"));
+            Assert.Null(World.Find<ChapterUIManager>());
+            World.NoExceptions();
+
+            // Every level but the bonus ones done: the end comics come once, then the main menu.
+            save = Arrive(s => { Seen(s, "chapter1"); Seen(s, "chapter2"); Done(s, Tutorial); Done(s, Level1); Done(s, "chapter2_tutorial"); Done(s, "chapter2_level1"); });
+            Assert.Equal(new[] { "Brazil is won. Thank you for playing!" }, Bubbles());
+            Assert.True(save.Progress["chapter2"].IsEndComicsShown);
+            Comics.OnPointerClick(null);
+            World.RunToScene(1);
+
+            // Back on the map the end comics don't come again; a chapter's button replays them.
+            World.Find<MainMenuController>().NewGameClick();
+            World.RunToScene(4);
+            Assert.Null(World.Find<ChapterUIManager>());
+            Slide(-1);
+            World.Click(World.Get<Button>(Map, "_endComicsButton"));
+            Assert.Equal(new[] { "Australia loves its contact zoo. Next stop: Brazil!" }, Bubbles());
+            Comics.OnPointerClick(null);
+            Assert.Null(World.Find<ChapterUIManager>());
+            Assert.Equal(4, SceneManager.GetActiveScene().buildIndex);
+            World.NoExceptions();
+        }
+
+        [Fact]
+        public void J13_SliderButtons_BrowseTheChapters()
+        {
+            Arrive(s => Seen(s, "chapter1"));
+            TextMeshProUGUI name = World.Get<TextMeshProUGUI>(Map, "_chapterNameText");
+            Assert.Equal("Australia", name.text);
+            Assert.False(World.Get<Button>(World.Find<ChapterSlider>(), "_leftButton").gameObject.activeSelf);
+
+            Slide(1);
+            Assert.Equal("chapter2", GameSettings.CurrentChapter.ID);
+            Assert.Equal("Brazil", name.text);
+            Assert.Equal(1f, World.Find<ScrollRect>().horizontalNormalizedPosition);
+            Assert.False(World.Get<Button>(World.Find<ChapterSlider>(), "_rightButton").gameObject.activeSelf);
+            // Chapter 2 is still locked, so its comics can't be replayed yet.
+            Assert.False(World.Get<Button>(Map, "_beginComicsButton").gameObject.activeSelf);
+
+            Slide(-1);
+            Assert.Equal("chapter1", GameSettings.CurrentChapter.ID);
+            Assert.Equal("Australia", name.text);
+            Assert.True(World.Get<Button>(Map, "_beginComicsButton").gameObject.activeSelf);
+            World.NoExceptions();
+        }
+
+        [Fact]
+        public void J14_PlayButton_StartsThatLevel()
+        {
+            Arrive(s => { Seen(s, "chapter1"); Done(s, Tutorial); });
+            World.Click(World.Get<Button>(Node(Level1), "_playButton"));
+
+            Assert.Equal(Level1, GameSettings.CurrentLevel.ID);
+            Assert.Contains("MusicGameplay", AkSoundEngine.LoadedBanks);
+            Assert.Contains("GameplaySounds", AkSoundEngine.LoadedBanks);
+            Assert.Contains("MinigameSounds", AkSoundEngine.LoadedBanks);
+            // Checked until scene 3 is there: what the level then does is the level's own job (J17 on).
+            Assert.True(Engine.RunUntil(() => World.Find<PlaySceneController>() != null, 30));
+            World.NoExceptions();
+            World.RunToScene(3);
+            Assert.Contains("Stop_MenuMusic", AkSoundEngine.PostedEvents);
+            Assert.DoesNotContain("MusicMenu", AkSoundEngine.LoadedBanks);
+        }
+
+        [Fact]
+        public void J15_ADoneLevel_ShowsItsResults_AndReplays()
+        {
+            Arrive(s =>
+            {
+                Seen(s, "chapter1");
+                LevelSave t = Level(s, Tutorial);
+                (t.IsDone, t.Score, t.CustomersLeft, t.CustomersWait, t.MoneyForPassing, t.MoneyForCombo, t.BonusMoney) = (true, 420, 2, 4, 100, 20, 5);
+                t.CustomersServed[CustomerMood.PERFECT] = 3;
+                t.CustomersServed[CustomerMood.BAD] = 1;
+            });
+            ChapterObject node = Node(Tutorial);
+            node.OnPointerEnter(null);
+            Assert.Equal(0f, World.Get<Button>(node, "_playButton").image.color.a);
+            World.Click(World.Get<Button>(node, "_playButton"));
+
+            LevelResultsPanel results = World.Find<LevelResultsPanel>();
+            ILevelConfig level = World.Get<ChapterNode>(node, "_nodeParent").LevelConfig;
+            ScoreSlider slider = World.Get<ScoreSlider>(results, "_scoreSlider");
+            Assert.Equal(new[] { "420", level.ScoreToPassLevel.ToString(), level.ScoreToPassExpertLevel.ToString() },
+                new[] { Text(slider, "_scoreText"), Text(slider, "_silverGoalText"), Text(slider, "_goldGoalText") });
+            Assert.Equal(new[] { "1", "", "", "3" }, World.Get<List<EmotionCounter>>(results, "_emotionCounters").Select(c => Text(c, "_scoreText")));
+            Assert.Equal(new[] { "2", "4", "100", "20", "5", "125" }, new[] { Text(World.Get<ScoreCounter>(results, "_leaveCounter"), "_scoreText"),
+                Text(World.Get<ScoreCounter>(results, "_awaitersCounter"), "_scoreText"), Text(results, "_moneyForLevelText"),
+                Text(results, "_moneyForComboText"), Text(results, "_bonusMoneyText"), Text(results, "_totalMoneyText") });
+
+            World.Click(World.Get<Button>(results, "_closeButton"));
+            Assert.Null(World.Find<LevelResultsPanel>());
+            World.Click(World.Get<Button>(node, "_playButton"));
+            World.Click(World.Get<Button>(World.Find<LevelResultsPanel>(), "_replayButton"));
+            Assert.Equal(Tutorial, GameSettings.CurrentLevel.ID);
+            Assert.Contains("MusicGameplay", AkSoundEngine.LoadedBanks);
+            Assert.True(Engine.RunUntil(() => World.Find<PlaySceneController>() != null, 30));
+            World.NoExceptions();
+            World.RunToScene(3);
+            Assert.Contains("GameplaySounds", AkSoundEngine.LoadedBanks);
+            Assert.DoesNotContain("MusicMenu", AkSoundEngine.LoadedBanks);
+        }
+
+        [Fact]
+        public void J16_BackButton_ReturnsToTheMainMenu()
+        {
+            Arrive(s => Seen(s, "chapter1"));
+            World.Find<BackButton>().BackToMenu();
+            World.RunToScene(1);
+            Assert.True(World.Find<MainMenuController>() != null);
+            World.NoExceptions();
+        }
+    }
+}
