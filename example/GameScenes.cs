@@ -45,7 +45,10 @@ namespace Example
             Engine.RegisterScene(2, "Loader", () => new GameObject("Loader").AddComponent<SceneLoader>());
             Engine.RegisterScene(3, "Game", () =>
             {
-                new GameObject("PlayScene").AddComponent<PlaySceneController>();
+                // The level-controller prefab that the level's type picks is spawned at Start.
+                PlaySceneController play = new GameObject("PlayScene").AddComponent<PlaySceneController>();
+                Engine.SetField(play, "_standardLevelControllerPrefab",
+                    Resources.Load<GameObject>("Prefabs/Level/StandardLevelController").GetComponent<StandardLevelController>());
                 new GameObject("Grid").AddComponent<GridBase>();
                 new GameObject("Pathfinding").AddComponent<PathfindController>();
                 new GameObject("SpecialEffects").AddComponent<SpecialEffectController>();
