@@ -2,6 +2,7 @@ using ContactZoo;
 using ContactZoo.Controllers;
 using ContactZoo.Level;
 using ContactZoo.Menu;
+using ContactZoo.Minigames;
 using ContactZoo.Pathfinding;
 using ContactZoo.Scenes;
 using ContactZoo.UI;
@@ -49,10 +50,14 @@ namespace Example
                 PlaySceneController play = new GameObject("PlayScene").AddComponent<PlaySceneController>();
                 Engine.SetField(play, "_standardLevelControllerPrefab",
                     Resources.Load<GameObject>("Prefabs/Level/StandardLevelController").GetComponent<StandardLevelController>());
-                new GameObject("Grid").AddComponent<GridBase>();
+                // Layer 8 holds the level's obstacles (the table and the stations): the path goes around them.
+                Engine.SetField(new GameObject("Grid").AddComponent<GridBase>(), "_layerMask", (LayerMask)(1 << 8));
                 new GameObject("Pathfinding").AddComponent<PathfindController>();
-                new GameObject("SpecialEffects").AddComponent<SpecialEffectController>();
-                new GameObject("MinigamePanels").AddComponent<MinigamePanelController>();
+                SpecialEffectController effects = new GameObject("SpecialEffects").AddComponent<SpecialEffectController>();
+                Engine.SetField(effects, "_mingameResult", Resources.Load<MinigameResult>("Prefabs/Minigames/MinigameResult"));
+                Engine.SetField(effects, "_minigameReaction", Resources.Load<MinigameResult>("Prefabs/Minigames/MinigameReaction"));
+                // The minigame canvas follows the game camera, a hundred UI units to a world unit.
+                new GameObject("MinigamePanels").AddComponent<MinigamePanelController>().transform.localScale = Vector3.one * 0.01f;
             });
             Engine.RegisterScene(4, "Chapters", () =>
             {

@@ -126,7 +126,7 @@ namespace UnityEngine
             RunStarts();
             RunFixedSteps();
             foreach (MonoBehaviour mb in behaviours.ToArray())
-                if (IsRunning(mb) && mb.started) Send(mb, "Update");
+                if (Has(updates, mb, "Update") && IsRunning(mb) && mb.started) Send(mb, "Update");
             foreach (AsyncOperation op in operations.ToArray())
             {
                 if (!op.isDone) op.step(op);
@@ -328,6 +328,15 @@ namespace UnityEngine
             Debug.LogException(e);
         }
 
+        // Per type, whether it has Update / FixedUpdate: each frame skips the other behaviours cheaply.
+        private static readonly Dictionary<Type, bool> updates = new Dictionary<Type, bool>(), fixedUpdates = new Dictionary<Type, bool>();
+
+        private static bool Has(Dictionary<Type, bool> cache, MonoBehaviour mb, string message)
+        {
+            if (!cache.TryGetValue(mb.GetType(), out bool has)) cache[mb.GetType()] = has = FindMethod(mb.GetType(), message, null) != null;
+            return has;
+        }
+
         private static void Send(MonoBehaviour mb, string message)
         {
             MethodInfo m = FindMethod(mb.GetType(), message, null);
@@ -429,7 +438,7 @@ namespace UnityEngine
                     try { Physics2D.Simulate(Time.fixedDeltaTime); }
                     catch (Exception e) { ReportException(e); }
                     foreach (MonoBehaviour mb in behaviours.ToArray())
-                        if (IsRunning(mb) && mb.started) Send(mb, "FixedUpdate");
+                        if (Has(fixedUpdates, mb, "FixedUpdate") && IsRunning(mb) && mb.started) Send(mb, "FixedUpdate");
                 }
                 finally { Time.inFixedStep = false; }
             }

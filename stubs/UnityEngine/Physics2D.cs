@@ -93,6 +93,11 @@ namespace UnityEngine
         [SerializeField] private RigidbodyConstraints2D m_Constraints;
         private Vector2 _force;
 
+        // Every body made, so that a step finds out cheaply whether any is live.
+        internal static readonly List<Rigidbody2D> Made = new List<Rigidbody2D>();
+
+        public Rigidbody2D() => Made.Add(this);
+
         public Vector2 velocity { get; set; }
         public float angularVelocity { get; set; }
         public float gravityScale { get => m_GravityScale; set => m_GravityScale = value; }
@@ -226,6 +231,14 @@ namespace UnityEngine
         /// <summary>One fixed step: moves bodies, then sends OnCollisionEnter2D for contacts that begin.</summary>
         internal static void Simulate(float dt)
         {
+            // Without a live body nothing moves and no two colliders can touch (CanCollide), so the
+            // scans of the world are skipped.
+            Rigidbody2D.Made.RemoveAll(b => b.destroyed);
+            if (!Rigidbody2D.Made.Exists(b => b.owner != null && b.owner.scene != null && b.gameObject.activeInHierarchy))
+            {
+                Touching.Clear();
+                return;
+            }
             foreach (Rigidbody2D body in Object.FindObjectsOfType<Rigidbody2D>())
             {
                 body.Step(dt, gravity);
@@ -265,6 +278,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
+            Rigidbody2D.Made.Clear();
             Array.Clear(IgnoredLayers);
             Touching.Clear();
             gravity = DefaultGravity;

@@ -3,11 +3,16 @@ using System.Linq;
 using System.Reflection;
 using ContactZoo;
 using ContactZoo.Chapter;
+using ContactZoo.Characters;
+using ContactZoo.Controllers;
+using ContactZoo.Level;
 using ContactZoo.Menu;
+using ContactZoo.Minigames;
 using ContactZoo.Saving;
 using ContactZoo.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -40,18 +45,115 @@ namespace Game.Tests
 
             ChapterNode node = UnityEngine.Object.FindObjectsOfType<ChapterNode>().Single(n => n.LevelConfig.ID == Level1);
             World.Click(Get<Button>(Get<ChapterObject>(node, "_chapterObject"), "_playButton"));
+            // A level done before shows its results first; their replay button plays it.
+            if (World.Find<LevelResultsPanel>() is LevelResultsPanel results) World.Click(Get<Button>(results, "_replayButton"));
             World.RunToScene(3);
             return SaveManager.Instance.SaveData.CurrentProfile.CurrentSave;
         }
 
         /// <summary>Start, then click through the level's comics and dialog to the shop.</summary>
-        public static void StartInShop(int money)
+        public static void StartInShop(int money, Action<GameSave> played = null)
         {
-            Start(s => s.PlayerSave.Money = money);
+            Start(s => { s.PlayerSave.Money = money; played?.Invoke(s); });
             World.Find<ComicsController>().OnPointerClick(null);
             DialogController dialog = World.Find<DialogController>();
             while (dialog.gameObject.activeSelf) dialog.OnPointerClick(null);
             Assert.True(World.Find<StartupUIController>().gameObject.activeSelf);
+        }
+
+        /// <summary>From the shop, the start button; runs until the keeper stands at the table.</summary>
+        public static StandardLevelController Play(Action<GameSave> played = null)
+        {
+            StartInShop(0, played);
+            StandardLevelController level = World.Find<StandardLevelController>();
+            level.StartGame();
+            Assert.True(Engine.RunUntil(() => level.Player.IsReady, 30));
+            return level;
+        }
+
+        public static MainStationPoint Station(int index) =>
+            World.Find<StandardLevelController>().GetComponentsInChildren<MainStationPoint>().Single(p => p.StationIndex == index && !(p is AdditionalStationPoint));
+
+        public static void Click(IPointerClickHandler target) => target.OnPointerClick(new PointerEventData(null));
+
+        /// <summary>A customer dragged onto a station: its ghost follows the mouse there, dropped.</summary>
+        public static void Drag(CustomerController customer, MainStationPoint station)
+        {
+            var e = new PointerEventData(null);
+            customer.OnBeginDrag(e);
+            Input.mousePosition = Camera.main.WorldToScreenPoint(station.transform.position);
+            customer.OnDrag(e);
+            station.OnDrop(e);
+            customer.OnEndDrag(e);
+        }
+
+        /// <summary>The minigame that the station opened, once its first-visit help is closed, played to `result`.</summary>
+        public static void Finish(MainStationPoint station, CompleteStates result)
+        {
+            MinigamePanel panel = Get<MinigamePanel>(station, "_minigamePanel");
+            HelpPanel help = Get<HelpPanel>(panel, "_helpPanel");
+            if (help.gameObject.activeSelf) World.Click(Get<Button>(help, "_closeButton"));
+            panel.OnGameFinish(result);
+        }
+
+        /// <summary>Whether the customer stands served at a station whose minigame waits for its result.</summary>
+        private static bool InMinigame(CustomerController c) => c.CurrentState == CustomerController.States.Service && !c.IsService;
+
+        private static float _nextMove;
+
+        /// <summary>
+        /// Plays as an attentive player until `done` (false after maxSeconds): four times a second
+        /// it drags each seated or waiting customer to its wished station when that is free or holds
+        /// a customer to swap with, sends the keeper to each station where a customer waits and to
+        /// the table when someone queues there, plays each minigame to `result`, and clicks the
+        /// busy stations and the table to hurry them. Without `checkout` it leaves the table alone;
+        /// `only` limits the customers it moves.
+        /// </summary>
+        public static bool PlayUntil(Func<bool> done, float maxSeconds, CompleteStates result = CompleteStates.GOOD, bool checkout = true,
+            params CustomerController[] only)
+        {
+            StandardLevelController level = World.Find<StandardLevelController>();
+            _nextMove = 0;
+            return Engine.RunUntil(() =>
+            {
+                if (done()) return true;
+                if (Time.unscaledTime >= _nextMove)
+                {
+                    _nextMove = Time.unscaledTime + 0.25f;
+                    Move(level, result, checkout, only);
+                }
+                return false;
+            }, maxSeconds);
+        }
+
+        private static void Move(StandardLevelController level, CompleteStates result, bool checkout, CustomerController[] only)
+        {
+            PlayerController keeper = level.Player;
+            MainStationPoint[] stations = level.GetComponentsInChildren<MainStationPoint>().Where(p => !(p is AdditionalStationPoint)).ToArray();
+            CustomerController[] customers = level.Customers.Where(c => only.Length == 0 || only.Contains(c)).ToArray();
+            foreach (CustomerController c in customers)
+            {
+                if ((c.CurrentState == CustomerController.States.Sit || c.CurrentState == CustomerController.States.Await) && c.CurrentStationWish != null)
+                {
+                    MainStationPoint to = stations.First(p => p.StationConfig == c.CurrentStationWish);
+                    CustomerController there = to.Customer as CustomerController;
+                    if (there == null || (c.CurrentLevelPoint is MainStationPoint from && there.CurrentStationWish == from.StationConfig
+                        && there.CurrentState == CustomerController.States.Await))
+                        Drag(c, to);
+                }
+                if (InMinigame(c)) Finish((MainStationPoint)c.CurrentLevelPoint, result);
+                if (c.CurrentLevelPoint is MainStationPoint station)
+                {
+                    if (station.Player == null && station.Helper == null && c.CurrentState == CustomerController.States.WaitService && !keeper.IsObjectInQueue(station))
+                        Click(station);
+                    else if (station.Player != null && c.IsService)
+                        Click(station);
+                }
+            }
+            if (!checkout) return;
+            TablePoint table = (TablePoint)level.TablePoint;
+            if (customers.Any(c => c.CurrentWishType == WishType.MONEY) && table.Player == null && !keeper.IsObjectInQueue(table)) Click(table);
+            else if (table.Player != null && customers.Contains(table.Customer)) Click(table);
         }
 
         public static LevelSave Level(GameSave save, string id) =>

@@ -827,6 +827,9 @@ namespace ContactZoo.Characters
                         : GameSettings.GameConfig.BaseWaitingTime);
                     break;
             }
+            // A bad result that used up the last mood has already sent the customer away.
+            if (_fsm.State == States.Leaving)
+                return;
             if (isCombo)
                 IncreaseMoodTime(IsVip 
                     ? GameSettings.GameConfig.BaseWaitingTimeVIP 

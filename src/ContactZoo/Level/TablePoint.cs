@@ -16,7 +16,7 @@ namespace ContactZoo.Level
     /// Table station where queued customers line up and are served one at a time by the player
     /// standing at it; clicks while serving shorten the remaining time.
     /// </summary>
-    public class TablePoint : MonoBehaviour, ITablePoint
+    public class TablePoint : MonoBehaviour, ITablePoint, IPointerClickHandler
     {
         private const string TABLE_KEY = "TABLE";
 

@@ -20,6 +20,7 @@ namespace ContactZoo.Saving
 
             GameSave = new GameSave();
             HardGameSave = new GameSave();
+            VisitedStations = new List<string>();
         }
 
         public string Name { get; set; }
@@ -29,9 +30,6 @@ namespace ContactZoo.Saving
         public bool IsHardModeActive { get; set; }
         public bool IsFirstHardModeActive { get; set; }
         public bool IsFirstEnter { get; set; }
-        /// <summary>
-        /// Not set by the constructor, so it is null unless deserialized or copied in.
-        /// </summary>
         public List<string> VisitedStations { get; set; }
         /// <summary>
         /// Picks the run by IsHard; not saved, always derived.

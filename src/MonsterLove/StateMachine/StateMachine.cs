@@ -15,6 +15,7 @@ namespace MonsterLove.StateMachine
 		private readonly MonoBehaviour _component;
 		private readonly Dictionary<object, StateMapping> _stateLookup = new Dictionary<object, StateMapping>();
 		private StateMapping _currentState;
+		private StateMapping _destination;
 
 		public StateMachine(StateMachineRunner engine, MonoBehaviour component)
 		{
@@ -77,9 +78,19 @@ namespace MonsterLove.StateMachine
 		public void ChangeState(T newState)
 		{
 			StateMapping nextState = _stateLookup[newState];
+			// A change asked for while the old state exits retargets that change, as in MonsterLove,
+			// so an Exit that leads to the same change again does not recurse.
+			if (_destination != null)
+			{
+				_destination = nextState;
+				return;
+			}
 			if (_currentState != null)
 			{
+				_destination = nextState;
 				_currentState.ExitCall();
+				nextState = _destination;
+				_destination = null;
 			}
 			_currentState = nextState;
 			_currentState.EnterCall();
