@@ -175,12 +175,11 @@ namespace Game.Tests
             Assert.Contains("MusicGameplay", AkSoundEngine.LoadedBanks);
             Assert.Contains("GameplaySounds", AkSoundEngine.LoadedBanks);
             Assert.Contains("MinigameSounds", AkSoundEngine.LoadedBanks);
-            // Checked until scene 3 is there: what the level then does is the level's own job (J17 on).
-            Assert.True(Engine.RunUntil(() => World.Find<PlaySceneController>() != null, 30));
-            World.NoExceptions();
             World.RunToScene(3);
+            Assert.Equal(Level1, World.Find<BaseLevelController>().Config.ID);
             Assert.Contains("Stop_MenuMusic", AkSoundEngine.PostedEvents);
             Assert.DoesNotContain("MusicMenu", AkSoundEngine.LoadedBanks);
+            World.NoExceptions();
         }
 
         [Fact]
