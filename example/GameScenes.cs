@@ -50,6 +50,10 @@ namespace Example
                 PlaySceneController play = new GameObject("PlayScene").AddComponent<PlaySceneController>();
                 Engine.SetField(play, "_standardLevelControllerPrefab",
                     Resources.Load<GameObject>("Prefabs/Level/StandardLevelController").GetComponent<StandardLevelController>());
+                Engine.SetField(play, "_tutorialLevelControllerPrefab",
+                    Resources.Load<GameObject>("Prefabs/Level/TutorialLevelController").GetComponent<TutorialLevelController>());
+                Engine.SetField(play, "_bonusLevelControllerPrefab",
+                    Resources.Load<GameObject>("Prefabs/Level/BonusLevelController").GetComponent<BonusLevelController>());
                 // Layer 8 holds the level's obstacles (the table and the stations): the path goes around them.
                 Engine.SetField(new GameObject("Grid").AddComponent<GridBase>(), "_layerMask", (LayerMask)(1 << 8));
                 new GameObject("Pathfinding").AddComponent<PathfindController>();
