@@ -55,7 +55,7 @@ namespace Game.Tests
         [Fact]
         public void J21_PlayALevel_SitOrWait_DragToTheWish_KeeperServes_Swap_Checkout_MoodLeaves()
         {
-            StandardLevelController level = Play();
+            StandardLevelController level = Play(Quiet);
             PlayerController keeper = level.Player;
             TablePoint table = (TablePoint)level.TablePoint;
             Assert.Same(keeper, table.Player);

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Reflection;
 using ContactZoo;
+using ContactZoo.Configs;
 using ContactZoo.Chapter;
 using ContactZoo.Characters;
 using ContactZoo.Controllers;
@@ -62,9 +63,18 @@ namespace Game.Tests
         }
 
         /// <summary>From the shop, the start button; runs until the keeper stands at the table.</summary>
+        /// <summary>
+        /// Level 1 without its suspicious visitor, for a test of other rules that counts chairs.
+        /// </summary>
+        public static void Quiet(GameSave save)
+        {
+            Engine.SetField(Resources.Load<LevelConfig>("Chapters/Chapter1/Levels/Level1"), "_suspiciousAmount", 0);
+        }
+
         public static StandardLevelController Play(Action<GameSave> played = null)
         {
             StartInShop(0, played);
+            TalkToSuspicious = true;
             StandardLevelController level = World.Find<StandardLevelController>();
             level.StartGame();
             Assert.True(Engine.RunUntil(() => level.Player.IsReady, 30));
@@ -101,11 +111,15 @@ namespace Game.Tests
 
         private static float _nextMove;
 
+        /// <summary>Whether PlayUntil's player talks to seated suspicious visitors; on for each level played.</summary>
+        public static bool TalkToSuspicious = true;
+
         /// <summary>
         /// Plays as an attentive player until `done` (false after maxSeconds): four times a second
         /// it drags each seated or waiting customer to its wished station when that is free or holds
         /// a customer to swap with, sends the keeper to each station where a customer waits and to
-        /// the table when someone queues there, plays each minigame to `result`, and clicks the
+        /// the table when someone queues there, to each seated suspicious visitor to talk, plays each
+        /// minigame to `result`, and clicks the
         /// busy stations and the table to hurry them. Without `checkout` it leaves the table alone;
         /// `only` limits the customers it moves.
         /// </summary>
@@ -150,6 +164,8 @@ namespace Game.Tests
                         Click(station);
                 }
             }
+            foreach (SuspiciousController visitor in UnityEngine.Object.FindObjectsOfType<SuspiciousController>())
+                if (TalkToSuspicious && visitor.IsSit && !keeper.IsObjectInQueue(visitor)) visitor.OnPointerClick(null);
             if (!checkout) return;
             TablePoint table = (TablePoint)level.TablePoint;
             if (customers.Any(c => c.CurrentWishType == WishType.MONEY) && table.Player == null && !keeper.IsObjectInQueue(table)) Click(table);

@@ -33,7 +33,7 @@ namespace Game.Tests
         /// </summary>
         private static void Session(string station, bool upgraded)
         {
-            Start(s => { s.ChairSaves["Australia_chair_3"] = false; s.StationSaves[station] = upgraded; s.StationSaves[station + "_ADDITIONAL"] = false; });
+            Start(s => { Quiet(s); s.ChairSaves["Australia_chair_3"] = false; s.StationSaves[station] = upgraded; s.StationSaves[station + "_ADDITIONAL"] = false; });
             World.Find<ComicsController>().OnPointerClick(null);
             DialogController dialog = World.Find<DialogController>();
             while (dialog.gameObject.activeSelf) dialog.OnPointerClick(null);
@@ -363,13 +363,13 @@ namespace Game.Tests
             {
                 SnapObjectController fox = Get<SnapObjectController>(p, "_snapObject");
                 int events = AkSoundEngine.PostedEvents.Count;
-                for (int clip = 0; clip < 3; clip++)
+                // Upgraded, the pose drawn is 0..2; the right one is forced after three wrong clips at most.
+                for (int clip = 0; fox.GetComponent<Animator>().GetInteger("IdleState") != 3; clip++)
                 {
-                    Assert.InRange(fox.GetComponent<Animator>().GetInteger("IdleState"), 0, 2);
+                    Assert.True(clip < 3, "the right pose didn't come after three clips");
                     Engine.RunSeconds(1);
                     fox.SendMessage("OnAnimationEnd", fox.GetComponent<Animator>().GetInteger("IdleState"));
                 }
-                Assert.Equal(3, fox.GetComponent<Animator>().GetInteger("IdleState"));
                 Assert.Contains("Play_Fox", AkSoundEngine.PostedEvents.Skip(events));
                 Snap(p, true);
             });

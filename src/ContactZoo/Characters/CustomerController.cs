@@ -142,6 +142,8 @@ namespace ContactZoo.Characters
             _animator.runtimeAnimatorController = Config.AnimatorController;
 
             _wishManager = new WishManagement(this, BaseLevelController.Instance, false);
+            // Before the first state change: a visitor put on a chair sits, and shows its wish, at once.
+            _customerUI.Init(this, Config.VerticalOffset);
 
             // Initialize binds the state methods of this instance, so it has to run before the
             // first ChangeState.
@@ -172,7 +174,6 @@ namespace ContactZoo.Characters
                     _fsm.ChangeState(States.Sit);
                 });
             }
-            _customerUI.Init(this, Config.VerticalOffset);
             // Runs after the initial state change. SetMood only starts the mood animation in Sit,
             // WaitService or Queue, so a fresh visitor does not animate right away.
             if (_isBonusLevel)
