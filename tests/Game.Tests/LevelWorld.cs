@@ -31,18 +31,12 @@ namespace Game.Tests
         /// <summary>`played` gives the save what earlier sessions left in it (money, flags).</summary>
         public static GameSave Start(Action<GameSave> played = null)
         {
-            World.Boot();
-            World.RunToScene(1);
-            CreateProfilePanel create = World.Find<CreateProfilePanel>();
-            Get<TMP_InputField>(create, "_inputField").text = "Ann";
-            World.Click(Get<Button>(create, "_confirmButton"));
-            World.Find<MainMenuController>().NewGameClick();
-            GameSave save = SaveManager.Instance.SaveData.CurrentProfile.CurrentSave;
-            save.Progress["chapter1"].IsBeginComicsShown = true;
-            Level(save, "chapter1_tutorial").IsDone = true;
-            played?.Invoke(save);
-            SaveManager.Instance.Save();
-            World.RunToScene(4);
+            World.ToMap(save =>
+            {
+                save.Progress["chapter1"].IsBeginComicsShown = true;
+                Level(save, "chapter1_tutorial").IsDone = true;
+                played?.Invoke(save);
+            });
 
             ChapterNode node = UnityEngine.Object.FindObjectsOfType<ChapterNode>().Single(n => n.LevelConfig.ID == Level1);
             World.Click(Get<Button>(Get<ChapterObject>(node, "_chapterObject"), "_playButton"));
@@ -182,14 +176,6 @@ namespace Game.Tests
             return SaveManager.Instance.SaveData.CurrentProfile.CurrentSave;
         }
 
-        public static T Get<T>(object target, string field)
-        {
-            for (Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-                if (f != null) return (T)f.GetValue(target);
-            }
-            throw new ArgumentException(field);
-        }
+        public static T Get<T>(object target, string field) => World.Get<T>(target, field);
     }
 }

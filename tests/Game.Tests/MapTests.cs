@@ -22,26 +22,6 @@ namespace Game.Tests
     {
         private const string Tutorial = "chapter1_tutorial", Level1 = "chapter1_level1", Bonus = "chapter1_bonus";
 
-        /// <summary>Boot, create the first profile, New Game, the map. `played` gives the save the
-        /// progress that earlier sessions would have left in it.</summary>
-        private static GameSave Arrive(Action<GameSave> played = null)
-        {
-            World.Boot();
-            World.RunToScene(1);
-            CreateProfilePanel create = World.Find<CreateProfilePanel>();
-            World.Get<TMP_InputField>(create, "_inputField").text = "Ann";
-            World.Click(World.Get<Button>(create, "_confirmButton"));
-            World.Find<MainMenuController>().NewGameClick();
-            GameSave save = SaveManager.Instance.SaveData.CurrentProfile.CurrentSave;
-            if (played != null)
-            {
-                played(save);
-                SaveManager.Instance.Save();
-            }
-            World.RunToScene(4);
-            return save;
-        }
-
         // A level's id starts with its chapter's ("chapter1_...").
         private static LevelSave Level(GameSave save, string id) =>
             save.Progress[id.Substring(0, 8)].ChapterProgress.Single(x => x.ID == id);
@@ -79,7 +59,7 @@ namespace Game.Tests
         [Fact]
         public void J12_FirstVisit_ShowsTheBeginComicsBubbleByBubble_ThenTheFirstLevel()
         {
-            Arrive();
+            World.ToMap();
 
             SaveManager.Instance.Load();
             Assert.True(SaveManager.Instance.SaveData.CurrentProfile.CurrentSave.Progress["chapter1"].IsBeginComicsShown);
@@ -106,7 +86,7 @@ namespace Game.Tests
         {
             // Chapter 1 done (tutorial silver, level 1 gold, bonus left): chapter 2 opens and is
             // chosen; its begin comics come once, can be skipped, and its button replays them.
-            GameSave save = Arrive(s => { Seen(s, "chapter1"); Done(s, Tutorial); Done(s, Level1, true); });
+            GameSave save = World.ToMap(s => { Seen(s, "chapter1"); Done(s, Tutorial); Done(s, Level1, true); });
             Assert.Equal("chapter2", GameSettings.CurrentChapter.ID);
             Assert.Equal(new[] { "NodeSilver", "NodeGold", "open", "open" }, new[] { State(Tutorial), State(Level1), State(Bonus), State("chapter2_tutorial") });
             Assert.Equal("NodeBaseGold", World.Get<Image>(Node(Level1), "_baseImage").sprite.name);
@@ -123,7 +103,7 @@ namespace Game.Tests
             World.NoExceptions();
 
             // Every level but the bonus ones done: the end comics come once, then the main menu.
-            save = Arrive(s => { Seen(s, "chapter1"); Seen(s, "chapter2"); Done(s, Tutorial); Done(s, Level1); Done(s, "chapter2_tutorial"); Done(s, "chapter2_level1"); });
+            save = World.ToMap(s => { Seen(s, "chapter1"); Seen(s, "chapter2"); Done(s, Tutorial); Done(s, Level1); Done(s, "chapter2_tutorial"); Done(s, "chapter2_level1"); });
             Assert.Equal(new[] { "Brazil is won. Thank you for playing!" }, Bubbles());
             Assert.True(save.Progress["chapter2"].IsEndComicsShown);
             Comics.OnPointerClick(null);
@@ -145,7 +125,7 @@ namespace Game.Tests
         [Fact]
         public void J13_SliderButtons_BrowseTheChapters()
         {
-            Arrive(s => Seen(s, "chapter1"));
+            World.ToMap(s => Seen(s, "chapter1"));
             TextMeshProUGUI name = World.Get<TextMeshProUGUI>(Map, "_chapterNameText");
             Assert.Equal("Australia", name.text);
             Assert.False(World.Get<Button>(World.Find<ChapterSlider>(), "_leftButton").gameObject.activeSelf);
@@ -168,7 +148,7 @@ namespace Game.Tests
         [Fact]
         public void J14_PlayButton_StartsThatLevel()
         {
-            Arrive(s => { Seen(s, "chapter1"); Done(s, Tutorial); });
+            World.ToMap(s => { Seen(s, "chapter1"); Done(s, Tutorial); });
             World.Click(World.Get<Button>(Node(Level1), "_playButton"));
 
             Assert.Equal(Level1, GameSettings.CurrentLevel.ID);
@@ -185,7 +165,7 @@ namespace Game.Tests
         [Fact]
         public void J15_ADoneLevel_ShowsItsResults_AndReplays()
         {
-            Arrive(s =>
+            World.ToMap(s =>
             {
                 Seen(s, "chapter1");
                 LevelSave t = Level(s, Tutorial);
@@ -224,7 +204,7 @@ namespace Game.Tests
         [Fact]
         public void J16_BackButton_ReturnsToTheMainMenu()
         {
-            Arrive(s => Seen(s, "chapter1"));
+            World.ToMap(s => Seen(s, "chapter1"));
             World.Find<BackButton>().BackToMenu();
             World.RunToScene(1);
             Assert.True(World.Find<MainMenuController>() != null);

@@ -26,20 +26,6 @@ namespace Game.Tests
     {
         private const string Tutorial = "chapter1_tutorial", Bonus = "chapter1_bonus";
 
-        /// <summary>Boot, the first profile, New Game, the map; `played` is what earlier sessions left in the save.</summary>
-        private static void ToMap(Action<GameSave> played = null)
-        {
-            World.Boot();
-            World.RunToScene(1);
-            CreateProfilePanel create = World.Find<CreateProfilePanel>();
-            Get<TMP_InputField>(create, "_inputField").text = "Ann";
-            World.Click(Get<Button>(create, "_confirmButton"));
-            World.Find<MainMenuController>().NewGameClick();
-            played?.Invoke(SaveManager.Instance.SaveData.CurrentProfile.CurrentSave);
-            SaveManager.Instance.Save();
-            World.RunToScene(4);
-        }
-
         private static ChapterObject Node(string id) =>
             Get<ChapterObject>(Object.FindObjectsOfType<ChapterNode>().Single(n => n.LevelConfig.ID == id), "_chapterObject");
 
@@ -55,7 +41,7 @@ namespace Game.Tests
         [Fact]
         public void J27_Tutorial_AfterTheBeginComics_StepsInOrder_KeeperLimited_NoMoodOrTimerUntilTheLast_SavedDone()
         {
-            ToMap();
+            World.ToMap();
             ComicsController comics = World.Find<ComicsController>();
             for (int i = 0; i < 3; i++) comics.OnPointerClick(null);
             World.RunToScene(3);
@@ -166,7 +152,7 @@ namespace Game.Tests
         public void J28_Bonus_StartsByItself_VisitorsQueueAtTheBonusPoint_PlayItsMinigame_ScoreByTheBonusRule_SavedAsBonus()
         {
             // Chapter 1's levels done, chapter 2 open: back to chapter 1, its bonus node.
-            ToMap(s =>
+            World.ToMap(s =>
             {
                 s.Progress["chapter1"].IsBeginComicsShown = s.Progress["chapter2"].IsBeginComicsShown = true;
                 Level(s, Tutorial).IsDone = Level(s, "chapter1_level1").IsDone = true;
