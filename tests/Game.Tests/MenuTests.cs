@@ -28,13 +28,13 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Two profiles, Ann who has played and Bob who hasn't; Bob is current.
+        /// Two profiles, Ann who has played in expert mode and Bob who hasn't played; Bob is current.
         /// </summary>
         private static void BootWithAnnAndBob()
         {
             World.Fresh();
             var data = new SaveData { IsFirstGameEnter = false };
-            data.ProfileSaves.Add(new ProfileSave { Name = "Ann", IsFirstEnter = false });
+            data.ProfileSaves.Add(new ProfileSave { Name = "Ann", IsFirstEnter = false, IsHard = true });
             data.ProfileSaves.Add(new ProfileSave { Name = "Bob" });
             data.CurrentProfileName = "Bob";
             new PlayerPrefsSaveProvider().Save(data);
@@ -126,6 +126,7 @@ namespace Game.Tests
             BootWithAnnAndBob();
             OpenProfileList();
             Assert.True(World.Get<GameObject>(Menu, "_newGameButton").activeSelf);
+            Assert.False(GameSettings.IsHardMode);
 
             World.Click(World.Get<Button>(Row("Ann"), "_selectButton"));
 
@@ -133,6 +134,8 @@ namespace Game.Tests
             Assert.False(World.Get<GameObject>(Menu, "_newGameButton").activeSelf);
             Assert.True(World.Get<GameObject>(Menu, "_continueGameButton").activeSelf);
             Assert.False(World.Get<Button>(Row("Ann"), "_selectButton").interactable);
+            // Her game goes on in expert mode, hers.
+            Assert.True(GameSettings.IsHardMode);
             World.NoExceptions();
         }
 

@@ -111,6 +111,7 @@ namespace ContactZoo.Menu
         private void InitCurrentProfile(ProfileSave profileSave)
         {
             SaveManager.Instance.SaveData.SetCurrentProfile(profileSave);
+            GameSettings.IsHardMode = profileSave.IsHard;
             string name = profileSave.Name;
             _profileLabel.SetText(name);
 
