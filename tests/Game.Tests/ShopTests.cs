@@ -147,6 +147,8 @@ namespace Game.Tests
             Assert.Equal(1f, pawn.GetComponent<SpriteRenderer>().color.a);
             Assert.False(button.gameObject.activeSelf);
             Assert.Equal(0, level.PlayerMoney);
+            // Paid and recorded in the same save.
+            Assert.True(World.SavedData().CurrentProfile.CurrentSave.PlayerSave.Helpers["helper1"]);
 
             level.StartGame();
             Engine.Step();

@@ -75,11 +75,11 @@ namespace ContactZoo.UI
 
         public void OnConfirmClick()
         {
-            // Order matters: money is spent and the pawn activated before the save records the
-            // helper, and the button is hidden so it cannot be bought twice.
+            // Order matters: the helper is recorded before Buy spends the money and saves, so
+            // both reach the save together, and the button is hidden so it cannot be bought twice.
+            SaveManager.Instance.AddHelper(_pawn.Config);
             _levelController.Buy(_pawn.Config.Cost);
             _pawn.OnBuy();
-            SaveManager.Instance.AddHelper(_pawn.Config);
             _button.onClick.RemoveAllListeners();
             gameObject.SetActive(false);
         }
