@@ -38,8 +38,7 @@ namespace Game.Tests
                 played?.Invoke(save);
             });
 
-            ChapterNode node = UnityEngine.Object.FindObjectsOfType<ChapterNode>().Single(n => n.LevelConfig.ID == Level1);
-            World.Click(Get<Button>(Get<ChapterObject>(node, "_chapterObject"), "_playButton"));
+            World.Click(Get<Button>(Node(Level1), "_playButton"));
             // A level done before shows its results first; their replay button plays it.
             if (World.Find<LevelResultsPanel>() is LevelResultsPanel results) World.Click(Get<Button>(results, "_replayButton"));
             World.RunToScene(3);
@@ -166,6 +165,11 @@ namespace Game.Tests
             else if (table.Player != null && customers.Contains(table.Customer)) Click(table);
         }
 
+        /// <summary>The map's button of a level.</summary>
+        public static ChapterObject Node(string levelId) =>
+            Get<ChapterObject>(UnityEngine.Object.FindObjectsOfType<ChapterNode>().Single(n => n.LevelConfig.ID == levelId), "_chapterObject");
+
+        // A level's id starts with its chapter's ("chapter1_...").
         public static LevelSave Level(GameSave save, string id) =>
             save.Progress[id.Substring(0, 8)].ChapterProgress.Single(x => x.ID == id);
 

@@ -15,16 +15,13 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.LevelWorld;
 
 namespace Game.Tests
 {
     public class MapTests
     {
         private const string Tutorial = "chapter1_tutorial", Level1 = "chapter1_level1", Bonus = "chapter1_bonus";
-
-        // A level's id starts with its chapter's ("chapter1_...").
-        private static LevelSave Level(GameSave save, string id) =>
-            save.Progress[id.Substring(0, 8)].ChapterProgress.Single(x => x.ID == id);
 
         private static void Done(GameSave save, string id, bool expert = false)
         {
@@ -35,9 +32,6 @@ namespace Game.Tests
         private static void Seen(GameSave save, string chapter) => save.Progress[chapter].IsBeginComicsShown = true;
 
         private static string Text(object target, string field) => World.Get<TMP_Text>(target, field).text;
-
-        private static ChapterObject Node(string levelId) =>
-            World.Get<ChapterObject>(UnityEngine.Object.FindObjectsOfType<ChapterNode>().Single(n => n.LevelConfig.ID == levelId), "_chapterObject");
 
         /// <summary>"open" when the node's play button shows, else its icon: locked, silver, gold.</summary>
         private static string State(string levelId) =>

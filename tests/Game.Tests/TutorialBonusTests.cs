@@ -26,9 +26,6 @@ namespace Game.Tests
     {
         private const string Tutorial = "chapter1_tutorial", Bonus = "chapter1_bonus";
 
-        private static ChapterObject Node(string id) =>
-            Get<ChapterObject>(Object.FindObjectsOfType<ChapterNode>().Single(n => n.LevelConfig.ID == id), "_chapterObject");
-
         /// <summary>The finish panel's continue leads back to the map.</summary>
         private static void ContinueToMap(BaseLevelController level)
         {
