@@ -154,6 +154,13 @@ namespace Game.Tests
             Assert.Equal("Zoe", World.SavedData().CurrentProfile.Name);
             Assert.Equal("Zoe", World.Get<TextMeshProUGUI>(Row("Zoe"), "_profileName").text);
             Assert.Equal("Zoe", World.Get<TextMeshProUGUI>(Menu, "_profileLabel").text);
+
+            // Renaming a profile that is not the current one leaves the current one as it was.
+            World.Click(World.Get<Button>(Row("Ann"), "_renameButton"));
+            Type(World.Find<CreateProfilePanel>(), "Maya");
+            Assert.Equal(new[] { "Maya", "Zoe" }, World.SavedData().ProfileSaves.Select(p => p.Name));
+            Assert.Equal("Zoe", World.SavedData().CurrentProfile.Name);
+            Assert.Equal("Zoe", World.Get<TextMeshProUGUI>(Menu, "_profileLabel").text);
             World.NoExceptions();
         }
 
@@ -182,6 +189,7 @@ namespace Game.Tests
             SettingsPanel settings = World.Find<SettingsPanel>();
 
             World.Click(World.Get<VolumeButton>(settings, "_soundButton").GetComponent<Button>());
+            World.Get<Slider>(settings, "_soundSlider").value = 0.3f;
             Assert.Equal(0f, AkSoundEngine.Rtpc["SoundLevel"]);
             World.Get<Slider>(settings, "_musicSlider").value = 0.8f;
             Assert.Equal(0.8f, AkSoundEngine.Rtpc["MusicLevel"]);
@@ -192,7 +200,7 @@ namespace Game.Tests
             Assert.False(World.SavedData().IsSoundActive);
             Assert.Equal(0.8f, World.SavedData().MusicValue);
             World.Click(World.Get<VolumeButton>(settings, "_soundButton").GetComponent<Button>());
-            Assert.Equal(0.5f, AkSoundEngine.Rtpc["SoundLevel"]);
+            Assert.Equal(0.3f, AkSoundEngine.Rtpc["SoundLevel"]);
             World.NoExceptions();
         }
 

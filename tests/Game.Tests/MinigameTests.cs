@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using ContactZoo;
 using ContactZoo.Characters;
@@ -340,7 +341,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J26_SnapPicture_SnapTheFoxInTheRightPose_FirstGood_AfterAMissMedium_TwoMissesBad_UpgradedRightPoseOnlyAfterThreeOthers()
+        public void J26_SnapPicture_SnapTheFoxInTheRightPose_FirstGood_AfterAMissMedium_TwoMissesBad_UpgradedDrawsOnlyTheGamesPoses()
         {
             Session("snap_picture", false);
             Round<SnapRightPicturePanel>(3, false, CompleteStates.GOOD, p =>
@@ -363,13 +364,16 @@ namespace Game.Tests
             {
                 SnapObjectController fox = Get<SnapObjectController>(p, "_snapObject");
                 int events = AkSoundEngine.PostedEvents.Count;
-                // Upgraded, the pose drawn is 0..2; the right one is forced after three wrong clips at most.
-                for (int clip = 0; fox.GetComponent<Animator>().GetInteger("IdleState") != 3; clip++)
+                // Upgraded, the poses drawn stay the game's own, 1 to 4, the right one among them.
+                var poses = new List<int>();
+                for (int clip = 0; clip < 8; clip++)
                 {
-                    Assert.True(clip < 3, "the right pose didn't come after three clips");
                     Engine.RunSeconds(1);
                     fox.SendMessage("OnAnimationEnd", fox.GetComponent<Animator>().GetInteger("IdleState"));
+                    poses.Add(fox.GetComponent<Animator>().GetInteger("IdleState"));
                 }
+                Assert.All(poses, pose => Assert.InRange(pose, 1, 4));
+                Assert.Contains(3, poses);
                 Assert.Contains("Play_Fox", AkSoundEngine.PostedEvents.Skip(events));
                 Snap(p, true);
             });

@@ -47,9 +47,10 @@ namespace Game.Tests
             Assert.Equal((0f, left), (Time.timeScale, timer.CurrentTime));
             World.Click(Get<VolumeButton>(panel, "_musicButton").GetComponent<Button>());
             Get<Slider>(panel, "_soundSlider").value = 0.8f;
+            Get<Slider>(panel, "_musicSlider").value = 0.7f;
             Assert.Equal((0.8f, 0f), (AkSoundEngine.Rtpc["SoundLevel"], AkSoundEngine.Rtpc["MusicLevel"]));
             World.Click(Get<Button>(panel, "_closeButton"));
-            Assert.Equal((false, 0.8f), (World.SavedData().IsMusicActive, World.SavedData().SoundValue));
+            Assert.Equal((false, 0.8f, 0.7f), (World.SavedData().IsMusicActive, World.SavedData().SoundValue, World.SavedData().MusicValue));
             Assert.Equal((1f, false), (Time.timeScale, panel.GetComponent<Animator>().GetBool("IsOpen")));
             Engine.RunSeconds(1);
             Assert.True(timer.CurrentTime < left);

@@ -83,12 +83,12 @@ namespace Game.Tests
             IStationPoint station = level.StationPoints.Single(p => p.StationIndex == 0 && !(p is AdditionalStationPoint));
             IStationPoint slot = level.StationPoints.Single(p => p.StationIndex == 0 && p.CurrentState == LevelObjectState.FOR_ADD);
 
-            Buy(chair, "300");
+            Buy(chair, "200");
             Assert.Equal(LevelObjectState.ACTIVE, chair.CurrentState);
             Assert.False(Saved().ChairSaves["Australia_chair_3"]);
-            Assert.Equal(400, Saved().PlayerSave.Money);
+            Assert.Equal(500, Saved().PlayerSave.Money);
 
-            Buy(slot, "200");
+            Buy(slot, "300");
             Assert.Equal(LevelObjectState.ACTIVE, slot.CurrentState);
             Assert.False(Saved().StationSaves["ball_ADDITIONAL"]);
             Assert.False(Get<Button>(Object.FindObjectsOfType<UpgradeButton>().Single(b => b.ParentObject == chair), "_button").interactable);

@@ -33,14 +33,14 @@ namespace ContactZoo.Level
         public LevelObjectState CurrentState { get; private set; }
 
         /// <summary>
-        /// Buying a chair (state OFF) and upgrading it use separate prices. A chapter price of zero
+        /// Buying a chair (state FOR_ADD) and upgrading it use separate prices. A chapter price of zero
         /// or less falls back to the global config price.
         /// </summary>
         public int UpgradePrice
         {
             get
             {
-                if (CurrentState == LevelObjectState.OFF)
+                if (CurrentState == LevelObjectState.FOR_ADD)
                 {
                     if (GameSettings.CurrentChapter.ChairPrice > 0)
                     {

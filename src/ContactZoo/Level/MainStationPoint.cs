@@ -61,7 +61,7 @@ namespace ContactZoo.Level
         {
             get
             {
-                if (CurrentState == LevelObjectState.OFF)
+                if (CurrentState == LevelObjectState.FOR_ADD)
                 {
                     if (_stationConfig != null)
                     {

@@ -243,13 +243,13 @@ namespace ContactZoo.Menu
         }
 
         /// <summary>
-        /// Keeps the stored current profile name in step with the renamed profile before saving.
+        /// Keeps the label and the stored current profile name in step with the current profile, which may be the renamed one, before saving.
         /// </summary>
         private void OnProfileRename(ProfileSave profileSave)
         {
-            string name = profileSave.Name;
+            string name = SaveManager.Instance.SaveData.CurrentProfile.Name;
             _profileLabel.SetText(name);
-            SaveManager.Instance.SaveData.CurrentProfileName = profileSave.Name;
+            SaveManager.Instance.SaveData.CurrentProfileName = name;
             SaveManager.Instance.Save();
         }
     }

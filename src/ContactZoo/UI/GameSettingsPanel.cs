@@ -74,14 +74,13 @@ namespace ContactZoo.UI
 
         private void OnMusicChange(float val)
         {
-            // Slider moves apply even while the music toggle is off.
-            WwiseAudioControlService.Instance.SetFloatValue("MusicLevel", val);
+            WwiseAudioControlService.Instance.SetFloatValue("MusicLevel", SaveManager.Instance.SaveData.IsMusicActive ? val : 0);
             SaveManager.Instance.SaveData.MusicValue = val;
         }
 
         private void OnSoundChange(float val)
         {
-            WwiseAudioControlService.Instance.SetFloatValue("SoundLevel", val);
+            WwiseAudioControlService.Instance.SetFloatValue("SoundLevel", SaveManager.Instance.SaveData.IsSoundActive ? val : 0);
             SaveManager.Instance.SaveData.SoundValue = val;
         }
 

@@ -89,14 +89,13 @@ namespace ContactZoo.UI
 
         private void OnMusicChange(float val)
         {
-            // Slider changes reach Wwise even while the music button is off.
-            GlobalSingleton<WwiseAudioControlService>.Instance.SetFloatValue("MusicLevel", val);
+            GlobalSingleton<WwiseAudioControlService>.Instance.SetFloatValue("MusicLevel", SaveManager.Instance.SaveData.IsMusicActive ? val : 0);
             SaveManager.Instance.SaveData.MusicValue = val;
         }
 
         private void OnSoundChange(float val)
         {
-            GlobalSingleton<WwiseAudioControlService>.Instance.SetFloatValue("SoundLevel", val);
+            GlobalSingleton<WwiseAudioControlService>.Instance.SetFloatValue("SoundLevel", SaveManager.Instance.SaveData.IsSoundActive ? val : 0);
             SaveManager.Instance.SaveData.SoundValue = val;
         }
 
