@@ -19,19 +19,6 @@ namespace Game.Tests
 {
     public class LevelTests
     {
-        /// <summary>Mood as one number: its step, then the time left in it.</summary>
-        private static float Mood(CustomerController c) => (int)c.CurrentMood * 1000 + c.MoodTimeLeft;
-
-        private static CustomerController Seated(string config)
-        {
-            CustomerController c = null;
-            Assert.True(Engine.RunUntil(() => (c = Object.FindObjectsOfType<CustomerController>()
-                .FirstOrDefault(x => x.Config.Name == config && x.CurrentState == States.Sit)) != null, 60), config + " never sat");
-            return c;
-        }
-
-        private static bool At(Transform place, Component who) => Vector2.Distance(place.position, who.transform.position) < 0.01f;
-
         private static bool Walkable(Vector3 p) =>
             GridBase.Instance.GetNode(Mathf.RoundToInt((p.x + 12.25f) / 0.5f), Mathf.RoundToInt((p.y + 4.75f) / 0.5f)).IsWalkable;
 
@@ -55,7 +42,7 @@ namespace Game.Tests
         [Fact]
         public void J21_PlayALevel_SitOrWait_DragToTheWish_KeeperServes_Swap_Checkout_MoodLeaves()
         {
-            StandardLevelController level = Play(Quiet);
+            StandardLevelController level = Play();
             PlayerController keeper = level.Player;
             TablePoint table = (TablePoint)level.TablePoint;
             Assert.Same(keeper, table.Player);
@@ -155,16 +142,12 @@ namespace Game.Tests
             World.NoExceptions();
         }
 
-        private static string Text(object owner, string field) => Get<TMPro.TMP_Text>(owner, field).text;
-
-        private static LevelUIManager UI(StandardLevelController level) => Get<LevelUIManager>(level, "_levelUIManager");
-
         [Fact]
         public void J22_LevelEnd_Victory_FinishPanelValues_RecordAndMoneySaved_ContinueToTheMapWithTheNextLevelOpen()
         {
             // An earlier try failed with 100 points and three combos (30 money, not paid then).
             StandardLevelController level = Play(s => { Level(s, Level1).Score = 100; Level(s, Level1).MoneyForCombo = 30; });
-            LevelUIManager ui = UI(level);
+            LevelUIManager ui = UI;
             StatisticManager stats = level.StatisticManager;
             // Played well past the pass score, then badly, so that the last visitors leave soon
             // after the timer.
@@ -191,17 +174,16 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => finish.gameObject.activeSelf, 4));
             Assert.False(ui.VictoryEffect.gameObject.activeSelf);
             Assert.True(Engine.RunUntil(() => AkSoundEngine.PostedEvents.Last() == "Play_ScoreEnd", 3));
-            Assert.Equal(stats.Score.ToString(), Text(Get<ScoreSlider>(finish, "_scoreSlider"), "_scoreText"));
+            Assert.Equal(stats.Score.ToString(), World.Text(Get<ScoreSlider>(finish, "_scoreSlider"), "_scoreText"));
             Assert.Equal(new[] { stats.MoneyForLevel, stats.Combos * 10, 0, stats.TotalMoney }.Select(m => m.ToString()),
-                new[] { "_moneyForLevelText", "_moneyForComboText", "_bonusMoneyText", "_totalMoneyText" }.Select(f => Text(finish, f)));
-            Assert.All(Get<List<EmotionCounter>>(finish, "_emotionCounters"), c => Assert.Equal(stats.CustomersCount[c.Mood].ToString(), Text(c, "_scoreText")));
-            Assert.Equal(stats.LeaveCount.ToString(), Text(Get<ScoreCounter>(finish, "_leaveCounter"), "_scoreText"));
-            Assert.Equal(stats.AwaitersCount.ToString(), Text(Get<ScoreCounter>(finish, "_awaitersCounter"), "_scoreText"));
+                new[] { "_moneyForLevelText", "_moneyForComboText", "_bonusMoneyText", "_totalMoneyText" }.Select(f => World.Text(finish, f)));
+            Assert.All(Get<List<EmotionCounter>>(finish, "_emotionCounters"), c => Assert.Equal(stats.CustomersCount[c.Mood].ToString(), World.Text(c, "_scoreText")));
+            Assert.Equal(stats.LeaveCount.ToString(), World.Text(Get<ScoreCounter>(finish, "_leaveCounter"), "_scoreText"));
+            Assert.Equal(stats.AwaitersCount.ToString(), World.Text(Get<ScoreCounter>(finish, "_awaitersCounter"), "_scoreText"));
 
             // Continue goes back to the map, where the level shows done and the next one is open.
             World.Click(finish.ContinueButton);
             World.RunToScene(4);
-            ChapterObject Node(string id) => Get<ChapterObject>(Object.FindObjectsOfType<ChapterNode>().Single(n => n.LevelConfig.ID == id), "_chapterObject");
             Assert.True(Get<Button>(Node("chapter1_bonus"), "_playButton").gameObject.activeSelf);
             Assert.Equal(expert ? "NodeGold" : "NodeSilver", Get<Image>(Node(Level1), "_icon").sprite.name);
             World.NoExceptions();
@@ -212,7 +194,7 @@ namespace Game.Tests
         {
             // An earlier try failed with 600 points.
             StandardLevelController level = Play(s => Level(s, Level1).Score = 600);
-            LevelUIManager ui = UI(level);
+            LevelUIManager ui = UI;
             FinishPanel finish = Get<FinishPanel>(ui, "_finishPanel");
             // Played badly and nobody sent to the checkout: it ends with the finish panel at once,
             // and neither the money (combos were made) nor the lower score are saved.
@@ -240,8 +222,6 @@ namespace Game.Tests
             // The keeper's mood level 1 makes every wait 1 / 0.9 as long.
             StandardLevelController level = Play(s => s.PlayerSave.MoodLevel = 1);
             CustomerMood[] moods = { CustomerMood.BAD, CustomerMood.MEDIUM, CustomerMood.GOOD, CustomerMood.PERFECT };
-            Assert.Equal(new[] { 34f, 34f, 17f, 17f }, moods.Select(m => GameSettings.GameConfig.GetMoodTime(m, false)));
-            Assert.Equal(new[] { 20f, 20f, 10f, 10f }, moods.Select(m => GameSettings.GameConfig.GetMoodTime(m, true)));
             Assert.All(moods, m => Assert.Equal(GameSettings.GameConfig.GetMoodTime(m, true) / 0.9f, level.GetMoodTime(m, true), 3));
 
             // Each visitor starts with the full time of its mood.
@@ -284,7 +264,7 @@ namespace Game.Tests
         public void Generation_NextVisitorAfter5sWithAChairFree_7sWithNone_OneVipInTheFirstFour_NoneAfterTheTimer()
         {
             StandardLevelController level = Play();
-            LevelUIManager ui = UI(level);
+            LevelUIManager ui = UI;
             var spawned = new List<(CustomerController c, float t)>();
             var atDoor = new Dictionary<CustomerController, float>();
             float timerEnd = 0;

@@ -21,14 +21,14 @@ namespace Game.Tests
 {
     /// <summary>
     /// Reaching chapter 1's standard level as a player does: boot, create the first profile, New
-    /// Game, the map (its comics seen and the tutorial done, as earlier sessions would have left the
+    /// Game, the map (its comics seen and the tutorial done, as earlier play would have left the
     /// save), the level's play button, scene 3.
     /// </summary>
     public static class LevelWorld
     {
-        public const string Level1 = "chapter1_level1";
+        public const string Tutorial = "chapter1_tutorial", Level1 = "chapter1_level1", Bonus = "chapter1_bonus";
 
-        /// <summary>`played` gives the save what earlier sessions left in it (money, flags).</summary>
+        /// <summary>`played` gives the save what earlier play left in it (money, flags).</summary>
         public static GameSave Start(Action<GameSave> played = null)
         {
             World.ToMap(save =>
@@ -56,14 +56,6 @@ namespace Game.Tests
         }
 
         /// <summary>From the shop, the start button; runs until the keeper stands at the table.</summary>
-        /// <summary>
-        /// Level 1 without its suspicious visitor, for a test of other rules that counts chairs.
-        /// </summary>
-        public static void Quiet(GameSave save)
-        {
-            Engine.SetField(Resources.Load<LevelConfig>("Chapters/Chapter1/Levels/Level1"), "_suspiciousAmount", 0);
-        }
-
         public static StandardLevelController Play(Action<GameSave> played = null)
         {
             StartInShop(0, played);
@@ -114,7 +106,7 @@ namespace Game.Tests
         /// the table when someone queues there, to each seated suspicious visitor to talk, plays each
         /// minigame to `result`, and clicks the
         /// busy stations and the table to hurry them. Without `checkout` it leaves the table alone;
-        /// `only` limits the customers it moves.
+        /// `only` limits the customers it moves and leaves suspicious visitors alone.
         /// </summary>
         public static bool PlayUntil(Func<bool> done, float maxSeconds, CompleteStates result = CompleteStates.GOOD, bool checkout = true,
             params CustomerController[] only)
@@ -158,7 +150,7 @@ namespace Game.Tests
                 }
             }
             foreach (SuspiciousController visitor in UnityEngine.Object.FindObjectsOfType<SuspiciousController>())
-                if (TalkToSuspicious && visitor.IsSit && !keeper.IsObjectInQueue(visitor)) visitor.OnPointerClick(null);
+                if (TalkToSuspicious && only.Length == 0 && visitor.IsSit && !keeper.IsObjectInQueue(visitor)) visitor.OnPointerClick(null);
             if (!checkout) return;
             TablePoint table = (TablePoint)level.TablePoint;
             if (customers.Any(c => c.CurrentWishType == WishType.MONEY) && table.Player == null && !keeper.IsObjectInQueue(table)) Click(table);
@@ -174,10 +166,35 @@ namespace Game.Tests
             save.Progress[id.Substring(0, 8)].ChapterProgress.Single(x => x.ID == id);
 
         /// <summary>The save as it is on disk.</summary>
-        public static GameSave Saved()
+        public static GameSave Saved() => World.SavedData().CurrentProfile.CurrentSave;
+
+        /// <summary>A customer's mood as one number: the time it has left before leaving.</summary>
+        public static float Mood(CustomerController c) => c.MoodTimeLeft + Enumerable.Range(0, (int)c.CurrentMood)
+            .Sum(m => World.Find<BaseLevelController>().GetMoodTime((CustomerMood)m, c.IsVip));
+
+        /// <summary>The first customer of that config to sit on a chair, waited for; `each` runs every frame of the wait.</summary>
+        public static CustomerController Seated(string config, Action each = null)
         {
-            SaveManager.Instance.Load();
-            return SaveManager.Instance.SaveData.CurrentProfile.CurrentSave;
+            CustomerController c = null;
+            Assert.True(Engine.RunUntil(() => { each?.Invoke(); return (c = UnityEngine.Object.FindObjectsOfType<CustomerController>()
+                .FirstOrDefault(x => x.Config.Name == config && x.CurrentState == CustomerController.States.Sit)) != null; }, 60), config + " never sat");
+            return c;
+        }
+
+        /// <summary>The level's UI: its panels, timer and effects.</summary>
+        public static LevelUIManager UI => World.Find<LevelUIManager>();
+
+        public static bool At(Transform place, Component who) => Vector2.Distance(place.position, who.transform.position) < 0.01f;
+
+        /// <summary>Clicks the wombat when the swinging needle is where `when` says; the needle stops there.</summary>
+        public static void StopNeedle(WeightPanel panel, Func<float, bool> when)
+        {
+            Slider needle = Get<Slider>(panel, "_slider");
+            Assert.True(Engine.RunUntil(() => when(needle.value), 5));
+            float value = needle.value;
+            World.Click(Get<Button>(panel, "_wombatButton"));
+            Engine.Step();
+            Assert.Equal(value, needle.value);
         }
 
         public static T Get<T>(object target, string field) => World.Get<T>(target, field);

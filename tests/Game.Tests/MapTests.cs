@@ -21,8 +21,6 @@ namespace Game.Tests
 {
     public class MapTests
     {
-        private const string Tutorial = "chapter1_tutorial", Level1 = "chapter1_level1", Bonus = "chapter1_bonus";
-
         private static void Done(GameSave save, string id, bool expert = false)
         {
             Level(save, id).IsDone = true;
@@ -30,8 +28,6 @@ namespace Game.Tests
         }
 
         private static void Seen(GameSave save, string chapter) => save.Progress[chapter].IsBeginComicsShown = true;
-
-        private static string Text(object target, string field) => World.Get<TMP_Text>(target, field).text;
 
         /// <summary>"open" when the node's play button shows, else its icon: locked, silver, gold.</summary>
         private static string State(string levelId) =>
@@ -44,19 +40,12 @@ namespace Game.Tests
         private static string[] Bubbles() =>
             World.Get<ComicsPageObject>(Comics, "_currentPage").GetComponentsInChildren<ComicsBubbleObject>().Select(b => b.Text.text).ToArray();
 
-        private static void Slide(int direction)
-        {
-            World.Click(World.Get<Button>(World.Find<ChapterSlider>(), direction < 0 ? "_leftButton" : "_rightButton"));
-            Engine.RunSeconds(1);
-        }
-
         [Fact]
         public void J12_FirstVisit_ShowsTheBeginComicsBubbleByBubble_ThenTheFirstLevel()
         {
             World.ToMap();
 
-            SaveManager.Instance.Load();
-            Assert.True(SaveManager.Instance.SaveData.CurrentProfile.CurrentSave.Progress["chapter1"].IsBeginComicsShown);
+            Assert.True(Saved().Progress["chapter1"].IsBeginComicsShown);
             Assert.Equal(new[] { "open", "NodeLocked", "NodeLocked" }, new[] { State(Tutorial), State(Level1), State(Bonus) });
             Assert.Equal("NodeLocked", State("chapter2_tutorial"));
             Assert.True(World.Find<ChapterUIManager>() != null);
@@ -94,12 +83,18 @@ namespace Game.Tests
             Assert.Equal(new[] { "Welcome to Brazil, the zoo's new home." }, Bubbles());
             World.Click(World.Get<Button>(Comics, "_skipButton"));
             Assert.Null(World.Find<ChapterUIManager>());
-            World.NoExceptions();
 
-            // Every level but the bonus ones done: the end comics come once, then the main menu.
-            save = World.ToMap(s => { Seen(s, "chapter1"); Seen(s, "chapter2"); Done(s, Tutorial); Done(s, Level1); Done(s, "chapter2_tutorial"); Done(s, "chapter2_level1"); });
+            // Chapter 2 played too (every level but the bonus ones done): back on the map, the end
+            // comics come once, then the main menu.
+            Done(save, "chapter2_tutorial");
+            Done(save, "chapter2_level1");
+            SaveManager.Instance.Save();
+            World.Find<BackButton>().BackToMenu();
+            World.RunToScene(1);
+            World.Find<MainMenuController>().NewGameClick();
+            World.RunToScene(4);
             Assert.Equal(new[] { "Brazil is won. Thank you for playing!" }, Bubbles());
-            Assert.True(save.Progress["chapter2"].IsEndComicsShown);
+            Assert.True(Saved().Progress["chapter2"].IsEndComicsShown);
             Comics.OnPointerClick(null);
             World.RunToScene(1);
 
@@ -107,7 +102,7 @@ namespace Game.Tests
             World.Find<MainMenuController>().NewGameClick();
             World.RunToScene(4);
             Assert.Null(World.Find<ChapterUIManager>());
-            Slide(-1);
+            World.Slide(-1);
             World.Click(World.Get<Button>(Map, "_endComicsButton"));
             Assert.Equal(new[] { "Australia loves its contact zoo. Next stop: Brazil!" }, Bubbles());
             Comics.OnPointerClick(null);
@@ -124,7 +119,7 @@ namespace Game.Tests
             Assert.Equal("Australia", name.text);
             Assert.False(World.Get<Button>(World.Find<ChapterSlider>(), "_leftButton").gameObject.activeSelf);
 
-            Slide(1);
+            World.Slide(1);
             Assert.Equal("chapter2", GameSettings.CurrentChapter.ID);
             Assert.Equal("Brazil", name.text);
             Assert.Equal(1f, World.Find<ScrollRect>().horizontalNormalizedPosition);
@@ -132,7 +127,7 @@ namespace Game.Tests
             // Chapter 2 is still locked, so its comics can't be replayed yet.
             Assert.False(World.Get<Button>(Map, "_beginComicsButton").gameObject.activeSelf);
 
-            Slide(-1);
+            World.Slide(-1);
             Assert.Equal("chapter1", GameSettings.CurrentChapter.ID);
             Assert.Equal("Australia", name.text);
             Assert.True(World.Get<Button>(Map, "_beginComicsButton").gameObject.activeSelf);
@@ -176,11 +171,11 @@ namespace Game.Tests
             ILevelConfig level = World.Get<ChapterNode>(node, "_nodeParent").LevelConfig;
             ScoreSlider slider = World.Get<ScoreSlider>(results, "_scoreSlider");
             Assert.Equal(new[] { "420", level.ScoreToPassLevel.ToString(), level.ScoreToPassExpertLevel.ToString() },
-                new[] { Text(slider, "_scoreText"), Text(slider, "_silverGoalText"), Text(slider, "_goldGoalText") });
-            Assert.Equal(new[] { "1", "", "", "3" }, World.Get<List<EmotionCounter>>(results, "_emotionCounters").Select(c => Text(c, "_scoreText")));
-            Assert.Equal(new[] { "2", "4", "100", "20", "5", "125" }, new[] { Text(World.Get<ScoreCounter>(results, "_leaveCounter"), "_scoreText"),
-                Text(World.Get<ScoreCounter>(results, "_awaitersCounter"), "_scoreText"), Text(results, "_moneyForLevelText"),
-                Text(results, "_moneyForComboText"), Text(results, "_bonusMoneyText"), Text(results, "_totalMoneyText") });
+                new[] { World.Text(slider, "_scoreText"), World.Text(slider, "_silverGoalText"), World.Text(slider, "_goldGoalText") });
+            Assert.Equal(new[] { "1", "", "", "3" }, World.Get<List<EmotionCounter>>(results, "_emotionCounters").Select(c => World.Text(c, "_scoreText")));
+            Assert.Equal(new[] { "2", "4", "100", "20", "5", "125" }, new[] { World.Text(World.Get<ScoreCounter>(results, "_leaveCounter"), "_scoreText"),
+                World.Text(World.Get<ScoreCounter>(results, "_awaitersCounter"), "_scoreText"), World.Text(results, "_moneyForLevelText"),
+                World.Text(results, "_moneyForComboText"), World.Text(results, "_bonusMoneyText"), World.Text(results, "_totalMoneyText") });
 
             World.Click(World.Get<Button>(results, "_closeButton"));
             Assert.Null(World.Find<LevelResultsPanel>());

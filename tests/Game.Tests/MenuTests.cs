@@ -275,18 +275,26 @@ namespace Game.Tests
         [Fact]
         public void J11_Extras_HiddenInTheStandardEdition_OpenFolderAsksTheFileBrowser()
         {
-            string report = Path.GetTempFileName();
+            string report = Path.GetTempFileName(), path = Environment.GetEnvironmentVariable("PATH"), reported = Environment.GetEnvironmentVariable("EXPLORER_REPORT");
             string stubs = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../../stubs"));
-            Environment.SetEnvironmentVariable("PATH", stubs + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH"));
+            Environment.SetEnvironmentVariable("PATH", stubs + Path.PathSeparator + path);
             Environment.SetEnvironmentVariable("EXPLORER_REPORT", report);
-            BootWithAnnAndBob();
-            Assert.False(World.Get<GameObject>(Menu, "_extraButton").activeSelf);
+            try
+            {
+                BootWithAnnAndBob();
+                Assert.False(World.Get<GameObject>(Menu, "_extraButton").activeSelf);
 
-            Menu.OpenFolder("Extras");
-            Confirm();
+                Menu.OpenFolder("Extras");
+                Confirm();
 
-            string folder = Path.Combine(Path.GetFullPath("."), "Extras").Replace("/", "\\");
-            Assert.True(SpinWait.SpinUntil(() => File.ReadAllText(report).Contains(folder), 10000), "the file browser was not asked");
+                string folder = Path.Combine(Path.GetFullPath("."), "Extras").Replace("/", "\\");
+                Assert.True(SpinWait.SpinUntil(() => File.ReadAllText(report).Contains(folder), 10000), "the file browser was not asked");
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+                Environment.SetEnvironmentVariable("EXPLORER_REPORT", reported);
+            }
             World.NoExceptions();
         }
     }

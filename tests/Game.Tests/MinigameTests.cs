@@ -21,24 +21,39 @@ namespace Game.Tests
 {
     /// <summary>
     /// J26: each minigame served at its station of chapter 1's standard level and played to its
-    /// results. A session is one start of the level, in which the station and its extra slot each
-    /// serve a customer: two sessions play the three results, and the station upgraded.
+    /// results. In each start of the level the station and its extra slot each serve a customer:
+    /// two starts play the three results, and the station upgraded.
     /// </summary>
     public class MinigameTests
     {
         // ---------- the route: shop, customers, the station's service ----------
 
         /// <summary>
-        /// Level 1 started from the shop, where earlier sessions bought the third chair and the
+        /// Level 1 started from the shop, where earlier play bought the third chair and the
         /// station's extra slot, and upgraded the station or not.
         /// </summary>
-        private static void Session(string station, bool upgraded)
+        private static void StartWithStationAndSlot(string station, bool upgraded)
         {
-            Start(s => { Quiet(s); s.ChairSaves["Australia_chair_3"] = false; s.StationSaves[station] = upgraded; s.StationSaves[station + "_ADDITIONAL"] = false; });
-            World.Find<ComicsController>().OnPointerClick(null);
-            DialogController dialog = World.Find<DialogController>();
-            while (dialog.gameObject.activeSelf) dialog.OnPointerClick(null);
+            StartInShop(0, s => { s.ChairSaves["Australia_chair_3"] = false; s.StationSaves[station] = upgraded; s.StationSaves[station + "_ADDITIONAL"] = false; });
             World.Find<StandardLevelController>().StartGame();
+        }
+
+        /// <summary>
+        /// The station's four rounds over two starts of the level: `good` at the station and
+        /// `medium` at its slot; then, upgraded, `bad` at the slot and `upgraded` at the station,
+        /// to `upgradedResult`.
+        /// </summary>
+        private static void Rounds<T>(string station, int index, Action<T> good, Action<T> medium, Action<T> bad,
+            CompleteStates upgradedResult, Action<T> upgraded) where T : MinigamePanel
+        {
+            StartWithStationAndSlot(station, false);
+            Round(index, false, CompleteStates.GOOD, good);
+            Round(index, true, CompleteStates.MEDIUM, medium);
+            World.NoExceptions();
+            StartWithStationAndSlot(station, true);
+            Round(index, true, CompleteStates.BAD, bad);
+            Round(index, false, upgradedResult, upgraded);
+            World.NoExceptions();
         }
 
         private static MainStationPoint Point(IStationConfig station, bool slot) =>
@@ -131,10 +146,6 @@ namespace Game.Tests
             if (result == CompleteStates.BAD) Assert.True(after < mood, $"mood {mood} -> {after}");
         }
 
-        /// <summary>The customer's mood as the time it has left before leaving.</summary>
-        private static float Mood(CustomerController c) => c.MoodTimeLeft + Enumerable.Range(0, (int)c.CurrentMood)
-            .Sum(m => World.Find<StandardLevelController>().GetMoodTime((CustomerMood)m, c.IsVip));
-
         /// <summary>How a player plays each minigame well, for stations on a customer's way.</summary>
         private static void PlayWell(MinigamePanel panel)
         {
@@ -186,38 +197,38 @@ namespace Game.Tests
         [Fact]
         public void J26_Ball_ThrowAtTheHoppingCorgi_HitGood_MissThenHitMedium_TwoMissesBad_UpgradedByClickOneMissStillGood()
         {
-            Session("ball", false);
-            Round<BallPanel>(0, false, CompleteStates.GOOD, p =>
-            {
-                // The corgi hops when its jump clip says so; the ball still finds it.
-                CorgiPawnController corgi = Get<CorgiPawnController>(p, "_pawn");
-                Vector3 at = corgi.transform.position;
-                corgi.SendMessage("OnJumpStart");
-                Engine.RunSeconds(1);
-                corgi.SendMessage("OnJumpEnd");
-                Assert.NotEqual(at, corgi.transform.position);
-                Throw(p, true);
-            });
-            Round<BallPanel>(0, true, CompleteStates.MEDIUM, p =>
-            {
-                Throw(p, false);
-                Reaction("ReactionWrong");
-                Throw(p, true);
-            });
-            World.NoExceptions();
-
-            Session("ball", true);
-            Round<BallPanel>(0, true, CompleteStates.BAD, p => { Throw(p, false); Throw(p, false); });
-            Round<BallPanel>(0, false, CompleteStates.GOOD, p =>
-            {
-                BallInteractionController ball = Get<BallInteractionController>(p, "_ball");
-                Assert.False(Get<Image>(ball, "_arrowObject").enabled);
-                ball.OnBeginDrag(new PointerEventData(null));
-                Assert.False(Get<Image>(ball, "_arrowObject").enabled);
-                Throw(p, false, true);
-                Throw(p, true, true);
-            });
-            World.NoExceptions();
+            Rounds<BallPanel>("ball", 0,
+                p =>
+                {
+                    // The corgi hops when its jump clip says so (straight up, or aside, which is never
+                    // the same twice in a row); the ball still finds it.
+                    CorgiPawnController corgi = Get<CorgiPawnController>(p, "_pawn");
+                    Vector3 at = corgi.transform.position;
+                    for (int jump = 0; corgi.transform.position == at; jump++)
+                    {
+                        Assert.True(jump < 2, "the corgi hops in place");
+                        corgi.SendMessage("OnJumpStart");
+                        Engine.RunSeconds(1);
+                        corgi.SendMessage("OnJumpEnd");
+                    }
+                    Throw(p, true);
+                },
+                p =>
+                {
+                    Throw(p, false);
+                    Reaction("ReactionWrong");
+                    Throw(p, true);
+                },
+                p => { Throw(p, false); Throw(p, false); },
+                CompleteStates.GOOD, p =>
+                {
+                    BallInteractionController ball = Get<BallInteractionController>(p, "_ball");
+                    Assert.False(Get<Image>(ball, "_arrowObject").enabled);
+                    ball.OnBeginDrag(new PointerEventData(null));
+                    Assert.False(Get<Image>(ball, "_arrowObject").enabled);
+                    Throw(p, false, true);
+                    Throw(p, true, true);
+                });
         }
 
         // ---------- Holes ----------
@@ -235,37 +246,33 @@ namespace Game.Tests
         [Fact]
         public void J26_Holes_ClickTheCritter_TwoHitsGood_OneEmptyHoleMedium_TwoBad_UpgradedFewerHoles()
         {
-            Session("holes", false);
-            Round<HolesPanel>(1, false, CompleteStates.GOOD, p =>
-            {
-                Assert.False(Cursor.visible);
-                Assert.Equal(9, p.GetComponentsInChildren<HoleObject>().Length);
-                Whack(p, true);
-                Reaction("ReactionRight");
-                Engine.Step();
-                Image cursor = Get<Image>(p, "_cursor");
-                Assert.Equal(Camera.main.ScreenToWorldPoint(Input.mousePosition).x, cursor.transform.position.x, 3);
-                Whack(p, true);
-                Assert.True(Cursor.visible);
-            });
-            Round<HolesPanel>(1, true, CompleteStates.MEDIUM, p =>
-            {
-                Whack(p, false);
-                Assert.Equal("Play_MinigameWrong", AkSoundEngine.PostedEvents.Last());
-                Reaction("ReactionWrong");
-                Whack(p, true);
-            });
-            World.NoExceptions();
-
-            Session("holes", true);
-            Round<HolesPanel>(1, true, CompleteStates.BAD, p => { Whack(p, false); Whack(p, false); });
-            Round<HolesPanel>(1, false, CompleteStates.GOOD, p =>
-            {
-                Assert.Equal(6, p.GetComponentsInChildren<HoleObject>().Length);
-                Whack(p, true);
-                Whack(p, true);
-            });
-            World.NoExceptions();
+            Rounds<HolesPanel>("holes", 1,
+                p =>
+                {
+                    Assert.False(Cursor.visible);
+                    Assert.Equal(9, p.GetComponentsInChildren<HoleObject>().Length);
+                    Whack(p, true);
+                    Reaction("ReactionRight");
+                    Engine.Step();
+                    Image cursor = Get<Image>(p, "_cursor");
+                    Assert.Equal(Camera.main.ScreenToWorldPoint(Input.mousePosition).x, cursor.transform.position.x, 3);
+                    Whack(p, true);
+                    Assert.True(Cursor.visible);
+                },
+                p =>
+                {
+                    Whack(p, false);
+                    Assert.Equal("Play_MinigameWrong", AkSoundEngine.PostedEvents.Last());
+                    Reaction("ReactionWrong");
+                    Whack(p, true);
+                },
+                p => { Whack(p, false); Whack(p, false); },
+                CompleteStates.GOOD, p =>
+                {
+                    Assert.Equal(6, p.GetComponentsInChildren<HoleObject>().Length);
+                    Whack(p, true);
+                    Whack(p, true);
+                });
         }
 
         // ---------- Image reaction ----------
@@ -296,28 +303,24 @@ namespace Game.Tests
         [Fact]
         public void J26_ImageReaction_HoverPreviewsTheKoala_ClickedPictureGivesItsResult_UpgradedNoScaringPicture()
         {
-            Session("image_reaction", false);
-            Round<ImageReactionPanel>(2, false, CompleteStates.GOOD, p =>
-            {
-                Assert.Equal(new[] { "KoalaCalm", "KoalaHappy", "KoalaScared" }, Faces(p));
-                Pick(p, "KoalaHappy");
-                Assert.Equal("Play_SelectClick", AkSoundEngine.PostedEvents.Last());
-            });
-            Round<ImageReactionPanel>(2, true, CompleteStates.MEDIUM, p => Pick(p, "KoalaCalm"));
-            World.NoExceptions();
-
-            Session("image_reaction", true);
-            Round<ImageReactionPanel>(2, true, CompleteStates.BAD, p =>
-            {
-                Pick(p, "KoalaScared");
-                Assert.Equal("Play_MinigameWrong", AkSoundEngine.PostedEvents.Last());
-            });
-            Round<ImageReactionPanel>(2, false, CompleteStates.MEDIUM, p =>
-            {
-                Assert.Equal(new[] { "KoalaCalm", "KoalaHappy" }, Faces(p));
-                Pick(p, "KoalaCalm");
-            });
-            World.NoExceptions();
+            Rounds<ImageReactionPanel>("image_reaction", 2,
+                p =>
+                {
+                    Assert.Equal(new[] { "KoalaCalm", "KoalaHappy", "KoalaScared" }, Faces(p));
+                    Pick(p, "KoalaHappy");
+                    Assert.Equal("Play_SelectClick", AkSoundEngine.PostedEvents.Last());
+                },
+                p => Pick(p, "KoalaCalm"),
+                p =>
+                {
+                    Pick(p, "KoalaScared");
+                    Assert.Equal("Play_MinigameWrong", AkSoundEngine.PostedEvents.Last());
+                },
+                CompleteStates.MEDIUM, p =>
+                {
+                    Assert.Equal(new[] { "KoalaCalm", "KoalaHappy" }, Faces(p));
+                    Pick(p, "KoalaCalm");
+                });
         }
 
         // ---------- Snap picture ----------
@@ -343,41 +346,37 @@ namespace Game.Tests
         [Fact]
         public void J26_SnapPicture_SnapTheFoxInTheRightPose_FirstGood_AfterAMissMedium_TwoMissesBad_UpgradedDrawsOnlyTheGamesPoses()
         {
-            Session("snap_picture", false);
-            Round<SnapRightPicturePanel>(3, false, CompleteStates.GOOD, p =>
-            {
-                Snap(p, true);
-                Assert.Contains("Play_Photo", AkSoundEngine.PostedEvents);
-            });
-            Round<SnapRightPicturePanel>(3, true, CompleteStates.MEDIUM, p =>
-            {
-                Snap(p, false);
-                Assert.Equal("Play_PhotoFail", AkSoundEngine.PostedEvents.Last());
-                Reaction("ReactionWrong");
-                Snap(p, true);
-            });
-            World.NoExceptions();
-
-            Session("snap_picture", true);
-            Round<SnapRightPicturePanel>(3, true, CompleteStates.BAD, p => { Snap(p, false); Snap(p, false); });
-            Round<SnapRightPicturePanel>(3, false, CompleteStates.GOOD, p =>
-            {
-                SnapObjectController fox = Get<SnapObjectController>(p, "_snapObject");
-                int events = AkSoundEngine.PostedEvents.Count;
-                // Upgraded, the poses drawn stay the game's own, 1 to 4, the right one among them.
-                var poses = new List<int>();
-                for (int clip = 0; clip < 8; clip++)
+            Rounds<SnapRightPicturePanel>("snap_picture", 3,
+                p =>
                 {
-                    Engine.RunSeconds(1);
-                    fox.SendMessage("OnAnimationEnd", fox.GetComponent<Animator>().GetInteger("IdleState"));
-                    poses.Add(fox.GetComponent<Animator>().GetInteger("IdleState"));
-                }
-                Assert.All(poses, pose => Assert.InRange(pose, 1, 4));
-                Assert.Contains(3, poses);
-                Assert.Contains("Play_Fox", AkSoundEngine.PostedEvents.Skip(events));
-                Snap(p, true);
-            });
-            World.NoExceptions();
+                    Snap(p, true);
+                    Assert.Contains("Play_Photo", AkSoundEngine.PostedEvents);
+                },
+                p =>
+                {
+                    Snap(p, false);
+                    Assert.Equal("Play_PhotoFail", AkSoundEngine.PostedEvents.Last());
+                    Reaction("ReactionWrong");
+                    Snap(p, true);
+                },
+                p => { Snap(p, false); Snap(p, false); },
+                CompleteStates.GOOD, p =>
+                {
+                    SnapObjectController fox = Get<SnapObjectController>(p, "_snapObject");
+                    int events = AkSoundEngine.PostedEvents.Count;
+                    // Upgraded, the poses drawn stay the game's own, 1 to 4, the right one among them.
+                    var poses = new List<int>();
+                    for (int clip = 0; clip < 8; clip++)
+                    {
+                        Engine.RunSeconds(1);
+                        fox.SendMessage("OnAnimationEnd", fox.GetComponent<Animator>().GetInteger("IdleState"));
+                        poses.Add(fox.GetComponent<Animator>().GetInteger("IdleState"));
+                    }
+                    Assert.All(poses, pose => Assert.InRange(pose, 1, 4));
+                    Assert.Contains(3, poses);
+                    Assert.Contains("Play_Fox", AkSoundEngine.PostedEvents.Skip(events));
+                    Snap(p, true);
+                });
         }
 
         // ---------- Dressing ----------
@@ -389,30 +388,26 @@ namespace Game.Tests
         [Fact]
         public void J26_TwoFromFour_DressTheMannequinAsThought_BothRightGood_OneWrongMedium_BothWrongBad_UpgradedOneGarmentGiven()
         {
-            Session("two_from_four", false);
-            Round<TwoFromFourPanel>(4, false, CompleteStates.GOOD, p =>
-            {
-                Assert.Equal(4, p.GetComponentsInChildren<SelectWearButton>().Length);
-                int clothes = AkSoundEngine.PostedEvents.Count(e => e == "Play_Clothes");
-                string thought = p.GetComponentInChildren<ClothesThoughtObject>().Image.sprite.name;
-                Wear(p, true, WearType.BODY);
-                Reaction("ReactionRight");
-                Wear(p, true, WearType.NECK);
-                MannequinObject mannequin = Get<MannequinObject>(p, "_mannequin");
-                Assert.Equal(thought, Get<Image>(mannequin, "_bodyWearImage").sprite.name + "And" + Get<Image>(mannequin, "_neckWearImage").sprite.name);
-                Assert.Equal(clothes + 2, AkSoundEngine.PostedEvents.Count(e => e == "Play_Clothes"));
-            });
-            Round<TwoFromFourPanel>(4, true, CompleteStates.MEDIUM, p => { Wear(p, true); Wear(p, false); });
-            World.NoExceptions();
-
-            Session("two_from_four", true);
-            Round<TwoFromFourPanel>(4, true, CompleteStates.BAD, p => { Wear(p, false); Wear(p, false); });
-            Round<TwoFromFourPanel>(4, false, CompleteStates.MEDIUM, p =>
-            {
-                Assert.Equal(2, p.GetComponentsInChildren<SelectWearButton>().Length);
-                Wear(p, false);
-            });
-            World.NoExceptions();
+            Rounds<TwoFromFourPanel>("two_from_four", 4,
+                p =>
+                {
+                    Assert.Equal(4, p.GetComponentsInChildren<SelectWearButton>().Length);
+                    int clothes = AkSoundEngine.PostedEvents.Count(e => e == "Play_Clothes");
+                    string thought = p.GetComponentInChildren<ClothesThoughtObject>().Image.sprite.name;
+                    Wear(p, true, WearType.BODY);
+                    Reaction("ReactionRight");
+                    Wear(p, true, WearType.NECK);
+                    MannequinObject mannequin = Get<MannequinObject>(p, "_mannequin");
+                    Assert.Equal(thought, Get<Image>(mannequin, "_bodyWearImage").sprite.name + "And" + Get<Image>(mannequin, "_neckWearImage").sprite.name);
+                    Assert.Equal(clothes + 2, AkSoundEngine.PostedEvents.Count(e => e == "Play_Clothes"));
+                },
+                p => { Wear(p, true); Wear(p, false); },
+                p => { Wear(p, false); Wear(p, false); },
+                CompleteStates.MEDIUM, p =>
+                {
+                    Assert.Equal(2, p.GetComponentsInChildren<SelectWearButton>().Length);
+                    Wear(p, false);
+                });
         }
 
         // ---------- Unique image ----------
@@ -428,73 +423,54 @@ namespace Game.Tests
         [Fact]
         public void J26_UniqueImage_ClickTheFoodOnTheRingOnce_FirstGood_AfterAPairMedium_TwoPairsBad_UpgradedFewerPictures()
         {
-            Session("unique_image", false);
-            Round<UniqueImagePanel>(5, false, CompleteStates.GOOD, p =>
-            {
-                Assert.Equal(5, p.GetComponentsInChildren<UniqueImageButton>().Length);
-                Quaternion turn = Get<RectTransform>(p, "_buttonContainer").rotation;
-                Engine.RunSeconds(0.5f);
-                Assert.NotEqual(turn, Get<RectTransform>(p, "_buttonContainer").rotation);
-                Pick(p, true);
-                Assert.Equal("Stop_FoodCircle", AkSoundEngine.PostedEvents.Last());
-            });
-            Round<UniqueImagePanel>(5, true, CompleteStates.MEDIUM, p =>
-            {
-                Pick(p, false);
-                Reaction("ReactionMiss");
-                Pick(p, true);
-            });
-            World.NoExceptions();
-
-            Session("unique_image", true);
-            Round<UniqueImagePanel>(5, true, CompleteStates.BAD, p => { Pick(p, false); Pick(p, false); });
-            Round<UniqueImagePanel>(5, false, CompleteStates.GOOD, p =>
-            {
-                Assert.Equal(3, p.GetComponentsInChildren<UniqueImageButton>().Length);
-                Pick(p, true);
-            });
-            World.NoExceptions();
+            Rounds<UniqueImagePanel>("unique_image", 5,
+                p =>
+                {
+                    Assert.Equal(5, p.GetComponentsInChildren<UniqueImageButton>().Length);
+                    Quaternion turn = Get<RectTransform>(p, "_buttonContainer").rotation;
+                    Engine.RunSeconds(0.5f);
+                    Assert.NotEqual(turn, Get<RectTransform>(p, "_buttonContainer").rotation);
+                    Pick(p, true);
+                    Assert.Equal("Stop_FoodCircle", AkSoundEngine.PostedEvents.Last());
+                },
+                p =>
+                {
+                    Pick(p, false);
+                    Reaction("ReactionMiss");
+                    Pick(p, true);
+                },
+                p => { Pick(p, false); Pick(p, false); },
+                CompleteStates.GOOD, p =>
+                {
+                    Assert.Equal(3, p.GetComponentsInChildren<UniqueImageButton>().Length);
+                    Pick(p, true);
+                });
         }
 
         // ---------- Weight ----------
 
-        /// <summary>Clicks the wombat when the swinging needle is where `when` says.</summary>
-        private static void StopNeedle(WeightPanel panel, Func<float, bool> when)
-        {
-            Slider needle = Get<Slider>(panel, "_slider");
-            Assert.True(Engine.RunUntil(() => when(needle.value), 5));
-            float value = needle.value;
-            World.Click(Get<Button>(panel, "_wombatButton"));
-            Engine.Step();
-            Assert.Equal(value, needle.value);
-        }
-
         [Fact]
         public void J26_Weight_StopTheSwingingNeedleNearZero_GoodMediumBad_UpgradedRangesWider()
         {
-            Session("weight", false);
-            Round<WeightPanel>(6, false, CompleteStates.GOOD, p =>
-            {
-                // The help button opens the help again, and it pauses the game until closed.
-                HelpPanel help = Get<HelpPanel>(p, "_helpPanel");
-                World.Click(Get<Button>(p, "_helpButton"));
-                Assert.True(help.gameObject.activeSelf);
-                Assert.Equal(0, Time.timeScale);
-                World.Click(Get<Button>(help, "_closeButton"));
-                Assert.False(help.gameObject.activeSelf);
-                StopNeedle(p, v => Math.Abs(v) < 0.2f);
-            });
-            Round<WeightPanel>(6, true, CompleteStates.MEDIUM, p => StopNeedle(p, v => v > 0.3f && v < 0.5f));
-            World.NoExceptions();
-
-            Session("weight", true);
-            Round<WeightPanel>(6, true, CompleteStates.BAD, p => StopNeedle(p, v => v < -0.6f));
-            Round<WeightPanel>(6, false, CompleteStates.GOOD, p =>
-            {
-                Assert.Equal("WeightScaleUpgraded", Get<Image>(p, "_sliderBackground").sprite.name);
-                StopNeedle(p, v => v > 0.3f && v < 0.5f);
-            });
-            World.NoExceptions();
+            Rounds<WeightPanel>("weight", 6,
+                p =>
+                {
+                    // The help button opens the help again, and it pauses the game until closed.
+                    HelpPanel help = Get<HelpPanel>(p, "_helpPanel");
+                    World.Click(Get<Button>(p, "_helpButton"));
+                    Assert.True(help.gameObject.activeSelf);
+                    Assert.Equal(0, Time.timeScale);
+                    World.Click(Get<Button>(help, "_closeButton"));
+                    Assert.False(help.gameObject.activeSelf);
+                    StopNeedle(p, v => Math.Abs(v) < 0.2f);
+                },
+                p => StopNeedle(p, v => v > 0.3f && v < 0.5f),
+                p => StopNeedle(p, v => v < -0.6f),
+                CompleteStates.GOOD, p =>
+                {
+                    Assert.Equal("WeightScaleUpgraded", Get<Image>(p, "_sliderBackground").sprite.name);
+                    StopNeedle(p, v => v > 0.3f && v < 0.5f);
+                });
         }
     }
 }

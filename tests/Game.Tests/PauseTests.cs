@@ -13,8 +13,6 @@ namespace Game.Tests
 {
     public class PauseTests
     {
-        private static LevelUIManager UI => World.Find<LevelUIManager>();
-
         /// <summary>In the level, the gameplay panel's pause button opens the pause panel.</summary>
         private static GameSettingsPanel Pause()
         {

@@ -31,38 +31,29 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J30_CheatPanel_CtrlAShowsIt_MoneyAddsTenThousandAndReloadsTheMap()
-        {
-            BootWithProfile(new SaveData());
-            CheatPanel cheats = World.Find<CheatPanel>();
-            GameObject canvas = World.Get<GameObject>(cheats, "_buttonCanvas");
-            Assert.False(canvas.activeSelf);
-
-            PressCtrlA();
-            Assert.True(canvas.activeSelf);
-            World.Click(World.Get<Button>(cheats, "_moneyButton"));
-
-            Assert.False(canvas.activeSelf);
-            Assert.Equal(10000, World.SavedData().CurrentProfile.CurrentSave.PlayerSave.Money);
-            World.RunToScene(4);
-            Assert.Contains("MusicMenu", AkSoundEngine.LoadedBanks);
-            World.NoExceptions();
-        }
-
-        [Fact]
-        public void J30_CheatPanel_LevelsOpensEveryLevelOnTheMap_UntilPressedAgain()
+        public void J30_CheatPanel_CtrlAShowsIt_MoneyAddsTenThousandAndReloadsTheMap_LevelsOpensEveryLevelUntilPressedAgain()
         {
             BootWithProfile(new SaveData());
             World.Find<MainMenuController>().NewGameClick();
             World.RunToScene(4);
             CheatPanel cheats = World.Find<CheatPanel>();
+            GameObject canvas = World.Get<GameObject>(cheats, "_buttonCanvas");
+            Assert.False(canvas.activeSelf);
             Assert.Contains(UnityEngine.Object.FindObjectsOfType<ChapterObject>(), node => !World.Get<bool>(node, "_isPlayable"));
+
+            PressCtrlA();
+            Assert.True(canvas.activeSelf);
+            World.Click(World.Get<Button>(cheats, "_moneyButton"));
+            Assert.False(canvas.activeSelf);
+            Assert.Equal(10000, World.SavedData().CurrentProfile.CurrentSave.PlayerSave.Money);
+            World.RunToScene(2);
+            World.RunToScene(4);
+            Assert.Contains("MusicMenu", AkSoundEngine.LoadedBanks);
 
             PressCtrlA();
             World.Click(World.Get<Button>(cheats, "_levelButton"));
             World.RunToScene(2);
             World.RunToScene(4);
-
             Assert.True(GameSettings.IsLevelsCheat);
             Assert.All(UnityEngine.Object.FindObjectsOfType<ChapterObject>(), node => Assert.True(World.Get<bool>(node, "_isPlayable")));
             PressCtrlA();

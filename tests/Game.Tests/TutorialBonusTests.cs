@@ -24,12 +24,10 @@ namespace Game.Tests
     /// <summary>J27 the tutorial and J28 the bonus level of chapter 1, played from the map.</summary>
     public class TutorialBonusTests
     {
-        private const string Tutorial = "chapter1_tutorial", Bonus = "chapter1_bonus";
-
         /// <summary>The finish panel's continue leads back to the map.</summary>
-        private static void ContinueToMap(BaseLevelController level)
+        private static void ContinueToMap()
         {
-            FinishPanel finish = Get<FinishPanel>(Get<LevelUIManager>(level, "_levelUIManager"), "_finishPanel");
+            FinishPanel finish = Get<FinishPanel>(UI, "_finishPanel");
             Assert.True(Engine.RunUntil(() => finish.gameObject.activeSelf, 10));
             World.Click(finish.ContinueButton);
             World.RunToScene(4);
@@ -45,7 +43,7 @@ namespace Game.Tests
             TutorialLevelController level = World.Find<TutorialLevelController>();
             TutorialController tutorial = Get<TutorialController>(level, "_tutorialController");
             TutorialStep[] steps = Get<TutorialStep[]>(tutorial, "_steps");
-            LevelUIManager ui = Get<LevelUIManager>(level, "_levelUIManager");
+            LevelUIManager ui = UI;
             GameTimeSlider timer = ui.TimeSlider;
             var shown = new List<int>();
             var moods = new Dictionary<CustomerController, float>();
@@ -57,7 +55,7 @@ namespace Game.Tests
                 Assert.Equal(1, timer.CurrentTime);
                 foreach (CustomerController x in level.Customers)
                 {
-                    float mood = (int)x.CurrentMood * 1000 + x.MoodTimeLeft;
+                    float mood = Mood(x);
                     Assert.True(mood >= moods.GetValueOrDefault(x, mood));
                     moods[x] = mood;
                 }
@@ -71,12 +69,6 @@ namespace Game.Tests
                 Assert.False(steps[step].gameObject.activeSelf);
                 Assert.Equal(1, Time.timeScale);
             }
-            CustomerController Seated(string config)
-            {
-                CustomerController sat = null;
-                Assert.True(Until(() => (sat = level.Customers.FirstOrDefault(x => x.Config.Name == config && x.CurrentState == States.Sit)) != null));
-                return sat;
-            }
             MainStationPoint feeding = Station(7), weight = Station(6);
             TablePoint table = (TablePoint)level.TablePoint;
             PlayerController keeper() => level.Player;
@@ -84,7 +76,7 @@ namespace Game.Tests
             // No shop: the game starts by itself and the welcome stops it until touched.
             Touch(0);
             Assert.True(Until(() => keeper().IsReady));
-            CustomerController a = Seated("Boy");
+            CustomerController a = Seated("Boy", Track);
             Click(feeding);
             Assert.False(keeper().IsObjectInQueue(feeding));
 
@@ -98,7 +90,7 @@ namespace Game.Tests
             Assert.False(steps[2].gameObject.activeSelf);
 
             // His service brings the second; he goes to the same station, then to the next one.
-            CustomerController b = Seated("Man");
+            CustomerController b = Seated("Man", Track);
             Drag(b, feeding);
             Assert.True(Until(() => b.CurrentState == States.Await && steps[5].gameObject.activeSelf));
             Drag(b, weight);
@@ -108,7 +100,7 @@ namespace Game.Tests
             Touch(6);
 
             // The third, a man too, is the third in a row at the feeding: a combo.
-            CustomerController c = Seated("Boy");
+            CustomerController c = Seated("Boy", Track);
             Drag(c, feeding);
             Click(feeding);
             Touch(8);
@@ -130,19 +122,10 @@ namespace Game.Tests
             LevelSave saved = Level(World.SavedData().CurrentProfile.CurrentSave, Tutorial);
             Assert.True(saved.IsDone);
             Assert.Equal(level.StatisticManager.Score, saved.Score);
-            ContinueToMap(level);
+            ContinueToMap();
             Assert.Equal(saved.IsExpertDone ? "NodeGold" : "NodeSilver", Get<Image>(Node(Tutorial), "_icon").sprite.name);
-            Assert.True(Get<Button>(Node("chapter1_level1"), "_playButton").gameObject.activeSelf);
+            Assert.True(Get<Button>(Node(Level1), "_playButton").gameObject.activeSelf);
             World.NoExceptions();
-        }
-
-        /// <summary>Plays the bonus point's weight round: waits for the needle as `when` says, clicks the wombat.</summary>
-        private static void Weigh(BonusPoint point, Func<float, bool> when)
-        {
-            WeightPanel panel = Get<WeightPanel>(point, "_minigamePanel");
-            Slider needle = Get<Slider>(panel, "_slider");
-            Assert.True(Engine.RunUntil(() => when(needle.value), 5));
-            World.Click(Get<Button>(panel, "_wombatButton"));
         }
 
         [Fact]
@@ -152,15 +135,14 @@ namespace Game.Tests
             World.ToMap(s =>
             {
                 s.Progress["chapter1"].IsBeginComicsShown = s.Progress["chapter2"].IsBeginComicsShown = true;
-                Level(s, Tutorial).IsDone = Level(s, "chapter1_level1").IsDone = true;
+                Level(s, Tutorial).IsDone = Level(s, Level1).IsDone = true;
             });
-            World.Click(Get<Button>(World.Find<ChapterSlider>(), "_leftButton"));
-            Engine.RunSeconds(1);
+            World.Slide(-1);
             World.Click(Get<Button>(Node(Bonus), "_playButton"));
             World.RunToScene(3);
             BonusLevelController level = World.Find<BonusLevelController>();
             BonusPoint point = (BonusPoint)level.BonusPoint;
-            LevelUIManager ui = Get<LevelUIManager>(level, "_levelUIManager");
+            LevelUIManager ui = UI;
 
             // No shop: the keeper takes the bonus point; visitors come and queue there, three at
             // most, each two cells left of and one up from the one before.
@@ -169,8 +151,9 @@ namespace Game.Tests
             List<ICharacter> queue = Get<List<ICharacter>>(point, "_customersQueue");
             var first = (CustomerController)queue[0];
             Assert.True(Engine.RunUntil(() => first.CurrentState == States.Service, 30));
+            WeightPanel panel = Get<WeightPanel>(point, "_minigamePanel");
             // Its minigame opens, on this first visit with its help, which stops the game until closed.
-            HelpPanel help = Get<HelpPanel>(Get<WeightPanel>(point, "_minigamePanel"), "_helpPanel");
+            HelpPanel help = Get<HelpPanel>(panel, "_helpPanel");
             Assert.Equal((true, 0f), (help.gameObject.activeSelf, Time.timeScale));
             World.Click(Get<Button>(help, "_closeButton"));
             Assert.True(Engine.RunUntil(() => queue.Count == 3 && ((CustomerController)queue[2]).CurrentState == States.Queue, 30));
@@ -182,19 +165,18 @@ namespace Game.Tests
             // The head plays the weight game: a good round makes a medium visitor good, 75 points;
             // a bad one makes the next bad, 50 points. Clicks hurry the service.
             Assert.Equal(CustomerMood.MEDIUM, first.CurrentMood);
-            Weigh(point, v => Math.Abs(v) < 0.1f);
+            StopNeedle(panel, v => Math.Abs(v) < 0.1f);
             Assert.True(Engine.RunUntil(() => first.IsService, 5));
             Click(point);
             Assert.True(Engine.RunUntil(() => first.CurrentState == States.Leaving, 2));
             Assert.Equal((CustomerMood.GOOD, 75), (first.CurrentMood, level.StatisticManager.Score));
             var second = (CustomerController)queue[0];
             Assert.True(Engine.RunUntil(() => second.CurrentState == States.Service, 10));
-            Weigh(point, v => Math.Abs(v) > 0.9f);
+            StopNeedle(panel, v => Math.Abs(v) > 0.9f);
             Assert.True(Engine.RunUntil(() => second.CurrentState == States.Leaving, 5));
             Assert.Equal((CustomerMood.BAD, 125), (second.CurrentMood, level.StatisticManager.Score));
 
             // Played on until the timer is over and the last visitor has left: saved as a bonus level.
-            WeightPanel panel = Get<WeightPanel>(point, "_minigamePanel");
             float timerEnd = 0;
             Assert.True(Engine.RunUntil(() =>
             {
@@ -206,7 +188,7 @@ namespace Game.Tests
             Assert.True(timerEnd > 0 && level.Customers.Count == 0);
             LevelSave saved = Level(World.SavedData().CurrentProfile.CurrentSave, Bonus);
             Assert.Equal((true, true, level.StatisticManager.Score), (saved.IsBonus, saved.IsDone, saved.Score));
-            ContinueToMap(level);
+            ContinueToMap();
             Assert.Equal(saved.IsExpertDone ? "NodeGoldAnimal" : "NodeSilverAnimal", Get<Image>(Node(Bonus), "_icon").sprite.name);
             World.NoExceptions();
         }

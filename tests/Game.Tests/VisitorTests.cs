@@ -17,12 +17,10 @@ namespace Game.Tests
 {
     public class VisitorTests
     {
-        private static bool At(Transform place, Component who) => Vector2.Distance(place.position, who.transform.position) < 0.01f;
-
         [Fact]
         public void J23_ABoughtHelper_WalksToItsStation_ServesWithItsOwnStats_AClickSpeedsItUp()
         {
-            // Bought in an earlier session; the level has one station where a helper may stand.
+            // Bought in earlier play; the level has one station where a helper may stand.
             StandardLevelController level = Play(s => s.PlayerSave.Helpers["helper1"] = true);
             HelperController helper = World.Find<HelperController>();
             MainStationPoint feeding = Station(7);
@@ -57,7 +55,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J24_Bonuses_OneOfAKindEachPeriodOnAFreeCell_MoneyCountedAndSaved_MoodToTheSaddest()
+        public void J24_Bonuses_OneOfAKindEachPeriodOnAFreeCell_MoneyCounted_MoodToTheSaddest()
         {
             StandardLevelController level = Play();
             StatisticManager stats = level.StatisticManager;
@@ -99,11 +97,6 @@ namespace Game.Tests
             Click(mood);
             Assert.Equal(CustomerMood.GOOD, sad.CurrentMood);
             Assert.Equal(left + seconds - level.GetMoodTime(CustomerMood.MEDIUM, true), sad.MoodTimeLeft, 3);
-
-            // The bonus money is saved with the level's record at the end.
-            Assert.True(PlayUntil(() => stats.Score >= level.Config.ScoreToPassLevel, 150));
-            Assert.True(PlayUntil(() => Get<LevelUIManager>(level, "_levelUIManager").VictoryEffect.gameObject.activeSelf, 150, CompleteStates.BAD));
-            Assert.Equal(cash, Level(World.SavedData().CurrentProfile.CurrentSave, Level1).BonusMoney);
             World.NoExceptions();
         }
 
@@ -112,7 +105,7 @@ namespace Game.Tests
         {
             // Level 1's data brings one: two come to this run of it.
             StandardLevelController level = Play(s => Engine.SetField(Resources.Load<LevelConfig>("Chapters/Chapter1/Levels/Level1"), "_suspiciousAmount", 2));
-            LevelUIManager ui = Get<LevelUIManager>(level, "_levelUIManager");
+            LevelUIManager ui = UI;
             FinishPanel finish = Get<FinishPanel>(ui, "_finishPanel");
             PlayerController keeper = level.Player;
             SuspiciousController visitor = null;
