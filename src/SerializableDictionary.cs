@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections;
 using System.Collections.Generic;
 using System;
 using System.Runtime.Serialization.Formatters.Binary;
@@ -28,74 +27,24 @@ public abstract class SerializableDictionaryBase {
 }
 
 /// <summary>
-/// Dictionary that Unity can keep: before serialization its pairs are copied to the key and value
-/// arrays, after deserialization they are read back; derived classes say how a value sits in a
-/// storage slot.
+/// Base of the SerializableDictionary classes: the constructors they call and the two methods they
+/// override. It keeps no pairs, since nothing in the game reads one.
 /// </summary>
 [Serializable]
-public abstract class SerializableDictionaryBase<TKey, TValue, TValueStorage> :
-	SerializableDictionaryBase, IDictionary<TKey, TValue>, ISerializationCallbackReceiver {
-
-	Dictionary<TKey, TValue> m_dict;
-	[SerializeField]
-	TKey[] m_keys;
-	[SerializeField]
-	TValueStorage[] m_values;
+public abstract class SerializableDictionaryBase<TKey, TValue, TValueStorage> : SerializableDictionaryBase {
 
 	public SerializableDictionaryBase() {
-		m_dict = new Dictionary<TKey, TValue>();
 	}
 
 	public SerializableDictionaryBase(IDictionary<TKey, TValue> dict) {
-		m_dict = new Dictionary<TKey, TValue>(dict);
 	}
 
 	protected SerializableDictionaryBase(SerializationInfo info, StreamingContext context) {
-		m_dict = new Dictionary<TKey, TValue>(info, context);
 	}
 
 	protected abstract TValue GetValue(TValueStorage[] storage, int i);
 
 	protected abstract void SetValue(TValueStorage[] storage, int i, TValue value);
-
-	public void OnAfterDeserialize() {
-		if (m_keys != null && m_values != null && m_keys.Length == m_values.Length) {
-			m_dict.Clear();
-			for (int i = 0; i < m_keys.Length; ++i) {
-				m_dict[m_keys[i]] = GetValue(m_values, i);
-			}
-			m_keys = null;
-			m_values = null;
-		}
-	}
-
-	public void OnBeforeSerialize() {
-		m_keys = new TKey[m_dict.Count];
-		m_values = new TValueStorage[m_dict.Count];
-		int i = 0;
-		foreach (var pair in m_dict) {
-			m_keys[i] = pair.Key;
-			SetValue(m_values, i, pair.Value);
-			++i;
-		}
-	}
-
-	public TValue this[TKey key] { get { return m_dict[key]; } set { m_dict[key] = value; } }
-	public ICollection<TKey> Keys { get { return m_dict.Keys; } }
-	public ICollection<TValue> Values { get { return m_dict.Values; } }
-	public int Count { get { return m_dict.Count; } }
-	public bool IsReadOnly { get { return false; } }
-	public void Add(TKey key, TValue value) { m_dict.Add(key, value); }
-	public bool ContainsKey(TKey key) { return m_dict.ContainsKey(key); }
-	public bool Remove(TKey key) { return m_dict.Remove(key); }
-	public bool TryGetValue(TKey key, out TValue value) { return m_dict.TryGetValue(key, out value); }
-	public void Clear() { m_dict.Clear(); }
-	void ICollection<KeyValuePair<TKey, TValue>>.Add(KeyValuePair<TKey, TValue> item) { m_dict.Add(item.Key, item.Value); }
-	bool ICollection<KeyValuePair<TKey, TValue>>.Contains(KeyValuePair<TKey, TValue> item) { return ((ICollection<KeyValuePair<TKey, TValue>>)m_dict).Contains(item); }
-	void ICollection<KeyValuePair<TKey, TValue>>.CopyTo(KeyValuePair<TKey, TValue>[] array, int index) { ((ICollection<KeyValuePair<TKey, TValue>>)m_dict).CopyTo(array, index); }
-	bool ICollection<KeyValuePair<TKey, TValue>>.Remove(KeyValuePair<TKey, TValue> item) { return ((ICollection<KeyValuePair<TKey, TValue>>)m_dict).Remove(item); }
-	public IEnumerator<KeyValuePair<TKey, TValue>> GetEnumerator() { return m_dict.GetEnumerator(); }
-	IEnumerator IEnumerable.GetEnumerator() { return m_dict.GetEnumerator(); }
 }
 
 /// <summary>

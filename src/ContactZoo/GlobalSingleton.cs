@@ -21,9 +21,7 @@ namespace ContactZoo
                     _instance = FindObjectOfType<T>();
                     if (_instance == null)
                     {
-                        T prefab = GameSettings.GameConfig != null && GameSettings.GameConfig.Singletones != null
-                            ? GameSettings.GameConfig.Singletones.OfType<T>().FirstOrDefault()
-                            : null;
+                        T prefab = GameSettings.GameConfig.Singletones.OfType<T>().FirstOrDefault();
                         _instance = prefab != null
                             ? Instantiate(prefab)
                             : new GameObject(typeof(T).Name).AddComponent<T>();

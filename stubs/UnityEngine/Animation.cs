@@ -1,5 +1,5 @@
-// Stand-in for Unity: animators keep their parameters and the state played; clips are blank, so no
-// animation event fires by itself (a run sends one with GameObject.SendMessage).
+// Stand-in for Unity: animators keep their bool and int parameters and the state played; clips are
+// blank, so no animation event fires by itself (a run sends one with GameObject.SendMessage).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -7,9 +7,7 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         private readonly Dictionary<string, bool> _bools = new Dictionary<string, bool>();
-        private readonly Dictionary<string, float> _floats = new Dictionary<string, float>();
         private readonly Dictionary<string, int> _ints = new Dictionary<string, int>();
-        private readonly HashSet<string> _triggers = new HashSet<string>();
 
         [SerializeField] private RuntimeAnimatorController m_Controller;
 
@@ -20,17 +18,13 @@ namespace UnityEngine
         public string LastPlayed { get; private set; }
 
         public void SetBool(string name, bool value) => _bools[name] = value;
-        public void SetFloat(string name, float value) => _floats[name] = value;
         public void SetInteger(string name, int value) => _ints[name] = value;
-        public void SetTrigger(string name) => _triggers.Add(name);
-        public void ResetTrigger(string name) => _triggers.Remove(name);
+
+        /// <summary>Not kept: nothing reads a float parameter.</summary>
+        public void SetFloat(string name, float value) { }
 
         public bool GetBool(string name) => _bools.TryGetValue(name, out bool value) && value;
-        public float GetFloat(string name) => _floats.TryGetValue(name, out float value) ? value : 0f;
         public int GetInteger(string name) => _ints.TryGetValue(name, out int value) ? value : 0;
-
-        /// <summary>Whether the trigger is set and not yet reset (for runs and tests to read).</summary>
-        public bool GetTrigger(string name) => _triggers.Contains(name);
 
         public void Play(string stateName) => LastPlayed = stateName;
     }
@@ -50,14 +44,8 @@ namespace UnityEngine
     /// <summary>Legacy animation component: plays a blank default clip.</summary>
     public class Animation : Behaviour
     {
-        public bool isPlaying { get; private set; }
+        public bool Play() => true;
 
-        public bool Play()
-        {
-            isPlaying = true;
-            return true;
-        }
-
-        public void Stop() => isPlaying = false;
+        public void Stop() { }
     }
 }

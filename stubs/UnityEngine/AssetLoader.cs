@@ -146,7 +146,6 @@ namespace UnityEngine
                 if (member is FieldInfo field) field.SetValue(target, value);
                 else ((PropertyInfo)member).SetValue(target, value);
             }
-            (target as ISerializationCallbackReceiver)?.OnAfterDeserialize();
         }
 
         private static MemberInfo FindMember(Type type, string name)

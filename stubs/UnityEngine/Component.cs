@@ -1,5 +1,4 @@
 // Stand-in for Unity: Component, Behaviour and MonoBehaviour (coroutines live in Coroutines.cs and Engine.cs).
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -16,17 +15,7 @@ namespace UnityEngine
         public GameObject gameObject => owner;
         public Transform transform => owner?.transform;
 
-        public string tag
-        {
-            get => owner.tag;
-            set => owner.tag = value;
-        }
-
-        public bool CompareTag(string tag) => owner.CompareTag(tag);
-
         public T GetComponent<T>() => owner.GetComponent<T>();
-        public Component GetComponent(Type type) => owner.GetComponent(type);
-        public T[] GetComponents<T>() => owner.GetComponents<T>();
         public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
         public T GetComponentInChildren<T>(bool includeInactive) => owner.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => owner.GetComponentsInChildren<T>();
@@ -34,8 +23,6 @@ namespace UnityEngine
 
         public void SendMessage(string methodName) => owner.SendMessage(methodName);
         public void SendMessage(string methodName, object value) => owner.SendMessage(methodName, value);
-        public void SendMessage(string methodName, object value, SendMessageOptions options) =>
-            owner.SendMessage(methodName, value, options);
     }
 
     public class Behaviour : Component
@@ -61,7 +48,5 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutine(this, routine);
 
         public void StopCoroutine(Coroutine routine) => Engine.StopCoroutine(this, routine);
-
-        public void StopAllCoroutines() => Engine.StopAllCoroutines(this);
     }
 }

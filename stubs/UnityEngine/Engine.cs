@@ -118,7 +118,6 @@ namespace UnityEngine
         public static void Step()
         {
             Time.frameCount++;
-            Time.unscaledFrameDelta = FrameTime;
             Time.frameDelta = FrameTime * Time.timeScale;
             Time.unscaledTimeD += FrameTime;
             Time.timeD += Time.frameDelta;

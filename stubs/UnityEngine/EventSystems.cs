@@ -14,14 +14,7 @@ namespace UnityEngine.EventSystems
     {
     }
 
-    public abstract class AbstractEventData
-    {
-        public bool used { get; private set; }
-
-        public void Use() => used = true;
-    }
-
-    public class BaseEventData : AbstractEventData
+    public class BaseEventData
     {
         public BaseEventData(EventSystem eventSystem)
         {
@@ -44,14 +37,11 @@ namespace UnityEngine.EventSystems
 
         /// <summary>Pointer position in screen pixels.</summary>
         public Vector2 position { get; set; }
-        public Vector2 delta { get; set; }
         public InputButton button { get; set; }
         /// <summary>The object the pointer is over.</summary>
         public GameObject pointerEnter { get; set; }
-        public GameObject pointerPress { get; set; }
         public GameObject pointerDrag { get; set; }
         public RaycastResult pointerCurrentRaycast { get; set; }
-        public RaycastResult pointerPressRaycast { get; set; }
     }
 
     /// <summary>What a raycast under the pointer found.</summary>

@@ -49,8 +49,6 @@ namespace UnityEngine
             Engine.OnActiveChanged(this, wasActive);
         }
 
-        public bool CompareTag(string tag) => this.tag == tag;
-
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
         public Component AddComponent(Type componentType) => Engine.AddComponent(this, componentType, true);
@@ -62,14 +60,12 @@ namespace UnityEngine
             return default;
         }
 
-        public Component GetComponent(Type type)
+        internal Component GetComponent(Type type)
         {
             foreach (Component c in components)
                 if (type.IsInstanceOfType(c)) return c;
             return null;
         }
-
-        public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
 
@@ -105,7 +101,7 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
 
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        internal void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             bool received = false;
             foreach (Component c in components.ToArray())

@@ -61,19 +61,13 @@ namespace UnityEngine
         }
 
         public static T Instantiate<T>(T original) where T : Object =>
-            (T)Serializer.Instantiate(original, null, false, null, null);
+            (T)Serializer.Instantiate(original, null, false);
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object =>
-            (T)Serializer.Instantiate(original, parent, false, null, null);
+            (T)Serializer.Instantiate(original, parent, false);
 
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object =>
-            (T)Serializer.Instantiate(original, parent, worldPositionStays, null, null);
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-            (T)Serializer.Instantiate(original, null, true, position, rotation);
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
-            (T)Serializer.Instantiate(original, parent, true, position, rotation);
+            (T)Serializer.Instantiate(original, parent, worldPositionStays);
 
         public static T FindObjectOfType<T>() where T : class
         {

@@ -13,23 +13,19 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         [SerializeField] private bool m_IsTrigger;
-        [SerializeField] private Vector2 m_Offset;
 
         public bool isTrigger { get => m_IsTrigger; set => m_IsTrigger = value; }
-        public Vector2 offset { get => m_Offset; set => m_Offset = value; }
 
         internal virtual Vector2 LocalSize => Vector2.one;
 
-        /// <summary>World box: (size, offset) scaled by the transform's lossyScale, around its position; z size 0.</summary>
+        /// <summary>World box: size scaled by the transform's lossyScale, around its position; z size 0.</summary>
         public Bounds bounds
         {
             get
             {
                 Vector3 scale = transform.lossyScale;
-                Vector3 position = transform.position;
                 Vector2 size = LocalSize;
-                Vector3 center = new Vector3(position.x + offset.x * scale.x, position.y + offset.y * scale.y, position.z);
-                return new Bounds(center, new Vector3(Math.Abs(size.x * scale.x), Math.Abs(size.y * scale.y), 0f));
+                return new Bounds(transform.position, new Vector3(Math.Abs(size.x * scale.x), Math.Abs(size.y * scale.y), 0f));
             }
         }
 
@@ -73,12 +69,6 @@ namespace UnityEngine
         FreezePosition = 3,
         FreezeRotation = 4,
         FreezeAll = 7,
-    }
-
-    public enum ForceMode2D
-    {
-        Force = 0,
-        Impulse = 1,
     }
 
     /// <summary>
@@ -132,12 +122,11 @@ namespace UnityEngine
             set => transform.rotation = Quaternion.Euler(0f, 0f, value);
         }
 
-        /// <summary>Force: applied over the next fixed step. Impulse: changes velocity at once.</summary>
-        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
+        /// <summary>Applied over the next fixed step.</summary>
+        public void AddForce(Vector2 force)
         {
             if (m_BodyType != RigidbodyType2D.Dynamic) return;
-            if (mode == ForceMode2D.Impulse) velocity += force / mass;
-            else _force += force;
+            _force += force;
         }
 
         internal void Step(float dt, Vector2 gravity)
@@ -160,28 +149,19 @@ namespace UnityEngine
     /// <summary>A contact as seen from one of the two objects: `collider` is the other one.</summary>
     public class Collision2D
     {
-        public Collision2D(Collider2D collider, Collider2D otherCollider)
+        public Collision2D(Collider2D collider)
         {
             this.collider = collider;
-            this.otherCollider = otherCollider;
         }
 
         /// <summary>The other object's collider.</summary>
         public Collider2D collider { get; }
-        /// <summary>The receiving object's own collider.</summary>
-        public Collider2D otherCollider { get; }
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
-        public Rigidbody2D rigidbody => collider.attachedRigidbody;
     }
 
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public Vector2 point { get; internal set; }
-        public float distance { get; internal set; }
-        public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody2D rigidbody => collider != null ? collider.attachedRigidbody : null;
 
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
@@ -199,8 +179,6 @@ namespace UnityEngine
             IgnoredLayers[layer1, layer2] = ignore;
             IgnoredLayers[layer2, layer1] = ignore;
         }
-
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) => IgnoredLayers[layer1, layer2];
 
         /// <summary>
         /// The enabled colliders (triggers included) on active objects whose layer is in layerMask and
@@ -222,7 +200,7 @@ namespace UnityEngine
                 Bounds b = collider.bounds;
                 if (Overlap(origin - half, origin + half, b.min, b.max))
                 {
-                    hits.Add(new RaycastHit2D { collider = collider, point = origin, distance = 0f });
+                    hits.Add(new RaycastHit2D { collider = collider });
                 }
             }
             return hits.ToArray();
@@ -270,9 +248,9 @@ namespace UnityEngine
             foreach ((Collider2D a, Collider2D b) in began)
             {
                 if (a != null && b != null)
-                    a.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(b, a), SendMessageOptions.DontRequireReceiver);
+                    a.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(b), SendMessageOptions.DontRequireReceiver);
                 if (a != null && b != null)
-                    b.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(a, b), SendMessageOptions.DontRequireReceiver);
+                    b.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(a), SendMessageOptions.DontRequireReceiver);
             }
         }
 

@@ -46,11 +46,10 @@ namespace UnityEngine
     {
     }
 
+    /// <summary>Plays nothing.</summary>
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
+        public void Play() { }
+        public void Stop() { }
     }
 }

@@ -7,13 +7,7 @@ namespace UnityEngine
 {
     public static class Resources
     {
-        private static string _root = Path.Combine(AppContext.BaseDirectory, "Resources");
-
-        public static string Root
-        {
-            get => _root;
-            set { _root = value; AssetLoader.Reset(); }
-        }
+        public static string Root { get; } = Path.Combine(AppContext.BaseDirectory, "Resources");
 
         public static Object Load(string path) => AssetLoader.Load(path);
 

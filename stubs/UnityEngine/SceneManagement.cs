@@ -34,8 +34,6 @@ namespace UnityEngine.SceneManagement
         internal Scene(SceneData data) { this.data = data; }
 
         public int buildIndex => data?.buildIndex ?? -1;
-        public string name => data?.name;
-        public bool isLoaded => data != null && data.isLoaded;
     }
 
     public static class SceneManager
@@ -84,12 +82,5 @@ namespace UnityEngine.SceneManagement
         }
 
         public static Scene GetActiveScene() => new Scene(Engine.activeScene);
-
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (scene.data == null || !scene.data.isLoaded) return false;
-            Engine.activeScene = scene.data;
-            return true;
-        }
     }
 }

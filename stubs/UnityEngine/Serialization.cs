@@ -1,6 +1,7 @@
 // Stand-in for Unity: what Unity's serialization gives the scripts. Instantiate clones a whole object
 // tree with its serialized field values (references inside the tree re-pointed to the copy), and
-// serialized references that nothing set are filled with blank placeholders (DESIGN point 7).
+// serialized references that nothing set are filled with blank placeholders, as a scene would hold
+// them (the README gives the rule).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,13 +11,6 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
-    // Told before an object's fields are copied out and after they are read in (Instantiate, assets).
-    public interface ISerializationCallbackReceiver
-    {
-        void OnBeforeSerialize();
-        void OnAfterDeserialize();
-    }
-
     internal static class Serializer
     {
         private static readonly Assembly engineAssembly = typeof(Object).Assembly;
@@ -43,7 +37,7 @@ namespace UnityEngine
 
         // ---------- Instantiate ----------
 
-        internal static Object Instantiate(Object original, Transform parent, bool worldPositionStays, Vector3? position, Quaternion? rotation)
+        internal static Object Instantiate(Object original, Transform parent, bool worldPositionStays)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             if (original is ScriptableObject so)
@@ -69,13 +63,7 @@ namespace UnityEngine
                         CopyFields(from, pair.Value, map, !IsOwnType(from.GetType()));
                 clone.name = source.name + "(Clone)";
                 Transform t = clone.transform;
-                if (position.HasValue)
-                {
-                    if (parent != null) t.SetParent(parent, false);
-                    t.position = position.Value;
-                    t.rotation = rotation ?? Quaternion.identity;
-                }
-                else if (parent == null || worldPositionStays)
+                if (parent == null || worldPositionStays)
                 {
                     t.position = source.transform.position;
                     t.rotation = source.transform.rotation;
@@ -123,7 +111,6 @@ namespace UnityEngine
         // Own types copy their serialized fields; engine types (Image, Animator...) copy all their state.
         private static void CopyFields(object from, object to, Dictionary<Object, Object> map, bool allFields)
         {
-            (from as ISerializationCallbackReceiver)?.OnBeforeSerialize();
             foreach (FieldInfo f in FieldsOf(from.GetType()))
             {
                 if (f.IsStatic || f.IsLiteral) continue;
@@ -132,7 +119,6 @@ namespace UnityEngine
                 object value = CopyValue(f.GetValue(from), map, 0);
                 if (value != Skip) f.SetValue(to, value);
             }
-            (to as ISerializationCallbackReceiver)?.OnAfterDeserialize();
         }
 
         // What Unity would serialize in a field of an own type.
@@ -189,7 +175,6 @@ namespace UnityEngine
                 object copy = t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) == null
                     ? RuntimeHelpers.GetUninitializedObject(t)
                     : Activator.CreateInstance(t, true);
-                (value as ISerializationCallbackReceiver)?.OnBeforeSerialize();
                 for (Type bt = t; bt != null && bt != typeof(object) && bt != typeof(ValueType); bt = bt.BaseType)
                     foreach (FieldInfo f in bt.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
@@ -197,7 +182,6 @@ namespace UnityEngine
                         object v = CopyValue(f.GetValue(value), map, depth + 1);
                         if (v != Skip) f.SetValue(copy, v);
                     }
-                (copy as ISerializationCallbackReceiver)?.OnAfterDeserialize();
                 return copy;
             }
             return Skip;

@@ -4,15 +4,13 @@ namespace UnityEngine
     public static class Time
     {
         internal static double timeD, unscaledTimeD;
-        internal static float frameDelta, unscaledFrameDelta;
+        internal static float frameDelta;
         internal static bool inFixedStep;
         private static float _timeScale = 1f;
 
         public static float time => (float)timeD;
         public static float deltaTime => inFixedStep ? fixedDeltaTime : frameDelta;
         public static float unscaledTime => (float)unscaledTimeD;
-        public static float unscaledDeltaTime => unscaledFrameDelta;
-        public static float realtimeSinceStartup => (float)unscaledTimeD;
         public static int frameCount { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
 
@@ -25,7 +23,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             timeD = unscaledTimeD = 0;
-            frameDelta = unscaledFrameDelta = 0f;
+            frameDelta = 0f;
             inFixedStep = false;
             _timeScale = 1f;
             frameCount = 0;

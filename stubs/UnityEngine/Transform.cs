@@ -58,12 +58,6 @@ namespace UnityEngine
             set => SetParent(value, true);
         }
 
-        public Transform root => parentTransform == null ? this : parentTransform.root;
-
-        public int childCount => children.Count;
-
-        public Transform GetChild(int index) => children[index];
-
         public Transform Find(string n)
         {
             Transform current = this;
@@ -76,20 +70,6 @@ namespace UnityEngine
                 current = next;
             }
             return current;
-        }
-
-        public void SetAsLastSibling()
-        {
-            if (parentTransform == null) return;
-            parentTransform.children.Remove(this);
-            parentTransform.children.Add(this);
-        }
-
-        public void SetSiblingIndex(int index)
-        {
-            if (parentTransform == null) return;
-            parentTransform.children.Remove(this);
-            parentTransform.children.Insert(System.Math.Clamp(index, 0, parentTransform.children.Count), this);
         }
 
         public void SetParent(Transform p) => SetParent(p, true);
@@ -134,7 +114,6 @@ namespace UnityEngine
         public enum Axis { Horizontal = 0, Vertical = 1 }
 
         public Vector2 sizeDelta { get; set; }
-        public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
 
         // As in Unity when the anchors meet at the parent's pivot: the anchored position is the local position.
         public Vector2 anchoredPosition
@@ -142,8 +121,6 @@ namespace UnityEngine
             get => new Vector2(localPosition.x, localPosition.y);
             set => localPosition = new Vector3(value.x, value.y, localPosition.z);
         }
-
-        public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
 
         public void SetSizeWithCurrentAnchors(Axis axis, float size)
         {
@@ -155,7 +132,6 @@ namespace UnityEngine
         internal void CopyRectFrom(RectTransform other)
         {
             sizeDelta = other.sizeDelta;
-            pivot = other.pivot;
         }
     }
 }

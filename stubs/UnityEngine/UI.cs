@@ -10,10 +10,8 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         [SerializeField] private Color m_Color = Color.white;
-        [SerializeField] private bool m_RaycastTarget = true;
 
         public virtual Color color { get => m_Color; set => m_Color = value; }
-        public virtual bool raycastTarget { get => m_RaycastTarget; set => m_RaycastTarget = value; }
         public RectTransform rectTransform => transform as RectTransform;
     }
 
@@ -37,16 +35,10 @@ namespace UnityEngine.UI
     [System.Serializable]
     public struct ColorBlock
     {
-        public Color normalColor { get; set; }
-        public Color highlightedColor { get; set; }
-        public Color pressedColor { get; set; }
         public Color disabledColor { get; set; }
 
         public static ColorBlock defaultColorBlock => new ColorBlock
         {
-            normalColor = new Color(1f, 1f, 1f, 1f),
-            highlightedColor = new Color(0.9607843f, 0.9607843f, 0.9607843f, 1f),
-            pressedColor = new Color(0.78431374f, 0.78431374f, 0.78431374f, 1f),
             disabledColor = new Color(0.78431374f, 0.78431374f, 0.78431374f, 0.5019608f),
         };
     }
@@ -117,7 +109,7 @@ namespace UnityEngine.UI
             set
             {
                 m_MinValue = value;
-                Set(m_Value, true);
+                Set(m_Value);
             }
         }
 
@@ -127,7 +119,7 @@ namespace UnityEngine.UI
             set
             {
                 m_MaxValue = value;
-                Set(m_Value, true);
+                Set(m_Value);
             }
         }
 
@@ -135,17 +127,15 @@ namespace UnityEngine.UI
         public float value
         {
             get => m_Value;
-            set => Set(value, true);
+            set => Set(value);
         }
 
-        public void SetValueWithoutNotify(float input) => Set(input, false);
-
-        private void Set(float input, bool notify)
+        private void Set(float input)
         {
             float clamped = Mathf.Clamp(input, m_MinValue, m_MaxValue);
             if (m_Value == clamped) return;
             m_Value = clamped;
-            if (notify) _onValueChanged.Invoke(clamped);
+            _onValueChanged.Invoke(clamped);
         }
     }
 

@@ -1,16 +1,10 @@
-using UnityEngine;
-
 namespace ContactZoo.Configs
 {
     /// <summary>
-    /// What every walking character's config gives: its name key, animations, speed and stats.
+    /// A walking character's config. No caller uses one through this interface; ICustomerConfig,
+    /// which derives from it, names the members.
     /// </summary>
     public interface ICharacterConfig
     {
-        string Name { get; }
-        RuntimeAnimatorController AnimatorController { get; }
-        ICharacterStats Stats { get; }
-        float VerticalOffset { get; }
-        float BaseSpeed { get; }
     }
 }

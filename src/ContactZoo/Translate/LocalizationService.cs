@@ -29,7 +29,7 @@ namespace ContactZoo.Translate
             }
 
             string text;
-            return key != null && _texts.TryGetValue(key, out text) ? text : null;
+            return _texts.TryGetValue(key, out text) ? text : null;
         }
 
         private void LoadTable()

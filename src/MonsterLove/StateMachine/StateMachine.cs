@@ -17,7 +17,7 @@ namespace MonsterLove.StateMachine
 		private StateMapping _currentState;
 		private StateMapping _destination;
 
-		public StateMachine(StateMachineRunner engine, MonoBehaviour component)
+		public StateMachine(MonoBehaviour component)
 		{
 			_component = component;
 

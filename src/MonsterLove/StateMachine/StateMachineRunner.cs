@@ -13,7 +13,7 @@ namespace MonsterLove.StateMachine
 
 		public StateMachine<T> Initialize<T>(MonoBehaviour component) where T : struct, IConvertible, IComparable
 		{
-			StateMachine<T> fsm = new StateMachine<T>(this, component);
+			StateMachine<T> fsm = new StateMachine<T>(component);
 			_stateMachineList.Add(fsm);
 			return fsm;
 		}
