@@ -7,10 +7,8 @@ namespace UnityEngine
     /// </summary>
     public class Camera : Behaviour
     {
-        [SerializeField] private bool m_Orthographic = true;
         [SerializeField] private float m_OrthographicSize = 5f;
 
-        public bool orthographic { get => m_Orthographic; set => m_Orthographic = value; }
         public float orthographicSize { get => m_OrthographicSize; set => m_OrthographicSize = value; }
 
         /// <summary>Width / height of the screen.</summary>
