@@ -148,7 +148,7 @@ namespace UnityEngine
             }
         }
 
-        private static MemberInfo FindMember(Type type, string name)
+        internal static MemberInfo FindMember(Type type, string name)
         {
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
             for (Type t = type; t != null; t = t.BaseType)

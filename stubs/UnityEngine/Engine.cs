@@ -155,16 +155,9 @@ namespace UnityEngine
 
         public static void SetField(object target, string field, object value)
         {
-            for (Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f == null) continue;
-                if (value != null && !f.FieldType.IsInstanceOfType(value) && value is IConvertible)
-                    value = f.FieldType.IsEnum ? Enum.ToObject(f.FieldType, value) : Convert.ChangeType(value, f.FieldType);
-                f.SetValue(target, value);
-                return;
-            }
-            throw new ArgumentException($"{target.GetType().FullName} has no field {field}");
+            if (!(AssetLoader.FindMember(target.GetType(), field) is FieldInfo f))
+                throw new ArgumentException($"{target.GetType().FullName} has no field {field}");
+            f.SetValue(target, value);
         }
 
         public static void SetFocus(bool hasFocus)

@@ -94,13 +94,8 @@ namespace Game.Tests
         /// </summary>
         private static MinigamePanel Serve(CustomerController c, MainStationPoint point)
         {
-            Input.mousePosition = Camera.main.WorldToScreenPoint(point.transform.position);
-            var pointer = new PointerEventData(null) { position = Input.mousePosition, pointerDrag = c.gameObject };
-            c.OnBeginDrag(pointer);
-            c.OnDrag(pointer);
-            point.OnDrop(pointer);
-            c.OnEndDrag(pointer);
-            point.OnPointerClick(pointer);
+            Drag(c, point);
+            Click(point);
             var visited = SaveManager.Instance.SaveData.CurrentProfile.VisitedStations;
             int seen = visited.Count;
             Assert.True(Engine.RunUntil(() => c.CurrentState == States.Service, 30), "no service at " + point.name);

@@ -243,7 +243,8 @@ namespace ContactZoo.Menu
         }
 
         /// <summary>
-        /// Keeps the label and the stored current profile name in step with the current profile, which may be the renamed one, before saving.
+        /// Keeps the label and the stored current profile name in step with the current profile,
+        /// which may be the renamed one, before saving.
         /// </summary>
         private void OnProfileRename(ProfileSave profileSave)
         {
