@@ -6,7 +6,8 @@ namespace UnityEngine
     /// <summary>
     /// A run presses and releases keys between frames with SetKey. As in Unity, input is read at the
     /// start of a frame: a release made now shows as "up" during the next frame only (the frame whose
-    /// Time.frameCount is one more than now). No run presses a mouse button, so none is ever down.
+    /// Time.frameCount is one more than now), and a press of the left button (KeyCode.Mouse0) shows as
+    /// "down" the same way.
     /// </summary>
     public static class Input
     {
@@ -26,7 +27,8 @@ namespace UnityEngine
         public static bool GetKeyUp(KeyCode key) =>
             Keys.TryGetValue(key, out ButtonState state) && !state.Held && Time.frameCount == state.ChangedAtFrame + 1;
 
-        public static bool GetMouseButtonDown(int button) => false;
+        public static bool GetMouseButtonDown(int button) =>
+            Keys.TryGetValue(KeyCode.Mouse0 + button, out ButtonState state) && state.Held && Time.frameCount == state.ChangedAtFrame + 1;
 
         /// <summary>Presses (true) or releases (false) a key.</summary>
         public static void SetKey(KeyCode key, bool pressed)
@@ -57,5 +59,6 @@ namespace UnityEngine
         LeftControl = 306,
         RightCommand = 309,
         LeftCommand = 310,
+        Mouse0 = 323,
     }
 }

@@ -88,6 +88,18 @@ namespace Game.Tests
 
             Assert.Equal("Play_MenuMusic", AkSoundEngine.PostedEvents[AkSoundEngine.PostedEvents.Count - 1]);
             Assert.True(World.Find<CreateProfilePanel>().gameObject.activeSelf);
+
+            int Clicks() => AkSoundEngine.PostedEvents.Count(e => e == "PlayerClick");
+            Engine.Run(3);
+            Assert.Equal(0, Clicks());
+            for (int press = 1; press <= 2; press++)
+            {
+                Input.SetKey(KeyCode.Mouse0, true);
+                Engine.Run(3);
+                Assert.Equal(press, Clicks());
+                Input.SetKey(KeyCode.Mouse0, false);
+                Engine.Step();
+            }
             World.NoExceptions();
         }
 
