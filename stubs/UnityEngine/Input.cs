@@ -24,11 +24,13 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) => Keys.TryGetValue(key, out ButtonState state) && state.Held;
 
-        public static bool GetKeyUp(KeyCode key) =>
-            Keys.TryGetValue(key, out ButtonState state) && !state.Held && Time.frameCount == state.ChangedAtFrame + 1;
+        public static bool GetKeyUp(KeyCode key) => ChangedLastFrame(key, false);
 
-        public static bool GetMouseButtonDown(int button) =>
-            Keys.TryGetValue(KeyCode.Mouse0 + button, out ButtonState state) && state.Held && Time.frameCount == state.ChangedAtFrame + 1;
+        public static bool GetMouseButtonDown(int button) => ChangedLastFrame(KeyCode.Mouse0 + button, true);
+
+        /// <summary>Whether the key was pressed (held = true) or released (false) just before this frame.</summary>
+        private static bool ChangedLastFrame(KeyCode key, bool held) =>
+            Keys.TryGetValue(key, out ButtonState state) && state.Held == held && Time.frameCount == state.ChangedAtFrame + 1;
 
         /// <summary>Presses (true) or releases (false) a key.</summary>
         public static void SetKey(KeyCode key, bool pressed)
