@@ -148,6 +148,7 @@ namespace Game.Tests
             // most, each two cells left of and one up from the one before.
             Assert.True(Engine.RunUntil(() => level.Player != null && level.Player.IsReady, 30));
             Assert.Same(level.Player, point.Player);
+            Assert.True(Engine.RunUntil(() => level.Player.CurrentPoint == (ILevelPoint)point, 1));
             List<ICharacter> queue = Get<List<ICharacter>>(point, "_customersQueue");
             var first = (CustomerController)queue[0];
             Assert.True(Engine.RunUntil(() => first.CurrentState == States.Service, 30));

@@ -100,9 +100,9 @@ namespace ContactZoo.Characters
 
 		private void SetDirectToLevelPoint(ILevelPoint point, Action onArriveCallback)
 		{
-			// Queued only while another player holds the point; when the point is free nothing
-			// happens, and the caller's callback never runs.
-			if (point.LevelObject.PlayerStandPosition != null && point.Player != null)
+			// Sent only while no other player holds the point, which the check tests again; when
+			// it is held nothing happens, and the caller's callback never runs.
+			if (point.LevelObject.PlayerStandPosition != null && point.Player == null)
 			{
 				QueuePoint queueStruct = new QueuePoint
 				{
