@@ -137,8 +137,14 @@ namespace Game.Tests
 
             // Talked round (the success chance set to 1 here), it turns into a customer on its
             // chair, who is served and leaves, and the level ends.
+            // With the keeper's service raised a level, the talk is 10 % shorter.
             Engine.SetField(GameSettings.GameConfig, "_suspiciousSuccessChance", 1f);
+            ((PlayerStats)keeper.Stats).SetServiceLevel(1);
             Click(visitor);
+            Assert.True(Engine.RunUntil(() => keeper.IsService, 30));
+            start = Time.time;
+            Assert.True(Engine.RunUntil(() => !keeper.IsService, 3));
+            Assert.InRange(Time.time - start, 1.3f, 1.4f);
             Assert.True(Engine.RunUntil(() => visitor == null, 30));
             CustomerController customer = level.Customers.Single();
             Assert.Equal((States.Sit, chair), (customer.CurrentState, (IChairPoint)customer.CurrentLevelPoint));

@@ -140,9 +140,9 @@ namespace ContactZoo.Characters
         {
             float rollValue = UnityEngine.Random.value;
             float currentTime = 0;
-            // A higher service coefficient shortens the talk. For example, 0.25 gives 1.5 / 0.75 =
-            // 2 seconds. A coefficient of 1 divides by zero.
-            float tryTime = 1.5f / (1 - _levelController.Player.Stats.ServiceCoefficient);
+            // A higher service coefficient shortens the talk. For example, 0.25 gives 1.5 × 0.75 =
+            // 1.125 seconds.
+            float tryTime = 1.5f * (1 - _levelController.Player.Stats.ServiceCoefficient);
             _levelController.Player.SetService(true);
             _suspiciousTimer.Toggle(true);
             while (currentTime < tryTime)
