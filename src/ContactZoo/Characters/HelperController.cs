@@ -71,12 +71,14 @@ namespace ContactZoo.Characters
                 if(CurrentPoint != null)
                 {
                     // The old point is released at departure, but the new one is claimed only on
-                    // arrival, so another player can take it during the walk.
+                    // arrival, so another player can take it during the walk; then the helper
+                    // does not take it.
                     CurrentPoint.SetPlayer(null);
                 }
                 WalkToPoint(point.LevelObject.PlayerStandPosition.position, () =>
                 {
-                    point.SetPlayer(this);
+                    if(!point.SetPlayer(this))
+                        return;
                     CurrentPoint = point;
 
                     // Reaching a queued point removes it from the pending list.
@@ -124,13 +126,14 @@ namespace ContactZoo.Characters
             _animator.SetBool(ANIMATOR_IS_CONVERSATING_STR, isService);
 
             // When service ends, the most recently queued point is handled first. It is visited
-            // only if a customer is still there, and otherwise it is dropped without trying
-            // earlier ones.
-            if(!isService && _pointsToVisit.Count > 0)
+            // only if a customer is still there, and otherwise it is dropped and the next most
+            // recent one is tried.
+            while(!isService && _pointsToVisit.Count > 0)
             {
                 if(_pointsToVisit[_pointsToVisit.Count - 1].Customer != null)
                 {
                     SetToLevelPoint(_pointsToVisit[_pointsToVisit.Count - 1]);
+                    break;
                 }
                 else
                 {
