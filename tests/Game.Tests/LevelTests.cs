@@ -143,6 +143,43 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void J21_AHiddenWish_TheKeeperFindsItOut_ARiseCountsEachMoodsOwnTime()
+        {
+            // Here every visitor's wish is hidden: the keeper, sent to one, finds it out in 3 s
+            // less the man's 10 %.
+            StandardLevelController level = Play(s => Engine.SetField(Resources.Load<ContactZoo.Configs.LevelConfig>("Chapters/Chapter1/Levels/Level1"), "_customerNoWish", 1f));
+            CustomerController man = Seated("Man");
+            Assert.Equal(WishType.UNKNOWN, man.CurrentWishType);
+            Click(man);
+            Assert.True(Engine.RunUntil(() => level.Player.IsService, 30));
+            float start = Time.time;
+            Assert.True(Engine.RunUntil(() => !level.Player.IsService, 5));
+            Assert.InRange(Time.time - start, 2.65f, 2.75f);
+            Assert.Equal((WishType.STATION, man.CurrentStationWish.Icon), (man.CurrentWishType, Get<Image>(man.UI, "_wishImage").sprite));
+
+            // From a full medium mood, a good mood's time and half a perfect one's make him perfect with that half.
+            float Full(CustomerMood m) => level.GetMoodTime(m, man.IsVip);
+            while (man.CurrentMood > CustomerMood.MEDIUM) man.DecreaseMoodTime(man.MoodTimeLeft);
+            man.IncreaseMoodTime(Full(CustomerMood.MEDIUM) - man.MoodTimeLeft + Full(CustomerMood.GOOD) + Full(CustomerMood.PERFECT) / 2);
+            Assert.Equal(CustomerMood.PERFECT, man.CurrentMood);
+            Assert.Equal(Full(CustomerMood.PERFECT) / 2, man.MoodTimeLeft, 3);
+            World.NoExceptions();
+        }
+
+        [Fact]
+        public void J21_AVisitorWaitingForTheTable_WhoseMoodRunsOut_LeavesThoughAPlaceFrees()
+        {
+            StandardLevelController level = Play();
+            Assert.True(PlayUntil(() => level.Customers.Any(c => c.CurrentState == States.AwaitTableService), 300, CompleteStates.GOOD, false));
+            CustomerController waiting = level.Customers.Single(c => c.CurrentState == States.AwaitTableService);
+            while (waiting.CurrentState != States.Leaving) waiting.DecreaseMoodTime(waiting.MoodTimeLeft);
+            CustomerController last = Get<List<ICharacter>>(level.TablePoint, "_customersQueue").Cast<CustomerController>().Last();
+            while (last.CurrentState != States.Leaving) last.DecreaseMoodTime(last.MoodTimeLeft);
+            Assert.True(Engine.RunUntil(() => waiting == null, 30));
+            World.NoExceptions();
+        }
+
+        [Fact]
         public void J22_LevelEnd_Victory_FinishPanelValues_RecordAndMoneySaved_ContinueToTheMapWithTheNextLevelOpen()
         {
             // An earlier try failed with 100 points and three combos (30 money, not paid then).

@@ -370,9 +370,9 @@ namespace ContactZoo.Characters
         }
 
         /// <summary>
-        /// Adds time and carries any overflow into higher moods. Example with a mood time of 8: 4
-        /// left plus 10 gives 14, so the mood rises and 6 is carried over. At PERFECT the time is
-        /// clamped to full and the loop stops.
+        /// Adds time and carries any overflow into higher moods, each measured by its own mood
+        /// time. Example with mood times of 8: 4 left plus 10 gives 14, so the mood rises and 6 is
+        /// carried over. At PERFECT the time is clamped to full and the loop stops.
         /// </summary>
         public void IncreaseMoodTime(float val)
         {
@@ -381,12 +381,13 @@ namespace ContactZoo.Characters
             float newTimeVal = MoodTimeLeft + val;
             while (newTimeVal > nextMoodTime)
             {
-                // Re-read each pass, because the previous pass may have raised the mood.
+                // The time of the mood reached so far, which the overflow is measured against.
                 nextMoodTime = _levelController.GetMoodTime(CurrentMood, IsVip);
                 if (CurrentMood != CustomerMood.PERFECT)
                 {
                     newTimeVal -= nextMoodTime;
                     SetMood(GameSettings.GetNextMood(CurrentMood), false);
+                    nextMoodTime = _levelController.GetMoodTime(CurrentMood, IsVip);
                 }
                 else
                 {
@@ -681,6 +682,7 @@ namespace ContactZoo.Characters
                     CurrentLevelPoint.CustomerLeaving();
                     CurrentLevelPoint = null;
                 }
+                tableLevelController.TablePoint.OnQueueChange -= OnTableAwaitEnds;
             }
             else
             {
@@ -985,10 +987,9 @@ namespace ContactZoo.Characters
 
         private IEnumerator FiguringOutCoroutine()
         {
-            // Both service coefficients shorten the time by dividing by (1 − c). Example: base 2,
-            // player 0.2, visitor 0.5 gives 2 / 0.8 / 0.5 = 5 s. Each coefficient must stay below
-            // 1 for a finite positive time.
-            float timeToFiguringOut = GameSettings.GameConfig.BaseFigureOutWishTime / (1f - _levelController.Player.Stats.ServiceCoefficient) / (1f - Stats.ServiceCoefficient);
+            // Both service coefficients shorten the time by multiplying by (1 − c). Example: base 2,
+            // player 0.2, visitor 0.5 gives 2 × 0.8 × 0.5 = 0.8 s.
+            float timeToFiguringOut = GameSettings.GameConfig.BaseFigureOutWishTime * (1f - _levelController.Player.Stats.ServiceCoefficient) * (1f - Stats.ServiceCoefficient);
             float currentTime = 0f;
             // Mood is frozen and the player marked busy for the whole reveal.
             StopMoodDecrease();

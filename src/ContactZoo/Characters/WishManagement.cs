@@ -101,11 +101,11 @@ namespace ContactZoo.Characters
                                             .GroupBy(x => x.StationConfig)
                                             .Select(x => x.First()).Select(x => x.StationConfig).Take(1).ToList();
                 }
-                // A roll at or below CustomerNoWishChance gives a STATION wish and anything above
-                // it gives LEAVE. For example, a chance of 0.3 makes about 30% of these customers
-                // want a station.
+                // A roll at or below CustomerNoWishChance hides the wish (UNKNOWN, found out by the
+                // player) and anything above it shows the STATION wish. For example, a chance of
+                // 0.3 hides about 30% of these customers' wishes.
                 bool isRandomWish = Random.value <= GameSettings.CurrentLevel.CustomerNoWishChance;
-                CurrentWishType = isRandomWish ? WishType.STATION : WishType.LEAVE;
+                CurrentWishType = isRandomWish ? WishType.UNKNOWN : WishType.STATION;
             }
             else
             {
