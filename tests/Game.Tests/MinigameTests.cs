@@ -162,13 +162,24 @@ namespace Game.Tests
         private static void Reaction(string sprite) =>
             Assert.Contains(Object.FindObjectsOfType<MinigameResult>(), r => r.GetComponent<Image>().sprite.name == sprite);
 
+        /// <summary>Follows the pop-up until it goes: it fades in and out by small steps and grows to its end size.</summary>
+        private static void PopUp(string sprite)
+        {
+            MinigameResult popUp = Object.FindObjectsOfType<MinigameResult>().Single(r => r.GetComponent<Image>().sprite.name == sprite);
+            var alphas = new List<float>();
+            float scale = 0;
+            for (; popUp != null; Engine.Step()) { alphas.Add(popUp.GetComponent<Image>().color.a); scale = popUp.transform.localScale.x; }
+            Assert.All(alphas.Zip(alphas.Skip(1), (a, b) => Math.Abs(b - a)), step => Assert.InRange(step, 0, 0.3f));
+            Assert.Equal(Get<float>(popUp, "_endSize"), scale, 2);
+        }
+
         // ---------- Ball ----------
 
         /// <summary>
         /// Throws the ball at the corgi or away from it, pulling the ball back and letting go, or
         /// clicking the panel where it should fly when upgraded; runs until it hits or misses.
         /// </summary>
-        private static void Throw(BallPanel panel, bool atCorgi, bool click = false)
+        private static void Throw(BallPanel panel, bool atCorgi, bool click = false, bool regrab = false)
         {
             BallInteractionController ball = Get<BallInteractionController>(panel, "_ball");
             Vector2 from = OnScreen(ball), to = atCorgi ? OnScreen(Get<CorgiPawnController>(panel, "_pawn")) : from + Vector2.down * 100;
@@ -183,6 +194,17 @@ namespace Game.Tests
                 Assert.True(Get<Image>(ball, "_arrowObject").enabled);
                 ball.OnDrag(new PointerEventData(null) { position = from - (to - from) });
                 ball.OnEndDrag(new PointerEventData(null) { position = from - (to - from) });
+            }
+            if (regrab)
+            {
+                // Grabbed again in flight and let go toward the corgi, the ball flies on as thrown.
+                Engine.Step();
+                Quaternion aim = ball.transform.rotation;
+                Vector2 at = OnScreen(ball), corgi = OnScreen(Get<CorgiPawnController>(panel, "_pawn"));
+                ball.OnBeginDrag(new PointerEventData(null) { position = at });
+                ball.OnDrag(new PointerEventData(null) { position = at - (corgi - at) });
+                ball.OnEndDrag(new PointerEventData(null) { position = at - (corgi - at) });
+                Assert.Equal(aim, ball.transform.rotation);
             }
             Assert.Equal("Play_BallThrow", AkSoundEngine.PostedEvents.Skip(events).Single());
             Assert.True(Engine.RunUntil(() => !ball.IsMoving || ball.GetComponent<Rigidbody2D>().bodyType == RigidbodyType2D.Static, 3));
@@ -210,8 +232,8 @@ namespace Game.Tests
                 },
                 p =>
                 {
-                    Throw(p, false);
-                    Reaction("ReactionWrong");
+                    Throw(p, false, regrab: true);
+                    PopUp("ReactionWrong");
                     Throw(p, true);
                 },
                 p => { Throw(p, false); Throw(p, false); },
@@ -241,9 +263,19 @@ namespace Game.Tests
         [Fact]
         public void J26_Holes_ClickTheCritter_TwoHitsGood_OneEmptyHoleMedium_TwoBad_UpgradedFewerHoles()
         {
+            // Played at 75 frames a second, where the sign's fading steps need not land on one half.
+            Engine.FrameTime = 1f / 75;
+            try { Holes(); } finally { Engine.FrameTime = 1f / 60; }
+        }
+
+        private static void Holes()
+        {
             Rounds<HolesPanel>("holes", 1,
                 p =>
                 {
+                    // The critter squeaks as its sign fades in.
+                    Engine.RunSeconds(1);
+                    Assert.Contains("Play_Fenek", AkSoundEngine.PostedEvents);
                     Assert.False(Cursor.visible);
                     Assert.Equal(9, p.GetComponentsInChildren<HoleObject>().Length);
                     Whack(p, true);

@@ -113,7 +113,7 @@ namespace ContactZoo.Minigames {
 
 
 		public void OnDrag(PointerEventData eventData) {
-			if (!_isUpgraded) {
+			if (!_isUpgraded && !IsMoving) {
 				// The drag vector points from the pointer back to where the drag began, so pulling
 				// down aims the ball up.
 				Vector2 dragVector = _startDragPosition - eventData.position;
@@ -125,7 +125,7 @@ namespace ContactZoo.Minigames {
 		}
 
 		public void OnEndDrag(PointerEventData eventData) {
-			if (!_isUpgraded) {
+			if (!_isUpgraded && !IsMoving) {
 				Vector2 arrowPos = _arrowObject.rectTransform.anchoredPosition;
 				_arrowObject.enabled = false;
 				_collider.isTrigger = false;

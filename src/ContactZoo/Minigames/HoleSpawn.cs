@@ -111,12 +111,12 @@ namespace ContactZoo.Minigames
             {
                 currentTime += Time.deltaTime;
 
-                _image.color = new Color(1f, 1f, 1f, Mathf.SmoothStep(startAlpha, endAlpha, currentTime));
+                _image.color = new Color(1f, 1f, 1f, Mathf.SmoothStep(startAlpha, endAlpha, currentTime / time));
 
                 // The sound can play only during the fade-in, and at most once per fade.
                 if (endAlpha > 0f)
                 {
-                    if (Mathf.Approximately(_image.color.a, 0.5f) && !isSoundPlayed)
+                    if (_image.color.a >= 0.5f && !isSoundPlayed)
                     {
                         GlobalSingleton<WwiseAudioControlService>.Instance
                         .TriggerEvent("Play_Fenek");

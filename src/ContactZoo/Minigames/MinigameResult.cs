@@ -99,7 +99,7 @@ namespace ContactZoo.Minigames
             {
                 currentTime += Time.deltaTime;
 
-                currentScale = Mathf.SmoothStep(from, to, currentTime);
+                currentScale = Mathf.SmoothStep(from, to, currentTime / time);
 
                 gameObject.transform.localScale = new Vector3(currentScale, currentScale, currentScale);
 
@@ -115,7 +115,7 @@ namespace ContactZoo.Minigames
             {
                 currentTime += Time.deltaTime;
 
-                _image.color = new Color(1f, 1f, 1f, Mathf.SmoothStep(startAlpha, endAlpha, currentTime));
+                _image.color = new Color(1f, 1f, 1f, Mathf.SmoothStep(startAlpha, endAlpha, currentTime / time));
 
                 yield return null;
             }
