@@ -13,6 +13,9 @@ namespace ContactZoo.Saving
     {        
         private const string SAVE_DATA_NAME = "SaveData";
 
+        // Built once each: a serializer made with extra types is not cached by the runtime.
+        private static XmlSerializer _loadSerializer, _saveSerializer;
+
         public SaveData Load()
         {
             // A missing key or empty string falls through to a fresh SaveData.
@@ -25,7 +28,7 @@ namespace ContactZoo.Saving
                     typeof(LevelSave)
                 };
 
-                var serializer = new XmlSerializer(typeof(SaveData), types);
+                var serializer = _loadSerializer ?? (_loadSerializer = new XmlSerializer(typeof(SaveData), types));
                 SaveData save;
                 try
                 {
@@ -51,8 +54,9 @@ namespace ContactZoo.Saving
                         }
                     }
                 }
-                catch
+                catch (Exception e)
                 {
+                    Debug.LogException(e);
                     save = new SaveData();
                 }
                 // Must follow loading, because CurrentProfile is not serialized and is rebuilt
@@ -72,7 +76,7 @@ namespace ContactZoo.Saving
                     typeof(LevelSave),
                     typeof(ProfileSave)
                 };
-            var serializer = new XmlSerializer(typeof(SaveData), types);
+            var serializer = _saveSerializer ?? (_saveSerializer = new XmlSerializer(typeof(SaveData), types));
 
             using (StringWriter writer = new StringWriter())
             {

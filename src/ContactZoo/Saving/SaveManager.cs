@@ -123,7 +123,7 @@ namespace ContactZoo.Saving {
         /// </summary>
         public void DeleteSave() {
             if ( SaveData == null ) {
-                SaveData = new SaveData();
+                Load();
             }
             SaveData.ResetSaveGameData();
 
