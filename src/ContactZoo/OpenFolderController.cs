@@ -68,7 +68,7 @@ namespace ContactZoo
 
             try
             {
-                Process.Start("explorer", winPath);
+                Process.Start("explorer", (openInsidesOfFolder ? "" : "/select,") + winPath); // /select, reveals a file instead of opening it
             }
             catch (Win32Exception e)
             {

@@ -68,6 +68,7 @@ namespace ContactZoo.Minigames {
 				_animator.SetInteger(ANIMATOR_VAR, _jumpDirection);
 			} else {
 				int newDirection = Random.value > 0.75f ? JUMP_VAL : IDLE_VAL;
+				_jumpDirection = JUMP_VAL;
 				_animator.SetInteger(ANIMATOR_VAR, newDirection);
 			}
 			if (_jumpCoroutine != null) {
@@ -149,12 +150,10 @@ namespace ContactZoo.Minigames {
 					// Length is held at or above _minJumpLength, with an upper bound taken from
 					// the distance to the parent edge.
 					return Mathf.Clamp(length, _minJumpLength, 
-						Mathf.Abs(_parentRect.sizeDelta.x * 0.5f + _parentRect.anchoredPosition.x +
-						_rectTransform.position.x));
+						Mathf.Abs(_parentRect.sizeDelta.x * 0.5f + _rectTransform.anchoredPosition.x));
 				case JUMP_RIGHT_VAL:
 					return Mathf.Clamp(length, _minJumpLength,
-						Mathf.Abs(_parentRect.sizeDelta.x * 0.5f + _parentRect.anchoredPosition.x -
-						_rectTransform.position.x));
+						Mathf.Abs(_parentRect.sizeDelta.x * 0.5f - _rectTransform.anchoredPosition.x));
 				default:
 					return 0f;
 			}

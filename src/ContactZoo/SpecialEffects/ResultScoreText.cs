@@ -47,9 +47,7 @@ namespace ContactZoo.SpecialEffects
             while (currentTime < time)
             {
                 currentTime += Time.deltaTime;
-                // SmoothStep is fed elapsed seconds, so the fade finishes in one second whatever
-                // _timeToFade is; the loop still runs for _timeToFade.
-                _textColor.a = Mathf.SmoothStep(startAlpha, endAlpha, currentTime);
+                _textColor.a = Mathf.SmoothStep(startAlpha, endAlpha, currentTime / time);
                 _textComponent.color = _textColor;
                 yield return null;
             }
@@ -68,8 +66,8 @@ namespace ContactZoo.SpecialEffects
             while (currentTime < time)
             {
                 currentTime += Time.deltaTime;
-                float currentPositionX = Mathf.SmoothStep(startPosition.x, endPosition.x, currentTime);
-                float currentPositionY = Mathf.SmoothStep(startPosition.y, endPosition.y, currentTime);
+                float currentPositionX = Mathf.SmoothStep(startPosition.x, endPosition.x, currentTime / time);
+                float currentPositionY = Mathf.SmoothStep(startPosition.y, endPosition.y, currentTime / time);
                 transform.position = new Vector2(currentPositionX, currentPositionY);
                 yield return null;
             }
