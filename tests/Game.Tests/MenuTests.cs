@@ -213,6 +213,13 @@ namespace Game.Tests
             Assert.Equal(0.8f, World.SavedData().MusicValue);
             World.Click(World.Get<VolumeButton>(settings, "_soundButton").GetComponent<Button>());
             Assert.Equal(0.3f, AkSoundEngine.Rtpc["SoundLevel"]);
+
+            // Set up again, a click still switches once.
+            bool? on = null;
+            VolumeButton music = World.Get<VolumeButton>(settings, "_musicButton");
+            music.Init(true, v => on = v);
+            World.Click(music.GetComponent<Button>());
+            Assert.False(on);
             World.NoExceptions();
         }
 

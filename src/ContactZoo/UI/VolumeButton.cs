@@ -32,6 +32,7 @@ namespace ContactZoo.UI
             Toggle();
             _onSwitchCallback = onSwitchCallback;
             _button = GetComponent<Button>();
+            _button.onClick.RemoveListener(Toggle);
             _button.onClick.AddListener(Toggle);
         }
 
