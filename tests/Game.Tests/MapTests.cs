@@ -161,6 +161,7 @@ namespace Game.Tests
                 (t.IsDone, t.Score, t.CustomersLeft, t.CustomersWait, t.MoneyForPassing, t.MoneyForCombo, t.BonusMoney) = (true, 420, 2, 4, 100, 20, 5);
                 t.CustomersServed[CustomerMood.PERFECT] = 3;
                 t.CustomersServed[CustomerMood.BAD] = 1;
+                Level(s, Level1).IsDone = true;
             });
             ChapterObject node = Node(Tutorial);
             node.OnPointerEnter(null);
@@ -172,13 +173,18 @@ namespace Game.Tests
             ScoreSlider slider = World.Get<ScoreSlider>(results, "_scoreSlider");
             Assert.Equal(new[] { "420", level.ScoreToPassLevel.ToString(), level.ScoreToPassExpertLevel.ToString() },
                 new[] { World.Text(slider, "_scoreText"), World.Text(slider, "_silverGoalText"), World.Text(slider, "_goldGoalText") });
-            Assert.Equal(new[] { "1", "", "", "3" }, World.Get<List<EmotionCounter>>(results, "_emotionCounters").Select(c => World.Text(c, "_scoreText")));
+            Assert.Equal(new[] { "1", "0", "0", "3" }, World.Get<List<EmotionCounter>>(results, "_emotionCounters").Select(c => World.Text(c, "_scoreText")));
             Assert.Equal(new[] { "2", "4", "100", "20", "5", "125" }, new[] { World.Text(World.Get<ScoreCounter>(results, "_leaveCounter"), "_scoreText"),
                 World.Text(World.Get<ScoreCounter>(results, "_awaitersCounter"), "_scoreText"), World.Text(results, "_moneyForLevelText"),
                 World.Text(results, "_moneyForComboText"), World.Text(results, "_bonusMoneyText"), World.Text(results, "_totalMoneyText") });
 
             World.Click(World.Get<Button>(results, "_closeButton"));
             Assert.Null(World.Find<LevelResultsPanel>());
+            // A done level that served none counts none.
+            Node(Level1).OnPointerEnter(null);
+            World.Click(World.Get<Button>(Node(Level1), "_playButton"));
+            Assert.All(World.Get<List<EmotionCounter>>(results, "_emotionCounters"), c => Assert.Equal("0", World.Text(c, "_scoreText")));
+            World.Click(World.Get<Button>(results, "_closeButton"));
             World.Click(World.Get<Button>(node, "_playButton"));
             World.Click(World.Get<Button>(World.Find<LevelResultsPanel>(), "_replayButton"));
             Assert.Equal(Tutorial, GameSettings.CurrentLevel.ID);

@@ -65,10 +65,7 @@ namespace ContactZoo.UI
             SettingScores(save.Score);
             foreach (var counter in _emotionCounters)
             {
-                if (save.CustomersServed.ContainsKey(counter.Mood))
-                {
-                    counter.SetScore(save.CustomersServed[counter.Mood]);
-                }
+                counter.SetScore(save.CustomersServed.ContainsKey(counter.Mood) ? save.CustomersServed[counter.Mood] : 0);
             }
             _leaveCounter.SetScore(save.CustomersLeft);
             _awaitersCounter.SetScore(save.CustomersWait);
