@@ -190,6 +190,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void J22_VictoryClickedBeforeItFades_StopsTheFireworks()
+        {
+            Play();
+            // As on a pass, the victory shows; the player clicks it at once.
+            UI.VictoryEffect.gameObject.SetActive(true);
+            Engine.Step();
+            Click(UI.VictoryEffect);
+            Assert.Equal("Stop_Fireworks", AkSoundEngine.PostedEvents.Last(e => e.EndsWith("_Fireworks")));
+            World.NoExceptions();
+        }
+
+        [Fact]
         public void SaveLevelData_AFailedRunPaysNothing_AndKeepsABetterRecord_ReplayLoadsTheLevelAgain()
         {
             // An earlier try failed with 600 points.

@@ -31,6 +31,12 @@ namespace ContactZoo.UI
 
         public void OnPointerClick(PointerEventData eventData)
         {
+            // A click before the fade point still stops the fireworks.
+            if (_isSoundPlaying)
+            {
+                _isSoundPlaying = false;
+                WwiseAudioControlService.Instance.TriggerEvent("Stop_Fireworks");
+            }
             gameObject.SetActive(false);
         }
 
