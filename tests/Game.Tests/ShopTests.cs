@@ -48,6 +48,10 @@ namespace Game.Tests
             Assert.True(World.Find<StartupUIController>().gameObject.activeSelf);
             Assert.Equal(19, Object.FindObjectsOfType<UpgradeButton>().Length);
             Assert.Equal("Play_AustraliaMusic", AkSoundEngine.PostedEvents.Last(e => e.StartsWith("Play_") && e.EndsWith("Music")));
+            // Another dialog on the same controller starts from its first speech.
+            dialog.gameObject.SetActive(true);
+            dialog.Init(GameSettings.CurrentLevel.Dialog, true, false);
+            Assert.Equal("Welcome to our contact zoo!", Text(left));
             World.NoExceptions();
 
             // Seen before: the dialog's skip button ends it at once.
@@ -102,6 +106,17 @@ namespace Game.Tests
             Assert.DoesNotContain(Object.FindObjectsOfType<UpgradeButton>(), b => b.ParentObject == station);
             Assert.Equal(new[] { false }, Affordable());
             Assert.Equal(3, AkSoundEngine.PostedEvents.Count(e => e == "Play_Upgrade"));
+
+            // Money earned and the shop set up again, twice: the buttons are on, the keeper, its
+            // button and the helper are made once, and no button listens to the money once gone.
+            level.AddMoney(1000);
+            World.Find<StartupUIController>().SetupUpgradeButtons(level.LevelPoints);
+            World.Find<StartupUIController>().SetupUpgradeButtons(level.LevelPoints);
+            Assert.Equal(new[] { true }, Affordable());
+            Assert.Equal((1, 1), (Object.FindObjectsOfType<PlayerUpgradeButton>().Length, Object.FindObjectsOfType<HelperPawn>().Length));
+            level.StartGame();
+            Engine.Step();
+            Assert.DoesNotContain(Get<System.Delegate>(level, "OnMoneyChange").GetInvocationList(), d => d.Target is UpgradeButton);
             World.NoExceptions();
         }
 
@@ -114,7 +129,9 @@ namespace Game.Tests
             CharacterUpgradePanel panel = World.Find<CharacterUpgradePanel>();
             Assert.True(panel.gameObject.activeSelf);
 
-            foreach (string button in new[] { "_speedButton", "_speedButton", "_speedButton", "_moodButton", "_moneyButton", "_serviceButton" })
+            World.Click(Get<CharacterUpgradeButton>(panel, "_speedButton").Button);
+            Assert.Equal("300", Text(Get<CharacterUpgradeButton>(panel, "_speedButton")));
+            foreach (string button in new[] { "_speedButton", "_speedButton", "_moodButton", "_moneyButton", "_serviceButton" })
                 World.Click(Get<CharacterUpgradeButton>(panel, button).Button);
             Assert.Equal(3, Get<Slider>(panel, "_speedSlider").value);
             Assert.Equal(2000 - 150 - 300 - 450 - 300 - 400 - 300, level.PlayerMoney);
@@ -127,6 +144,21 @@ namespace Game.Tests
             PlayerSave saved = Saved().PlayerSave;
             Assert.Equal(new[] { 100, 3, 1, 1, 1 }, new[] { saved.Money, saved.SpeedLevel, saved.MoodLevel, saved.MoneyLevel, saved.ServiceLevel });
             Assert.Null(World.Find<StartupUIController>());
+            World.NoExceptions();
+        }
+
+        [Fact]
+        public void J19_KeeperUpgrades_OffWhilePoor_OnOnceTheMoneyIsThere()
+        {
+            StartInShop(100);
+            Button open = World.Find<PlayerUpgradeButton>().GetComponent<Button>();
+            World.Click(open);
+            CharacterUpgradePanel panel = World.Find<CharacterUpgradePanel>();
+            Assert.False(Get<CharacterUpgradeButton>(panel, "_speedButton").Button.interactable);
+            panel.Toggle(false);
+            World.Find<StandardLevelController>().AddMoney(1000);
+            World.Click(open);
+            Assert.True(Get<CharacterUpgradeButton>(panel, "_speedButton").Button.interactable);
             World.NoExceptions();
         }
 

@@ -92,6 +92,11 @@ namespace ContactZoo.UI
 			// being bought.
 			Singleton<BaseLevelController>.Instance.Buy(GameSettings.GameConfig.UpgradeSpeedPrices[_playerStats.WalkLevel]);
 			_playerStats.SetWalkLevel(_playerStats.WalkLevel + 1);
+			if (!_playerStats.IsWalkLevelMax)
+			{
+				// The label shows the price of the next level.
+				_speedButton.Init(GameSettings.GameConfig.UpgradeSpeedPrices[_playerStats.WalkLevel]);
+			}
 			CheckButtons();
 			// The button is re-anchored after the level change so it follows the slider to the
 			// next step.
@@ -124,8 +129,7 @@ namespace ContactZoo.UI
 		}
 
 		/// <summary>
-		/// Only ever turns buttons non-interactable. A button greyed out for lack of money does not
-		/// come back on here if money rises later.
+		/// Greys out the buttons the player cannot afford and turns the affordable ones back on.
 		/// </summary>
 		private void CheckButtons()
 		{
@@ -134,36 +138,36 @@ namespace ContactZoo.UI
 			{
 				_speedButton.SetMaxLevel();
 			}
-			else if (GameSettings.GameConfig.UpgradeSpeedPrices[_playerStats.WalkLevel] > Singleton<BaseLevelController>.Instance.PlayerMoney)
+			else
 			{
-				_speedButton.Button.interactable = false;
+				_speedButton.Button.interactable = GameSettings.GameConfig.UpgradeSpeedPrices[_playerStats.WalkLevel] <= Singleton<BaseLevelController>.Instance.PlayerMoney;
 			}
 
 			if (_playerStats.IsMoodLevelMax)
 			{
 				_moodButton.SetMaxLevel();
 			}
-			else if (GameSettings.GameConfig.UpgradeMoodPrice > Singleton<BaseLevelController>.Instance.PlayerMoney)
+			else
 			{
-				_moodButton.Button.interactable = false;
+				_moodButton.Button.interactable = GameSettings.GameConfig.UpgradeMoodPrice <= Singleton<BaseLevelController>.Instance.PlayerMoney;
 			}
 
 			if (_playerStats.IsMoneyLevelMax)
 			{
 				_moneyButton.SetMaxLevel();
 			}
-			else if (GameSettings.GameConfig.UpgradeMoneyPrice > Singleton<BaseLevelController>.Instance.PlayerMoney)
+			else
 			{
-				_moneyButton.Button.interactable = false;
+				_moneyButton.Button.interactable = GameSettings.GameConfig.UpgradeMoneyPrice <= Singleton<BaseLevelController>.Instance.PlayerMoney;
 			}
 
 			if (_playerStats.IsServiceLevelMax)
 			{
 				_serviceButton.SetMaxLevel();
 			}
-			else if (GameSettings.GameConfig.UpgradeServicePrice > Singleton<BaseLevelController>.Instance.PlayerMoney)
+			else
 			{
-				_serviceButton.Button.interactable = false;
+				_serviceButton.Button.interactable = GameSettings.GameConfig.UpgradeServicePrice <= Singleton<BaseLevelController>.Instance.PlayerMoney;
 			}
 		}
 	}

@@ -33,8 +33,11 @@ namespace ContactZoo.UI
 		{
 			_config = config;
 			_isEndDialog = isEndDialog;
+			_nextSpeechIndex = 0;
+			GlobalSingleton<WwiseAudioControlService>.Instance.TriggerMusicEvent(
+				GameSettings.GameConfig.CutSceneMusic);
 			// The first speech is shown right away. An empty Speeches list ends the dialogue
-			// during Init, before the cutscene music starts.
+			// during Init, after the cutscene music started, so the chapter music returns.
 			NextSpeech();
 			if (canSkipDialog)
 			{
@@ -54,8 +57,6 @@ namespace ContactZoo.UI
 					skipButton.gameObject.SetActive(false);
 				}
 			}
-			GlobalSingleton<WwiseAudioControlService>.Instance.TriggerMusicEvent(
-				GameSettings.GameConfig.CutSceneMusic);
 		}
 
 		private void NextSpeech()

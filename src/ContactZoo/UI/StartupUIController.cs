@@ -144,9 +144,9 @@ namespace ContactZoo.UI
             }
 
             // Only a StandardLevelController has a table and station points, so other controllers
-            // get no player pawn, player button or helpers.
+            // get no player pawn, player button or helpers; a repeated call keeps those it made.
             StandardLevelController playerLevelController = _levelController as StandardLevelController;
-            if (playerLevelController != null)
+            if (playerLevelController != null && _playerPawn == null)
             {
                 _playerPawn = Instantiate(_playerPawnPrefab, playerLevelController.transform);
                 // The pawn is raised 1.7 world units above the stand point, while the button below
@@ -192,6 +192,7 @@ namespace ContactZoo.UI
             if (_playerPawn != null)
             {
                 Destroy(_playerPawn.gameObject);
+                _playerPawn = null;
             }
 
             if (_helperPawns != null && _helperPawns.Count > 0)

@@ -73,10 +73,12 @@ namespace ContactZoo.UI
             ParentObject = parentObject;
             _levelController = levelController;
             _price = price;
-            // Only affordable buttons subscribe to money changes. A button that is too expensive
-            // stays disabled and never turns back on.
+            // Only affordable buttons subscribe to money changes, once. A button that is too
+            // expensive stays disabled until an Init finds it affordable.
+            _levelController.OnMoneyChange -= OnMoneyChange;
             if (price <= _levelController.PlayerMoney)
             {
+                _button.interactable = true;
                 _button.onClick.AddListener(OnClick);
 
                 _levelController.OnMoneyChange += OnMoneyChange;
