@@ -84,7 +84,7 @@ namespace ContactZoo.UI
 			while (currentTime < totalTime)
 			{
 				_scrollRect.horizontalNormalizedPosition =
-					Mathf.MoveTowards(_currentPosition, position, currentTime / totalTime);
+					Mathf.Lerp(_currentPosition, position, currentTime / totalTime);
 				currentTime += Time.deltaTime;
 				yield return null;
 			}

@@ -52,6 +52,7 @@ namespace ContactZoo.UI
             }
 
             _animator.SetBool(IS_OPEN_VAR, show);
+            IsOpened = show;
         }
 
         /// <summary>
