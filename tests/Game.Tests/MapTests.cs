@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using ContactZoo;
 using ContactZoo.Chapter;
 using ContactZoo.Configs;
@@ -108,6 +109,40 @@ namespace Game.Tests
             Comics.OnPointerClick(null);
             Assert.Null(World.Find<ChapterUIManager>());
             Assert.Equal(4, SceneManager.GetActiveScene().buildIndex);
+            World.NoExceptions();
+        }
+
+        [Fact]
+        public void J12_ALevelAfterADoneAndAnUndoneLevel_IsOpenWhicheverTheMapMeetsFirst()
+        {
+            // The bonus follows both the done tutorial and the undone level 1, in either order.
+            foreach (bool doneFirst in new[] { true, false })
+            {
+                World.ToMap(s =>
+                {
+                    Seen(s, "chapter1");
+                    Done(s, Tutorial);
+                    ChapterNode[] nodes = GameSettings.ChaptersList.CurrentChapters[0].ChapterObject.GetComponentsInChildren<ChapterNode>(true);
+                    ChapterNode tutorial = nodes.Single(n => n.LevelConfig.ID == Tutorial), level1 = nodes.Single(n => n.LevelConfig.ID == Level1);
+                    typeof(ChapterNode).GetField("_nextNodes", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(tutorial,
+                        doneFirst ? new[] { level1.NextNodes[0], level1 } : new[] { level1, level1.NextNodes[0] });
+                });
+                Assert.Equal(new[] { "open", "open" }, new[] { State(Level1), State(Bonus) });
+                Assert.Equal(Color.white, World.Get<Image>(Node(Bonus), "_baseImage").color);
+            }
+            World.NoExceptions();
+        }
+
+        [Fact]
+        public void J12_WithTheLevelsCheat_TheBeginComicsButtonPlaysThemAndTheyClose()
+        {
+            // The cheat leaves the begin comics unshown; their button plays them, and they close at the end.
+            World.ToMap(s => GameSettings.IsLevelsCheat = true);
+            Assert.Null(World.Find<ChapterUIManager>());
+            World.Click(World.Get<Button>(Map, "_beginComicsButton"));
+            Assert.Equal(new[] { "A little contact zoo has opened in Australia." }, Bubbles());
+            World.Click(World.Get<Button>(Comics, "_skipButton"));
+            Assert.Null(World.Find<ChapterUIManager>());
             World.NoExceptions();
         }
 

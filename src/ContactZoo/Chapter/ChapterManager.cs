@@ -11,6 +11,9 @@ namespace ContactZoo.Chapter
     {
         [SerializeField] private ChapterNode _firstChapterNode;
 
+        // Nodes already made playable by one of their parents in this Init.
+        private readonly HashSet<ChapterNode> _playableNodes = new HashSet<ChapterNode>();
+
         public ChapterNode FirstChapterNode
         {
             get { return _firstChapterNode; }
@@ -33,6 +36,7 @@ namespace ContactZoo.Chapter
                 Debug.Log($"save for chapter loaded");
             }
 
+            _playableNodes.Clear();
             SetupChapterNode(_firstChapterNode, 1, prefab, saves, levelResultsPanel, isCurrent);
         }
 
@@ -43,6 +47,8 @@ namespace ContactZoo.Chapter
             
             // Only the first save with a matching level ID is used.
             LevelSave save = saves.Where(x => x.ID == node.LevelConfig.ID).FirstOrDefault();
+            // A node reached from several parents is playable once any of them unlocks it.
+            if (isPlayable) _playableNodes.Add(node); else isPlayable = _playableNodes.Contains(node);
             // Marks the playable level not yet done, which gets the always-visible play button.
             bool isFirst = isPlayable && (save == null || !save.IsDone);
 

@@ -86,6 +86,11 @@ namespace ContactZoo.Chapter
                 _icon.sprite = _lockedSprite;
                 _playButton.gameObject.SetActive(false);
             }
+            else
+            {
+                // A node set up again from another parent leaves a locked look behind.
+                _baseImage.color = _activeColor;
+            }
 
             // The current level keeps its button shown and its icon hidden; other buttons stay
             // hidden until hover.

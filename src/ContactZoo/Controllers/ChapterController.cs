@@ -156,6 +156,7 @@ namespace ContactZoo.Controllers
                     _chapterUIManager.Init(currentChapterConfig.BeginComics); 
                     
                     // at comics end we start first level on the chapter and hide UI for further controlling
+                    _chapterUIManager.ComicsController.OnComicsEnd.RemoveAllListeners();
                     _chapterUIManager.ComicsController.OnComicsEnd.AddListener((isEndComics) =>
                     {
                         // Only the begin comic leads on to the first level; an end comic finishing
@@ -292,18 +293,14 @@ namespace ContactZoo.Controllers
                     _chapterUIManager.ComicsController.Init(chapter.BeginComics, false);
                 });
 
-                // Clearing here also removes the auto first level handler from Awake. If the begin
-                // comic was never marked as shown, no close handler is added.
+                // Clearing here also removes the auto first level handler from Awake; Awake clears
+                // this close handler in turn when it plays the begin comic itself.
                 _chapterUIManager.ComicsController.OnComicsEnd.RemoveAllListeners();
                 
-                if (SaveManager.Instance.SaveData.CurrentProfile.CurrentSave
-                        .Progress[chapter.ID].IsBeginComicsShown)
+                _chapterUIManager.ComicsController.OnComicsEnd.AddListener((isEndComics) =>
                 {
-                    _chapterUIManager.ComicsController.OnComicsEnd.AddListener((isEndComics) =>
-                    {
-                        _chapterUIManager.Toggle(false);
-                    });   
-                }
+                    _chapterUIManager.Toggle(false);
+                });
                 
             }
             else
