@@ -94,6 +94,9 @@ namespace Game.Tests
             CustomerController sad = level.Customers.OrderBy(c => c.CurrentMood).ThenBy(c => c.MoodTimeLeft).First();
             float left = sad.MoodTimeLeft;
             Assert.Equal((CustomerMood.MEDIUM, true), (sad.CurrentMood, sad.IsVip));
+            // Another leaves in a bad mood just then: the bonus still goes to the saddest who stays.
+            CustomerController gone = level.Customers.First(c => c != sad);
+            while (gone.CurrentState != CustomerController.States.Leaving) gone.DecreaseMoodTime(1000);
             Click(mood);
             Assert.Equal(CustomerMood.GOOD, sad.CurrentMood);
             Assert.Equal(left + seconds - level.GetMoodTime(CustomerMood.MEDIUM, true), sad.MoodTimeLeft, 3);

@@ -11,11 +11,12 @@ namespace ContactZoo.Level
         
         public override void OnPointerClick(PointerEventData eventData)
         {
-            // Sad customers are those at the global minimum mood, which is taken over all
-            // customers, including leaving ones, so the set can be empty.
+            // Sad customers are those at the lowest mood among the customers who are not
+            // leaving.
             var _mostSadCustomers = Singleton<BaseLevelController>.Instance
                 .Customers.Where(x => x.CurrentState != Characters.CustomerController.States.Leaving)
-                .Where(y => y.CurrentMood == Singleton<BaseLevelController>.Instance.Customers.Min(z => z.CurrentMood));
+                .Where(y => y.CurrentMood == Singleton<BaseLevelController>.Instance.Customers
+                    .Where(x => x.CurrentState != Characters.CustomerController.States.Leaving).Min(z => z.CurrentMood));
 
             if (_mostSadCustomers.Count() > 0)
             {
