@@ -85,10 +85,9 @@ namespace ContactZoo.Level
             while (currentTime < time)
             {
                 currentTime += Time.deltaTime;
-                // SmoothStep is fed raw seconds, not currentTime / time, so the curve only spans
-                // the full fade when time is 1; with 0.5 it stops halfway and the final assignment
-                // jumps to endAlpha.
-                SpriteRenderer.color = new Color(1f, 1f, 1f, Mathf.SmoothStep(startAlpha, endAlpha, currentTime));
+                // SmoothStep is fed the fraction of the fade done, so the curve spans the whole
+                // fade time.
+                SpriteRenderer.color = new Color(1f, 1f, 1f, Mathf.SmoothStep(startAlpha, endAlpha, currentTime / time));
                 yield return null;
             }
             
