@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using ContactZoo;
 using ContactZoo.Characters;
+using ContactZoo.Configs;
 using ContactZoo.Controllers;
 using ContactZoo.Level;
 using ContactZoo.Minigames;
@@ -143,6 +145,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void J21_HardMode_TheLevelsHardModeVisitorsCome()
+        {
+            // The hard-mode pool (here the boy alone) is the one the level's time and score targets use.
+            StandardLevelController level = Play(s =>
+            {
+                GameSettings.IsHardMode = true;
+                typeof(LevelConfig).GetField("_availableCustomersHardmode", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .SetValue(Resources.Load<LevelConfig>("Chapters/Chapter1/Levels/Level1"), new[] { Resources.Load<CustomerConfig>("Customers/Boy") });
+            });
+            Seated("Boy");
+            Assert.All(level.Customers, c => Assert.Equal("Boy", c.Config.Name));
+            World.NoExceptions();
+        }
+
+        [Fact]
         public void J22_LevelEnd_Victory_FinishPanelValues_RecordAndMoneySaved_ContinueToTheMapWithTheNextLevelOpen()
         {
             // An earlier try failed with 100 points and three combos (30 money, not paid then).
@@ -213,6 +230,20 @@ namespace Game.Tests
                 && UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex == 3, 10));
             Assert.Equal(Level1, World.Find<StandardLevelController>().Config.ID);
             Assert.True(World.Find<ComicsController>().gameObject.activeSelf);
+            World.NoExceptions();
+        }
+
+        [Fact]
+        public void J22_AFailedRunAboveTheRecord_IsNotTheBaselineOfLaterPayouts()
+        {
+            StandardLevelController level = Play();
+            StatisticManager stats = level.StatisticManager;
+            // One visitor checked out, then nobody: the run ends failed, above the empty record.
+            Assert.True(PlayUntil(() => stats.Score > 0, 150, CompleteStates.GOOD, true, Seated("Man")));
+            Assert.True(PlayUntil(() => Get<FinishPanel>(UI, "_finishPanel").gameObject.activeSelf, 200, CompleteStates.BAD, false));
+            Assert.True(stats.Score < level.Config.ScoreToPassLevel && stats.TotalMoney > 0);
+            GameSave saved = World.SavedData().CurrentProfile.CurrentSave;
+            Assert.Equal((false, 0, 0, 0), (Level(saved, Level1).IsDone, Level(saved, Level1).Score, Level(saved, Level1).MoneyForCombo, saved.PlayerSave.Money));
             World.NoExceptions();
         }
 

@@ -51,8 +51,8 @@ namespace ContactZoo.Configs {
 		[SerializeField, Reorderable]
 		private CustomerConfig[]        _availableCustomers;
 		/// <summary>
-		/// Visitor pool for hard mode. Score and time are both derived from whichever pool matches
-		/// the current mode.
+		/// Visitor pool for hard mode. The visitors spawned, score and time all come from whichever
+		/// pool matches the current mode.
 		/// </summary>
 		[SerializeField, Reorderable]
 		private CustomerConfig[]        _availableCustomersHardmode;
@@ -121,7 +121,7 @@ namespace ContactZoo.Configs {
 		public int ExpertPassReward => _expertPassReward;
 
 		public AdditionalStationsUsingTypes UseAdditionalStations => _useAdditionalStations;
-		public ICustomerConfig[] AvailableCustomers => _availableCustomers;
+		public ICustomerConfig[] AvailableCustomers => GameSettings.IsHardMode ? _availableCustomersHardmode : _availableCustomers;
 		public ILevelView LevelView => _levelView;
 
 		public float ClientMoodUpChance => _clientMoodUp;

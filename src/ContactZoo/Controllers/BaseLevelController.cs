@@ -209,10 +209,10 @@ namespace ContactZoo.Controllers
             {
                 moneyToPlayer = 0;
             }
-            // The saved record is replaced only by a strictly higher score. Equal or lower scores
-            // leave the stored money fields untouched, so the next payout is still measured
-            // against the best run.
-            if (save.Score < StatisticManager.Score)
+            // The saved record is replaced only by a passing run with a strictly higher score. A
+            // failed run (paid nothing) and equal or lower scores leave the stored money fields
+            // untouched, so the next payout is still measured against the best paid run.
+            if (save.Score < StatisticManager.Score && isNowDone)
             {
                 save.IsDone = isNowDone;
                 save.IsExpertDone = StatisticManager.Score >= Config.ScoreToPassExpertLevel;
