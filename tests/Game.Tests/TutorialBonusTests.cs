@@ -176,11 +176,14 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => second.CurrentState == States.Leaving, 5));
             Assert.Equal((CustomerMood.BAD, 125), (second.CurrentMood, level.StatisticManager.Score));
 
-            // Played on until the timer is over and the last visitor has left: saved as a bonus level.
+            // Played on until the timer is over and the last visitor has left, a lone one hurried so
+            // that the queue runs empty, each served at the stand: saved as a bonus level.
             float timerEnd = 0;
             Assert.True(Engine.RunUntil(() =>
             {
                 if (timerEnd == 0 && ui.IsTimerEnd) timerEnd = Time.time;
+                if (point.Customer is CustomerController served && served.CurrentState == States.Service) Assert.True(Vector2.Distance(head, served.transform.position) < 0.01f);
+                if (queue.Count == 1 && point.Customer is CustomerController lone && lone.IsService) Click(point);
                 if (point.Customer is CustomerController c && c.CurrentState == States.Service && !c.IsService && Math.Abs(Get<Slider>(panel, "_slider").value) < 0.1f)
                     Click(Get<Button>(panel, "_wombatButton"));
                 return ui.VictoryEffect.gameObject.activeSelf;

@@ -97,6 +97,7 @@ namespace ContactZoo.Level
             }
             _bonusObject.SetStation(_config.StationObject);
             _bonusObject.Init(CurrentState);
+            OnQueueChange -= _bonusObject.UpdateCurrentStandPosition;
             OnQueueChange += _bonusObject.UpdateCurrentStandPosition;
         }
 
@@ -273,18 +274,20 @@ namespace ContactZoo.Level
         }
 
         /// <summary>
-        /// The first node, the stand position, is never removed. Listeners receive the new last
-        /// node, or the stand position when one node or fewer remains.
+        /// Keeps one node per queued customer, so the first node, the stand position, goes only
+        /// when the queue empties and the next customer gets it again. Listeners receive the new
+        /// last node (the stand node when one remains), or the stand position they hold when none
+        /// remains.
         /// </summary>
         private void RemoveLastQueuePoint()
         {
-            if (_queuePoints.Count > 1)
+            if (_queuePoints.Count > _customersQueue.Count)
             {
                 _queuePoints.RemoveAt(_queuePoints.Count - 1);
             }
             if (OnQueueChange != null)
             {
-                if (_queuePoints.Count > 1)
+                if (_queuePoints.Count > 0)
                 {
                     OnQueueChange(_queuePoints[_queuePoints.Count - 1].WorldObject.transform.position);
                 }
