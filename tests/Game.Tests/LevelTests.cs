@@ -347,6 +347,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void J21_TableQueueAtTheTopOfTheGrid_TheOnesWithoutAPlaceWaitWhereTheyAre()
+        {
+            // The table moved up so that the third place in its queue lies above the grid; the head pays and goes.
+            StandardLevelController level = Play(s => Resources.Load<GameObject>("Prefabs/Level/Chapter1Level1View").transform.Find("Table").position = new Vector3(8.75f, 3.75f, 0));
+            TablePoint table = (TablePoint)level.TablePoint;
+            List<ICharacter> queue = Get<List<ICharacter>>(table, "_customersQueue");
+            Assert.True(PlayUntil(() => queue.Count(c => ((CustomerController)c).CurrentState == States.Queue) >= 4 || Engine.Exceptions.Count > 0, 300, CompleteStates.GOOD, false));
+            CustomerController head = (CustomerController)queue[0];
+            Click(table);
+            Assert.True(PlayUntil(() => head.CurrentState == States.Leaving || Engine.Exceptions.Count > 0, 30, CompleteStates.GOOD, false));
+            World.NoExceptions();
+        }
+
+        [Fact]
         public void TableQueue_FiveAtMost_EachTwoCellsLeftAndOneUp_TheSixthWaitsForAPlace()
         {
             StandardLevelController level = Play();

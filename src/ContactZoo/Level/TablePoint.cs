@@ -135,7 +135,7 @@ namespace ContactZoo.Level
                     for (int i = index + 1; i < _customersQueue.Count; i++)
                     {
                         var item = _customersQueue[i] as CustomerController;
-                        if (item != null)
+                        if (item != null && i - 1 < _queuePoints.Count)
                             item.MoveInQueue(_queuePoints[i - 1].WorldObject.transform.position);
                     }
                 }
@@ -334,7 +334,8 @@ namespace ContactZoo.Level
                 {
                     AddQueuePoint();
                     CustomerController currentCustomer = _customersQueue[i] as CustomerController;
-                    if (currentCustomer != null)
+                    // The grid may have no node there, and then none was added.
+                    if (currentCustomer != null && i < _queuePoints.Count)
                         currentCustomer.MoveInQueue(_queuePoints[i].WorldObject.transform.position);
                 }
             }
