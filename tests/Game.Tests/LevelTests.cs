@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ContactZoo;
 using ContactZoo.Characters;
+using ContactZoo.Configs;
 using ContactZoo.Controllers;
 using ContactZoo.Level;
 using ContactZoo.Minigames;
@@ -147,7 +148,7 @@ namespace Game.Tests
         {
             // Here every visitor's wish is hidden: the keeper, sent to one, finds it out in 3 s
             // less the man's 10 %.
-            StandardLevelController level = Play(s => Engine.SetField(Resources.Load<ContactZoo.Configs.LevelConfig>("Chapters/Chapter1/Levels/Level1"), "_customerNoWish", 1f));
+            StandardLevelController level = Play(s => Engine.SetField(Resources.Load<LevelConfig>("Chapters/Chapter1/Levels/Level1"), "_customerNoWish", 1f));
             CustomerController man = Seated("Man");
             Assert.Equal(WishType.UNKNOWN, man.CurrentWishType);
             Click(man);
@@ -176,6 +177,20 @@ namespace Game.Tests
             CustomerController last = Get<List<ICharacter>>(level.TablePoint, "_customersQueue").Cast<CustomerController>().Last();
             while (last.CurrentState != States.Leaving) last.DecreaseMoodTime(last.MoodTimeLeft);
             Assert.True(Engine.RunUntil(() => waiting == null, 30));
+            World.NoExceptions();
+        }
+
+        [Fact]
+        public void J21_HardMode_TheLevelsHardModeVisitorsCome()
+        {
+            // The hard-mode pool (here the boy alone) is the one the level's time and score targets use.
+            StandardLevelController level = Play(s =>
+            {
+                GameSettings.IsHardMode = true;
+                Engine.SetField(Resources.Load<LevelConfig>("Chapters/Chapter1/Levels/Level1"), "_availableCustomersHardmode", new[] { Resources.Load<CustomerConfig>("Customers/Boy") });
+            });
+            Seated("Boy");
+            Assert.All(level.Customers, c => Assert.Equal("Boy", c.Config.Name));
             World.NoExceptions();
         }
 
@@ -262,6 +277,20 @@ namespace Game.Tests
                 && UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex == 3, 10));
             Assert.Equal(Level1, World.Find<StandardLevelController>().Config.ID);
             Assert.True(World.Find<ComicsController>().gameObject.activeSelf);
+            World.NoExceptions();
+        }
+
+        [Fact]
+        public void J22_AFailedRunAboveTheRecord_IsNotTheBaselineOfLaterPayouts()
+        {
+            StandardLevelController level = Play();
+            StatisticManager stats = level.StatisticManager;
+            // One visitor checked out, then nobody: the run ends failed, above the empty record.
+            Assert.True(PlayUntil(() => stats.Score > 0, 150, CompleteStates.GOOD, true, Seated("Man")));
+            Assert.True(PlayUntil(() => Get<FinishPanel>(UI, "_finishPanel").gameObject.activeSelf, 200, CompleteStates.BAD, false));
+            Assert.True(stats.Score < level.Config.ScoreToPassLevel && stats.TotalMoney > 0);
+            GameSave saved = World.SavedData().CurrentProfile.CurrentSave;
+            Assert.Equal((false, 0, 0, 0), (Level(saved, Level1).IsDone, Level(saved, Level1).Score, Level(saved, Level1).MoneyForCombo, saved.PlayerSave.Money));
             World.NoExceptions();
         }
 
@@ -361,6 +390,20 @@ namespace Game.Tests
             Assert.True(Mood(combo.c) > combo.mood);
             Assert.Equal(combos.Count, level.StatisticManager.Combos);
             Assert.Equal(combos.Count * 10, level.StatisticManager.ComboMoney);
+            World.NoExceptions();
+        }
+
+        [Fact]
+        public void J21_TableQueueAtTheTopOfTheGrid_TheOnesWithoutAPlaceWaitWhereTheyAre()
+        {
+            // The table moved up so that the third place in its queue lies above the grid; the head pays and goes.
+            StandardLevelController level = Play(s => Resources.Load<GameObject>("Prefabs/Level/Chapter1Level1View").transform.Find("Table").position = new Vector3(8.75f, 3.75f, 0));
+            TablePoint table = (TablePoint)level.TablePoint;
+            List<ICharacter> queue = Get<List<ICharacter>>(table, "_customersQueue");
+            Assert.True(PlayUntil(() => queue.Count(c => ((CustomerController)c).CurrentState == States.Queue) >= 4 || Engine.Exceptions.Count > 0, 300, CompleteStates.GOOD, false));
+            CustomerController head = (CustomerController)queue[0];
+            Click(table);
+            Assert.True(PlayUntil(() => head.CurrentState == States.Leaving || Engine.Exceptions.Count > 0, 30, CompleteStates.GOOD, false));
             World.NoExceptions();
         }
 
