@@ -124,7 +124,10 @@ namespace Game.Tests
             Assert.True(PlayUntil(() => man.IsService, 30, CompleteStates.GOOD, true, woman));
             float coefficient = new[] { 0, 0.2f, 0.5f, 1 }[(int)man.CurrentMood];
             int expected = Mathf.FloorToInt(50 * 5 * (1 + coefficient) * (man.IsVip ? 2 : 1));
+            // The checkout takes 4.5 s (5 s less the man's 10 %).
+            start = Time.time;
             Assert.True(PlayUntil(() => man.CurrentState == States.Leaving, 10, CompleteStates.GOOD, true, woman));
+            Assert.InRange(Time.time - start, 4.45f, 4.55f);
             Assert.Equal(score + expected, level.StatisticManager.Score);
             Assert.Equal(1, level.StatisticManager.CustomersCount.Values.Sum());
             Assert.Equal(cash + 1, AkSoundEngine.PostedEvents.Count(e => e == "Play_Cash"));

@@ -178,11 +178,10 @@ namespace ContactZoo.Level
         {
             if (Customer != null && Player != null)
             {
-                // Each coefficient lengthens the time by dividing by (1 - c); with base 4, player
-                // 0.5 and customer 0.2 this gives 4 / 0.5 / 0.8 = 10 seconds. A coefficient of 1
-                // divides by zero.
+                // Each coefficient shortens the time by multiplying by (1 - c); with base 4, player
+                // 0.5 and customer 0.2 this gives 4 * 0.5 * 0.8 = 1.6 seconds.
                 float serviceTime = GameSettings.GameConfig.BaseTableServiceTime 
-                    / (1 - Player.Stats.ServiceCoefficient) / (1 - Customer.Stats.ServiceCoefficient);
+                    * (1 - Player.Stats.ServiceCoefficient) * (1 - Customer.Stats.ServiceCoefficient);
                 Debug.Log("Table service time = " + serviceTime);
                 // A running service is replaced rather than doubled, so the timer restarts from
                 // the full time.
