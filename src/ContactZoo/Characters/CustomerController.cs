@@ -381,12 +381,11 @@ namespace ContactZoo.Characters
             float newTimeVal = MoodTimeLeft + val;
             while (newTimeVal > nextMoodTime)
             {
-                // The time of the mood reached so far, which the overflow is measured against.
-                nextMoodTime = _levelController.GetMoodTime(CurrentMood, IsVip);
                 if (CurrentMood != CustomerMood.PERFECT)
                 {
                     newTimeVal -= nextMoodTime;
                     SetMood(GameSettings.GetNextMood(CurrentMood), false);
+                    // The time of the mood reached, which the rest is measured against.
                     nextMoodTime = _levelController.GetMoodTime(CurrentMood, IsVip);
                 }
                 else

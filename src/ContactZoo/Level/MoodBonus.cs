@@ -13,10 +13,10 @@ namespace ContactZoo.Level
         {
             // Sad customers are those at the lowest mood among the customers who are not
             // leaving.
-            var _mostSadCustomers = Singleton<BaseLevelController>.Instance
-                .Customers.Where(x => x.CurrentState != Characters.CustomerController.States.Leaving)
-                .Where(y => y.CurrentMood == Singleton<BaseLevelController>.Instance.Customers
-                    .Where(x => x.CurrentState != Characters.CustomerController.States.Leaving).Min(z => z.CurrentMood));
+            var stayingCustomers = Singleton<BaseLevelController>.Instance
+                .Customers.Where(x => x.CurrentState != Characters.CustomerController.States.Leaving);
+            var _mostSadCustomers = stayingCustomers
+                .Where(y => y.CurrentMood == stayingCustomers.Min(z => z.CurrentMood));
 
             if (_mostSadCustomers.Count() > 0)
             {

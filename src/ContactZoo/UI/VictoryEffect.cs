@@ -31,12 +31,6 @@ namespace ContactZoo.UI
 
         public void OnPointerClick(PointerEventData eventData)
         {
-            // A click before the fade point still stops the fireworks.
-            if (_isSoundPlaying)
-            {
-                _isSoundPlaying = false;
-                WwiseAudioControlService.Instance.TriggerEvent("Stop_Fireworks");
-            }
             gameObject.SetActive(false);
         }
 
@@ -68,6 +62,12 @@ namespace ContactZoo.UI
 
         private void OnDisable()
         {
+            // Closed before the fade point, by a click or otherwise, the fireworks still stop.
+            if (_isSoundPlaying)
+            {
+                _isSoundPlaying = false;
+                WwiseAudioControlService.Instance.TriggerEvent("Stop_Fireworks");
+            }
             if (OnClickAction != null)
             {
                 OnClickAction();
