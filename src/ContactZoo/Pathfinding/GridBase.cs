@@ -36,17 +36,17 @@ namespace ContactZoo.Pathfinding
                     float yPos = y * _nodeSizeY;
 
                     // The shift is half the grid extent minus half a cell, so cell centres span
-                    // symmetrically; yOffset here shifts x and xOffset shifts y. With 50 cells of
+                    // symmetrically. With 50 cells of
                     // 0.5, x=0 lands at -12.25 and x=49 at +12.25 from the transform.
-                    float yOffset = ((_maxX * _nodeSizeX) / 2f) - (_nodeSizeX / 2f) + _offset.x;
-                    float xOffset = ((_maxY * _nodeSizeY) / 2f) - (_nodeSizeY / 2f) + _offset.y;
+                    float xOffset = ((_maxX * _nodeSizeX) / 2f) - (_nodeSizeX / 2f) + _offset.x;
+                    float yOffset = ((_maxY * _nodeSizeY) / 2f) - (_nodeSizeY / 2f) + _offset.y;
 
                     GameObject newGridObj = _isVisualized ? Instantiate(_gridPrefab) : new GameObject();
                     newGridObj.name = "Node_" + x + "_" + y;
                     // This is set before parenting. With no parent, localPosition is the world
                     // position, and SetParent keeps the world position.
-                    newGridObj.transform.localPosition = new Vector3(xPos - yOffset + transform.position.x,
-                        yPos - xOffset + transform.position.y, -1f);
+                    newGridObj.transform.localPosition = new Vector3(xPos - xOffset + transform.position.x,
+                        yPos - yOffset + transform.position.y, -1f);
                     newGridObj.transform.SetParent(transform);
 
                     RaycastHit2D[] raycastAll =
