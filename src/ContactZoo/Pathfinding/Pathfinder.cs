@@ -274,15 +274,15 @@ namespace ContactZoo.Pathfinding
         {
             List<Node> neighbours = new List<Node>();
 
-            for (var one = -1; one <= 1; one++)
+            for (var offsetX = -1; offsetX <= 1; offsetX++)
             {
-                for (var two = -1; two <= 1; two++)
+                for (var offsetY = -1; offsetY <= 1; offsetY++)
                 {
-                    if (one == 0 && two == 0)
+                    if (offsetX == 0 && offsetY == 0)
                         continue;
 
-                    var x = node.X + one;
-                    var y = node.Y + two;
+                    var x = node.X + offsetX;
+                    var y = node.Y + offsetY;
 
                     var neighbourNode = GetNeighbourNode(node, x, y);
                     if (neighbourNode != null)
