@@ -244,12 +244,12 @@ namespace ContactZoo.Characters
         private void UpdateWalkAnimator()
         {
             float movingVec = Mathf.Abs(_velocity.magnitude);
-            float walkDown = NormalizeVelocity(_velocity.x);
-            float walkRight = NormalizeVelocity(_velocity.y);
+            float walkRight = NormalizeVelocity(_velocity.x);
+            float walkDown = NormalizeVelocity(_velocity.y);
 
             _animator.SetFloat(ANIMATOR_MOVING_VECTOR_STR, movingVec);
-            _animator.SetFloat(ANIMATOR_WALK_DOWN_STR, -walkRight);
-            _animator.SetFloat(ANIMATOR_WALK_RIGHT_STR, walkDown);
+            _animator.SetFloat(ANIMATOR_WALK_DOWN_STR, -walkDown);
+            _animator.SetFloat(ANIMATOR_WALK_RIGHT_STR, walkRight);
 
             if (movingVec > 0f)
                 _animator.speed = Speed * _animationSpeedCoefficient;
