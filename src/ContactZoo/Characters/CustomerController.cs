@@ -374,11 +374,11 @@ namespace ContactZoo.Characters
         /// time. Example with mood times of 8: 4 left plus 10 gives 14, so the mood rises and 6 is
         /// carried over. At PERFECT the time is clamped to full and the loop stops.
         /// </summary>
-        public void IncreaseMoodTime(float val)
+        public void IncreaseMoodTime(float time)
         {
             float nextMoodTime = _levelController.GetMoodTime(CurrentMood, IsVip);
 
-            float newTimeVal = MoodTimeLeft + val;
+            float newTimeVal = MoodTimeLeft + time;
             while (newTimeVal > nextMoodTime)
             {
                 if (CurrentMood != CustomerMood.PERFECT)
@@ -405,9 +405,9 @@ namespace ContactZoo.Characters
         /// and the timer refills in full, so any leftover below zero is discarded. Reaching zero
         /// while BAD makes the visitor leave.
         /// </summary>
-        public void DecreaseMoodTime(float val)
+        public void DecreaseMoodTime(float time)
         {
-            MoodTimeLeft -= val * _moodDecreaseCoeff;
+            MoodTimeLeft -= time * _moodDecreaseCoeff;
             if (MoodTimeLeft <= 0)
             {
                 if (CurrentMood != CustomerMood.BAD)
