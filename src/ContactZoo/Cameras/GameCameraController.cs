@@ -71,12 +71,12 @@ namespace ContactZoo.Cameras
 
         public void ResizeMenuBackground(SpriteRenderer background)
         {
-            var bottomRight = background.sprite.bounds.size.x;
+            var width = background.sprite.bounds.size.x;
             var height = background.sprite.bounds.size.y;
 
             var worldScreenHeight = Camera.orthographicSize * 2f;
             var worldScreenWidth = worldScreenHeight / Screen.height * Screen.width;
-            var scale = worldScreenWidth / bottomRight;
+            var scale = worldScreenWidth / width;
             // Takes the larger of the width and height scales so the sprite covers the whole view
             // and may be cropped. Example: a 10x10 sprite in a 16x12 view gives 1.6 and 1.2, so
             // the scale is 1.6.
