@@ -35,7 +35,7 @@ namespace ContactZoo.Cameras
         /// </summary>
         public void ResizeGameFieldCamera(BoxCollider2D gameField)
         {
-            var screenRatio = (float)Screen.width / (float)Screen.height;
+            var screenRatio = (float)Screen.width / Screen.height;
             var colliderRatio = gameField.bounds.size.x / gameField.bounds.size.y;
 
             if (screenRatio >= colliderRatio)
@@ -82,10 +82,10 @@ namespace ContactZoo.Cameras
             // the scale is 1.6.
             if (worldScreenHeight / height > scale)
             {
-                scale = (float)worldScreenHeight / height;
+                scale = worldScreenHeight / height;
             }
 
-            background.transform.localScale = new Vector3((float)scale, (float)scale, 1);
+            background.transform.localScale = new Vector3(scale, scale, 1);
         }
 
         private void CorrectBackgroundPosition(SpriteRenderer background, float scale)
