@@ -104,7 +104,7 @@ namespace ContactZoo.Characters
 			// it is held nothing happens, and the caller's callback never runs.
 			if (point.LevelObject.PlayerStandPosition != null && point.Player == null)
 			{
-				QueuePoint queueStruct = new QueuePoint
+				QueuePoint queuePoint = new QueuePoint
 				{
 					Callback = () =>
 					{
@@ -117,7 +117,7 @@ namespace ContactZoo.Characters
 					Object = point
 				};
 
-				SendPlayerToPoint(queueStruct);
+				SendPlayerToPoint(queuePoint);
 			}
 		}
 
@@ -153,7 +153,7 @@ namespace ContactZoo.Characters
 				return;
 			}
 
-			QueuePoint queueStruct = new QueuePoint()
+			QueuePoint queuePoint = new QueuePoint()
 			{
 				Object = obj,
 				point = position,
@@ -161,7 +161,7 @@ namespace ContactZoo.Characters
 				CheckFunction = checkFunction,
 				PointPosition = pointPosition
 			};
-			TryAddQueuePoint(queueStruct);
+			TryAddQueuePoint(queuePoint);
 		}
 
 		private void TryAddQueuePoint(QueuePoint point)
@@ -188,11 +188,11 @@ namespace ContactZoo.Characters
 			}
 		}
 
-		private void SendPlayerToPoint(QueuePoint queueStruct)
+		private void SendPlayerToPoint(QueuePoint queuePoint)
 		{
 			// When the check fails, the entry stays queued and the keeper stays put; it is
 			// re-tested when service ends or the queue changes.
-			if (queueStruct.CheckFunction.Invoke())
+			if (queuePoint.CheckFunction.Invoke())
 			{
 				if (CurrentPoint != null)
 				{
@@ -200,12 +200,12 @@ namespace ContactZoo.Characters
 					// while the keeper is away.
 					CurrentPoint.SetPlayer(null);
 				}
-				WalkToPoint(queueStruct.point, () =>
+				WalkToPoint(queuePoint.point, () =>
 				{
 					// The arrival callback runs before removal, so a service it starts sets
 					// IsService and stops the removal from sending the keeper on.
-					queueStruct.Callback.Invoke();
-					RemoveQueuePoint(queueStruct);
+					queuePoint.Callback.Invoke();
+					RemoveQueuePoint(queuePoint);
 				});
 			}
 		}
