@@ -104,8 +104,8 @@ namespace ContactZoo.Characters
                 // A roll at or below CustomerNoWishChance hides the wish (UNKNOWN, found out by the
                 // player) and anything above it shows the STATION wish. For example, a chance of
                 // 0.3 hides about 30% of these customers' wishes.
-                bool isRandomWish = Random.value <= GameSettings.CurrentLevel.CustomerNoWishChance;
-                CurrentWishType = isRandomWish ? WishType.UNKNOWN : WishType.STATION;
+                bool isWishHidden = Random.value <= GameSettings.CurrentLevel.CustomerNoWishChance;
+                CurrentWishType = isWishHidden ? WishType.UNKNOWN : WishType.STATION;
             }
             else
             {
