@@ -186,14 +186,14 @@ namespace ContactZoo.Pathfinding
             // paths never cut corners.
             if (dirX != 0 && dirY != 0)
             {
-                Node horizNeigh = GetNode(currentNode.X + dirX, currentNode.Y);
-                if (horizNeigh == null || !horizNeigh.IsWalkable)
+                Node sideNeighbour = GetNode(currentNode.X + dirX, currentNode.Y);
+                if (sideNeighbour == null || !sideNeighbour.IsWalkable)
                 {
                     return null;
                 }
 
-                horizNeigh = GetNode(currentNode.X, currentNode.Y + dirY);
-                if (horizNeigh == null || !horizNeigh.IsWalkable)
+                sideNeighbour = GetNode(currentNode.X, currentNode.Y + dirY);
+                if (sideNeighbour == null || !sideNeighbour.IsWalkable)
                 {
                     return null;
                 }
