@@ -110,11 +110,10 @@ namespace ContactZoo.Characters
             // them up.
             if (IsSit)
             {
-                Action callback = TryToTransformate;
                 // The player's queue uses this check to drop the visit once the visitor has stood
                 // up.
                 Func<bool> checkOccupied = () => IsSit;
-                _levelController.Player.AddToQueue(this, _playerStandPosition.position, callback, checkOccupied, transform.position);
+                _levelController.Player.AddToQueue(this, _playerStandPosition.position, TryToTransformate, checkOccupied, transform.position);
             }
             else
                 IncreaseBonusSpeed();
