@@ -34,8 +34,7 @@ namespace ContactZoo.Level
                 _womenComboAnimator.SetInteger(COMBO_STATE_VAL, 0);
             }
 
-            int val = value;
-            animator.SetInteger(COMBO_STATE_VAL, val);
+            animator.SetInteger(COMBO_STATE_VAL, value);
         }
         
         public void HideCombo()
