@@ -393,7 +393,7 @@ namespace ContactZoo.Controllers
                 // VIP chance grows by 1/CustomersCount after each non-VIP. With 2 VIPs in 10
                 // customers it is 0.2, then 0.3 after one miss, and so on, until the VIP budget
                 // runs out.
-                float vipChance = (float)Config.VipsAmount / (float)Config.CustomersCount + _vipChanceAdditionalCoeff;
+                float vipChance = (float)Config.VipsAmount / Config.CustomersCount + _vipChanceAdditionalCoeff;
                 bool isVip = UnityEngine.Random.value < vipChance && _vipsCount > 0;
                 if (!isVip)
                     _vipChanceAdditionalCoeff += 1 / (float)Config.CustomersCount;
@@ -416,7 +416,7 @@ namespace ContactZoo.Controllers
 
                 if (!isSuspicious)
                 {
-                    var customer = Instantiate(_customerPrefab) as CustomerController;
+                    var customer = Instantiate(_customerPrefab);
                     customer.gameObject.name = customer.gameObject.name + "_" + Customers.Count;
                     customer.transform.position = SpawnPoint.position;
                     customer.Init(customerConfig, isVip);
@@ -427,7 +427,7 @@ namespace ContactZoo.Controllers
                 }
                 else
                 {
-                    var suspicious = Instantiate(_suspiciousPrefab) as SuspiciousController;
+                    var suspicious = Instantiate(_suspiciousPrefab);
                     suspicious.gameObject.name = "Suspicious" + Customers.Count;
                     suspicious.transform.position = SpawnPoint.position;
                     suspicious.Init(customerConfig, this, isVip);
@@ -443,7 +443,7 @@ namespace ContactZoo.Controllers
         /// </summary>
         public void AddTransformedCustomer(SuspiciousController origin, ICustomerConfig customerConfig, bool isVip)
         {
-            var customer = Instantiate(_customerPrefab) as CustomerController;
+            var customer = Instantiate(_customerPrefab);
             customer.gameObject.name = customer.gameObject.name + "_" + Customers.Count;
             customer.transform.position = origin.transform.position;
             customer.Init(customerConfig, isVip, false, origin.Chair);
