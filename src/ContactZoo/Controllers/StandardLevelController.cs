@@ -218,9 +218,9 @@ namespace ContactZoo.Controllers
             SaveManager.Instance.Save();
             GridBase.Instance.InitGrid();
 
-            foreach (var ilp in LevelPoints)
+            foreach (var levelPoint in LevelPoints)
             {
-                ilp.LevelStartInit();
+                levelPoint.LevelStartInit();
             }
 
             var node = GridBase.Instance.GetNodeFromVector(EnterPoint.position);
@@ -232,22 +232,22 @@ namespace ContactZoo.Controllers
 
             SpawnPoint = spawnPointGO.transform;
             var playerSpawnPoint = playerSpawnPointGo.transform;
-            var tNode = GridBase.Instance.GetNode(0, node.Y);
+            var spawnNode = GridBase.Instance.GetNode(0, node.Y);
             // Customers spawn off grid column 0 at the entrance row; subtracting (2, 0, -2) moves
             // 2 units left and 2 units further back in z.
-            SpawnPoint.position = tNode.WorldObject.transform.position - new Vector3(2f, 0, -2f);
+            SpawnPoint.position = spawnNode.WorldObject.transform.position - new Vector3(2f, 0, -2f);
             node = GridBase.Instance.GetNodeFromVector(TablePoint.TableObject.PlayerStandPosition.position);
-            tNode = GridBase.Instance.GetNode(node.X, 0);
+            spawnNode = GridBase.Instance.GetNode(node.X, 0);
             // Player appears 4 units below row 0 in the table's column and walks up into the
             // level.
-            playerSpawnPoint.position = tNode.WorldObject.transform.position - new Vector3(0, 4f, 0);
+            playerSpawnPoint.position = spawnNode.WorldObject.transform.position - new Vector3(0, 4f, 0);
 
             GameObject exitPointGO = new GameObject("ExitPoint");
             ExitPoint = exitPointGO.transform;
             // Exit shares the spawn position; customers leave the way they came.
             ExitPoint.position = SpawnPoint.position + new Vector3(0, 0, 0);
 
-            SpawnPlayer(playerSpawnPoint.position, tNode);
+            SpawnPlayer(playerSpawnPoint.position, spawnNode);
             if (_nextCustomerCoroutine != null)
             {
                 StopCoroutine(_nextCustomerCoroutine);
@@ -263,26 +263,26 @@ namespace ContactZoo.Controllers
                     x => SaveManager.Instance.IsHelperBuyed(x) || (Config.FreeHelpers != null && Config.FreeHelpers.Contains(x))).ToList();
                 if (helperConfigs != null && helperConfigs.Count > 0)
                 {
-                    var k = 0;
+                    var helperIndex = 0;
                     while (helperConfigs.Count > 0 && stationPointsWithHelper.Count > 0)
                     {
                         var helper = Instantiate(_helperPrefab);
 
-                        GameObject helperSpawnPointGo = new GameObject("HelperSpawnPoint_" + k);
+                        GameObject helperSpawnPointGo = new GameObject("HelperSpawnPoint_" + helperIndex);
                         var helperSpawnPoint = helperSpawnPointGo.transform;
                         node = GridBase.Instance.GetNodeFromVector(stationPointsWithHelper[0].LevelObject.PlayerStandPosition.position);
-                        tNode = GridBase.Instance.GetNode(node.X, 0);
+                        spawnNode = GridBase.Instance.GetNode(node.X, 0);
                         // Like the player, each helper starts 4 units below row 0 in its station's
                         // column.
-                        helperSpawnPoint.position = tNode.WorldObject.transform.position - new Vector3(0, 4f, 0);
+                        helperSpawnPoint.position = spawnNode.WorldObject.transform.position - new Vector3(0, 4f, 0);
 
-                        helper.Init(helperConfigs[0], stationPointsWithHelper[0], tNode);
+                        helper.Init(helperConfigs[0], stationPointsWithHelper[0], spawnNode);
                         helper.transform.position = helperSpawnPoint.position;
                         _helpers.Add(helper);
 
                         helperConfigs.RemoveAt(0);
                         stationPointsWithHelper.RemoveAt(0);
-                        k++;
+                        helperIndex++;
                     }
                 }
             }
