@@ -61,20 +61,20 @@ namespace ContactZoo.Controllers
 
         /// <summary>
         /// Always takes the lowest unused config index, so tutorial customers arrive in config
-        /// order. Needs at least one unused config, because lst[0] throws on an empty list.
+        /// order. Needs at least one unused config, because availableIndexes[0] throws on an empty list.
         /// </summary>
         protected override void GenerateCustomer()
         {
-            var lst = new System.Collections.Generic.List<int>();
+            var availableIndexes = new System.Collections.Generic.List<int>();
             for (var i = 0; i < _availibleCustomers.Count; i++)
             {
                 if (!_usedCustomers.Contains(i))
                 {
-                    lst.Add(i);
+                    availableIndexes.Add(i);
                 }
             }
 
-            var config = _availibleCustomers[lst[0]];
+            var config = _availibleCustomers[availableIndexes[0]];
             if (config != null)
             {
                 var instance = Instantiate(_customerPrefab);
@@ -85,7 +85,7 @@ namespace ContactZoo.Controllers
                 instance.OnEndAllServices += OnCustomerEndAllServices;
                 instance.Init(config, false, false);
 
-                _usedCustomers.Add(lst[0]);
+                _usedCustomers.Add(availableIndexes[0]);
 
                 instance.OnBeginDragCustomer += OnCustomerBeginDrag;
                 instance.OnEndDragCustomer += OnCustomerEndDrag;
