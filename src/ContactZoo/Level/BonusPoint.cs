@@ -198,7 +198,6 @@ namespace ContactZoo.Level
             // Each coefficient shortens the time independently. For example, 10 s with player 0.2
             // and customer 0.5 gives 10 × 0.8 × 0.5 = 4 s.
             float time = _config.ServiceTime * (1.0f - Player.Stats.ServiceCoefficient) * (1.0f - Customer.Stats.ServiceCoefficient);
-            CustomerController customer = Customer as CustomerController;
 
             // Stops any running service before starting a new one, so two coroutines never count
             // down the shared _timeLeft.
@@ -232,7 +231,7 @@ namespace ContactZoo.Level
             {
                 thisCustomer.OnBonusEndService(state);
                 int score = thisCustomer.CalculateScore(true);
-                Singleton<SpecialEffectController>.Instance.ShowResultText(score, ((Vector2)thisCustomer.UI.transform.position), null);
+                Singleton<SpecialEffectController>.Instance.ShowResultText(score, thisCustomer.UI.transform.position, null);
                 Singleton<BaseLevelController>.Instance.StatisticManager.AddCustomerCount(thisCustomer.CurrentMood);
                 GlobalSingleton<WwiseAudioControlService>.Instance.TriggerEvent("Play_Cash");
                 if (OnScoreChange != null)
