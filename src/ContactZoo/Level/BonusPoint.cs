@@ -312,9 +312,9 @@ namespace ContactZoo.Level
                     Debug.Log("Moving next " + (_customersQueue.Count - 1) + " customers");
                     for (int i = index + 1; i < _customersQueue.Count; i++)
                     {
-                        if (_customersQueue[i] is CustomerController cc)
+                        if (_customersQueue[i] is CustomerController queuedCustomer)
                         {
-                            cc.MoveInQueue(_queuePoints[i - 1].WorldObject.transform.position);
+                            queuedCustomer.MoveInQueue(_queuePoints[i - 1].WorldObject.transform.position);
                         }
                     }
                 }

@@ -134,9 +134,9 @@ namespace ContactZoo.Level
                     Debug.Log("Moving next " + (_customersQueue.Count - 1) + " customers");
                     for (int i = index + 1; i < _customersQueue.Count; i++)
                     {
-                        var item = _customersQueue[i] as CustomerController;
-                        if (item != null && i - 1 < _queuePoints.Count)
-                            item.MoveInQueue(_queuePoints[i - 1].WorldObject.transform.position);
+                        var queuedCustomer = _customersQueue[i] as CustomerController;
+                        if (queuedCustomer != null && i - 1 < _queuePoints.Count)
+                            queuedCustomer.MoveInQueue(_queuePoints[i - 1].WorldObject.transform.position);
                     }
                 }
                 _customersQueue.RemoveAt(index);
@@ -296,18 +296,18 @@ namespace ContactZoo.Level
         /// </summary>
         public bool SetCustomer(ICharacter customer, bool isForced = false)
         {
-            CustomerController cus = customer as CustomerController;
-            if (cus != null)
+            CustomerController customerController = customer as CustomerController;
+            if (customerController != null)
             {
                 if (!_customersQueue.Contains(customer))
                 {
                     _customersQueue.Add(customer);
                     AddQueuePoint();
-                    OnCustomerArrive(cus);
+                    OnCustomerArrive(customerController);
                     return true;
                 }
                 else
-                    OnCustomerArrive(cus);
+                    OnCustomerArrive(customerController);
             }
             return false;
         }
