@@ -320,23 +320,23 @@ namespace ContactZoo.Level
             if (Customer == null && customer != null)
             {
                 Customer = customer;
-                CustomerController c = Customer as CustomerController;
-                // Throws here for a non-CustomerController, because c is used before the null
+                CustomerController customerController = Customer as CustomerController;
+                // Throws here for a non-CustomerController, because customerController is used before the null
                 // checks below.
-                c.UI.HideWish();
+                customerController.UI.HideWish();
                 // The streak grows only when the previous customer had the same gender and the
                 // streak is below MaxCombo. Otherwise it restarts at 1 with the new gender. For
                 // example, with MaxCombo 3 and the genders M, M, M, F, the streak runs 1, 2, 3, 1.
                 if (_comboLine > 0 && _comboLine < GameSettings.GameConfig.MaxCombo &&
-                    c != null && _lastGender == c.Config.Gender)
+                    customerController != null && _lastGender == customerController.Config.Gender)
                 {
                     _comboLine++;
                 }
                 else
                 {
-                    if(c != null)
+                    if(customerController != null)
                     {
-                        _lastGender = c.Config.Gender;
+                        _lastGender = customerController.Config.Gender;
                     }
                     _comboLine = 1;
                 }
@@ -363,11 +363,11 @@ namespace ContactZoo.Level
             CustomerController old = Customer as CustomerController;
             if (_levelController.DraggingCustomer != null)
             {
-                IStationPoint aStation = _levelController.DraggingCustomer.CurrentLevelPoint as IStationPoint;
+                IStationPoint currentStationPoint = _levelController.DraggingCustomer.CurrentLevelPoint as IStationPoint;
                 IStationConfig currentStation = null;
-                if (aStation != null)
+                if (currentStationPoint != null)
                 {
-                    currentStation = aStation.StationConfig;
+                    currentStation = currentStationPoint.StationConfig;
                 }
                 
                 if (_levelController.DraggingCustomer != null && _levelController.DraggingCustomer.CurrentStationWish == StationConfig)
@@ -381,9 +381,9 @@ namespace ContactZoo.Level
                         {
                             old.ClearCurrentLevelPoint();
                             _levelController.DraggingCustomer.ClearCurrentLevelPoint();
-                            aStation.SetCustomer(old, true);
+                            currentStationPoint.SetCustomer(old, true);
                             SetCustomer(_levelController.DraggingCustomer, true);
-                            aStation.SendCustomerImmediatly(old);
+                            currentStationPoint.SendCustomerImmediatly(old);
                         }
                         StartCoroutine(DropCoroutine(_levelController.DraggingCustomer));
                     }
