@@ -103,11 +103,11 @@ namespace ContactZoo.Level
 
             // Including inactive children keeps hidden indicators correctly sorted when they are
             // shown later.
-            var _spriteRendererUIs = _stationUI.GetComponentsInChildren<SpriteRenderer>(true);
+            var uiSpriteRenderers = _stationUI.GetComponentsInChildren<SpriteRenderer>(true);
 
-            foreach(var _ in _spriteRendererUIs)
+            foreach(var uiSpriteRenderer in uiSpriteRenderers)
             {
-                _.sortingOrder = levelNode.OrderInLayer + 2;
+                uiSpriteRenderer.sortingOrder = levelNode.OrderInLayer + 2;
             }
             
             _animalSpriteRenderer.sortingOrder = levelNode.OrderInLayer + 1;
