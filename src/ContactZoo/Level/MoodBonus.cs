@@ -15,15 +15,15 @@ namespace ContactZoo.Level
             // leaving.
             var stayingCustomers = Singleton<BaseLevelController>.Instance
                 .Customers.Where(x => x.CurrentState != Characters.CustomerController.States.Leaving);
-            var _mostSadCustomers = stayingCustomers
+            var mostSadCustomers = stayingCustomers
                 .Where(y => y.CurrentMood == stayingCustomers.Min(z => z.CurrentMood));
 
-            if (_mostSadCustomers.Count() > 0)
+            if (mostSadCustomers.Count() > 0)
             {
                 // Among equally sad customers, the one with least mood time left gets the boost;
                 // Approximately tolerates float noise.
-                var customer = _mostSadCustomers.Where(x =>
-                    Mathf.Approximately(x.MoodTimeLeft, _mostSadCustomers.Min(y => y.MoodTimeLeft))).FirstOrDefault();
+                var customer = mostSadCustomers.Where(x =>
+                    Mathf.Approximately(x.MoodTimeLeft, mostSadCustomers.Min(y => y.MoodTimeLeft))).FirstOrDefault();
                 if (customer != null)
                 {
                     customer.IncreaseMoodTime(_floatValue);    
