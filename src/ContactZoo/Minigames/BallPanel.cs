@@ -29,8 +29,8 @@ namespace ContactZoo.Minigames {
 
 		public override void OnGameStart() {
 			_misses = 0;
-			_missesForWin = _isUpgraded ? 1 : 0;
-			_maxMisses = _isUpgraded ? 4 : 2;
+			_missesForWin = _isUpgraded ? MISSES_FOR_WIN_UPGRADED : MISSES_FOR_WIN;
+			_maxMisses = _isUpgraded ? MAX_MISSES_UPGRADED : MAX_MISSES;
 
 			_pawn.Init();
 			_ball.Init(_isUpgraded, _awaitingTime);
