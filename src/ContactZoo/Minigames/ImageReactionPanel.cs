@@ -48,7 +48,7 @@ namespace ContactZoo.Minigames
             // Upgraded rounds offer two pictures, MEDIUM and GOOD only, so BAD cannot be picked.
             // Otherwise one picture is offered per CompleteStates value, which matches count only
             // while the enum has three values.
-            var count = _isUpgraded ? 2 : 3;
+            var count = _isUpgraded ? 2 : ANSWERS_COUNT;
             var states = System.Enum.GetValues(typeof(CompleteStates)) as CompleteStates[];
             if (_isUpgraded)
             {
