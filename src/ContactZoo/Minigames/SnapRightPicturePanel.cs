@@ -117,7 +117,7 @@ namespace ContactZoo.Minigames
 
         private int GetRandomState()
         {
-            return _isUpgraded ? Random.Range(1, 4) + 1 : Random.Range(0, MAX_ANIMATION_STATES) + 1;
+            return _isUpgraded ? Random.Range(1, MAX_ANIMATION_STATES) + 1 : Random.Range(0, MAX_ANIMATION_STATES) + 1;
         }
     }
 }
