@@ -109,7 +109,7 @@ namespace ContactZoo.Minigames {
 		}
 
 		private int SelectJumpDirection() {
-			int newDirection = Random.Range(JUMP_VAL, (int)(JUMP_RIGHT_VAL + 1));
+			int newDirection = Random.Range(JUMP_VAL, JUMP_RIGHT_VAL + 1);
 			Debug.Log(_parentRect.sizeDelta);
 			// Never repeats the last direction: it moves on one step and wraps from right back to
 			// straight.
