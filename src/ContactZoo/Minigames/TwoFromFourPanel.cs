@@ -118,7 +118,7 @@ namespace ContactZoo.Minigames
 
             if (_attemptsLeft == 0)
             {
-                switch (@_wrongs)
+                switch (_wrongs)
                 {
                     case 0:
                         OnGameFinish(CompleteStates.GOOD);
