@@ -68,12 +68,12 @@ namespace ContactZoo.Minigames
             // Buttons sit evenly on the circle. Regular play makes 2×2 wrong plus 1 right, so 5
             // buttons 72° apart; upgraded play makes 1×2+1, so 3 buttons 120° apart. Integer
             // Random.Range gives a start offset of 0 to 89 degrees.
-            float degreeStep = (2 * Mathf.PI) / (_uniqueButtons.Count);
+            float angleStep = (2 * Mathf.PI) / (_uniqueButtons.Count);
             float randomOffset = UnityEngine.Random.Range(0, 90) * Mathf.Deg2Rad;
             foreach (UniqueImageButton uniqueImageButton in _uniqueButtons)
             {
                 uniqueImageButton.RectTransform.SetParent(_buttonContainer, false);
-                float angle = count * degreeStep + randomOffset;
+                float angle = count * angleStep + randomOffset;
                 Vector2 anchorPosition = new Vector2(Mathf.Cos(angle) * _buttonsCircleRadius,
                     Mathf.Sin(angle) * _buttonsCircleRadius);
                 uniqueImageButton.RectTransform.anchoredPosition = anchorPosition;
