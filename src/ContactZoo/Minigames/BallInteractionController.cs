@@ -162,13 +162,13 @@ namespace ContactZoo.Minigames {
 			}
 		}
 
-		public void ShotBall(Vector2 target) {
+		public void ShotBall(Vector2 direction) {
 			_rigidBody.bodyType = RigidbodyType2D.Dynamic;
 			_rigidBody.constraints = RigidbodyConstraints2D.None;
 			_collider.isTrigger = false;
 			// Direction should be unit length: a force of 500 per unit, so a longer vector throws
 			// harder.
-			_rigidBody.AddForce(target * 500f);
+			_rigidBody.AddForce(direction * 500f);
 			IsMoving = true;
 			if (_scaleCoroutine == null) {
 				_scaleCoroutine = ScaleBall();
