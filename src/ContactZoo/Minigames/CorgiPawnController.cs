@@ -64,7 +64,7 @@ namespace ContactZoo.Minigames {
 			// never moves it in JumpCoroutine.
 			if (_rectTransform.anchoredPosition.y > _minYPosition) {
 				_jumpDirection = SelectJumpDirection();
-				_jumpLength = SetJumpLength(_jumpDirection);
+				_jumpLength = SelectJumpLength(_jumpDirection);
 				_animator.SetInteger(ANIMATOR_VAR, _jumpDirection);
 			} else {
 				int newDirection = Random.value > 0.75f ? JUMP_VAL : IDLE_VAL;
@@ -143,7 +143,7 @@ namespace ContactZoo.Minigames {
 			}
 		}
 
-		private float SetJumpLength(int jumpDirection) {
+		private float SelectJumpLength(int jumpDirection) {
 			float length = Random.Range(_minJumpLength, _maxJumpLength);
 			switch (jumpDirection) {
 				case JUMP_LEFT_VAL:
