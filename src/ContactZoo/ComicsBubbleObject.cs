@@ -56,10 +56,10 @@ namespace ContactZoo
 			// The key is replaced with translated text; if no translation is found, the key stays
 			// as the text. After one call the text is no longer a key, so a second call looks up
 			// the translated string.
-			string language = LocalizationService.Instance.GetTextByKey(Text.text);
-			if(!string.IsNullOrEmpty(language))
+			string translatedText = LocalizationService.Instance.GetTextByKey(Text.text);
+			if(!string.IsNullOrEmpty(translatedText))
 			{
-				Text.text = language;
+				Text.text = translatedText;
 			}
 		}
 
