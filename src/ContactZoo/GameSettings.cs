@@ -154,17 +154,17 @@ namespace ContactZoo
         /// </summary>
         public static LevelBonusConfig GetBonus(IEnumerable<LevelBonus> bonusesOnScene)
         {
-            var lst = new List<LevelBonusConfig>();
+            var availableBonuses = new List<LevelBonusConfig>();
             foreach (var bonusConfig in GameConfig.LevelBonuses)
             {
                 var count = bonusesOnScene.Where(x => x.BonusType == bonusConfig.Bonus.BonusType).Count();
                 if (count < bonusConfig.MaxOnScene)
                 {
-                    lst.Add(bonusConfig);
+                    availableBonuses.Add(bonusConfig);
                 }
             }
 
-            return lst.Count > 0 ? lst[UnityEngine.Random.Range(0, lst.Count)] : null;
+            return availableBonuses.Count > 0 ? availableBonuses[UnityEngine.Random.Range(0, availableBonuses.Count)] : null;
         }
 
         
