@@ -72,16 +72,16 @@ namespace ContactZoo.UI
             _replayButton.gameObject.SetActive(show);
         }
 
-        private void OnMusicChange(float val)
+        private void OnMusicChange(float volume)
         {
-            WwiseAudioControlService.Instance.SetFloatValue("MusicLevel", SaveManager.Instance.SaveData.IsMusicActive ? val : 0);
-            SaveManager.Instance.SaveData.MusicValue = val;
+            WwiseAudioControlService.Instance.SetFloatValue("MusicLevel", SaveManager.Instance.SaveData.IsMusicActive ? volume : 0);
+            SaveManager.Instance.SaveData.MusicValue = volume;
         }
 
-        private void OnSoundChange(float val)
+        private void OnSoundChange(float volume)
         {
-            WwiseAudioControlService.Instance.SetFloatValue("SoundLevel", SaveManager.Instance.SaveData.IsSoundActive ? val : 0);
-            SaveManager.Instance.SaveData.SoundValue = val;
+            WwiseAudioControlService.Instance.SetFloatValue("SoundLevel", SaveManager.Instance.SaveData.IsSoundActive ? volume : 0);
+            SaveManager.Instance.SaveData.SoundValue = volume;
         }
 
         public override void OnPointerClick(PointerEventData eventData)

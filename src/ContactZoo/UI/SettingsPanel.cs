@@ -87,16 +87,16 @@ namespace ContactZoo.UI
             _closeButton.onClick.AddListener(() => { SaveManager.Instance.Save(); });
         }
 
-        private void OnMusicChange(float val)
+        private void OnMusicChange(float volume)
         {
-            GlobalSingleton<WwiseAudioControlService>.Instance.SetFloatValue("MusicLevel", SaveManager.Instance.SaveData.IsMusicActive ? val : 0);
-            SaveManager.Instance.SaveData.MusicValue = val;
+            GlobalSingleton<WwiseAudioControlService>.Instance.SetFloatValue("MusicLevel", SaveManager.Instance.SaveData.IsMusicActive ? volume : 0);
+            SaveManager.Instance.SaveData.MusicValue = volume;
         }
 
-        private void OnSoundChange(float val)
+        private void OnSoundChange(float volume)
         {
-            GlobalSingleton<WwiseAudioControlService>.Instance.SetFloatValue("SoundLevel", SaveManager.Instance.SaveData.IsSoundActive ? val : 0);
-            SaveManager.Instance.SaveData.SoundValue = val;
+            GlobalSingleton<WwiseAudioControlService>.Instance.SetFloatValue("SoundLevel", SaveManager.Instance.SaveData.IsSoundActive ? volume : 0);
+            SaveManager.Instance.SaveData.SoundValue = volume;
         }
 
         public override void OnPointerClick(PointerEventData eventData)
