@@ -220,8 +220,8 @@ namespace ContactZoo.UI
         /// </summary>
         private Vector2 WorldPositionToCanvas(Vector3 worldPosition)
         {
-            var viewportPosition = _camera.WorldToScreenPoint(worldPosition);
-            var result = (Vector2)viewportPosition;
+            var screenPosition = _camera.WorldToScreenPoint(worldPosition);
+            var result = (Vector2)screenPosition;
             // Screen pixels are divided by the canvas scaleFactor to get canvas units, then
             // shifted by half the canvas size; e.g. pixel 960 on a 1920-wide canvas at scale 1
             // gives 0.
