@@ -134,8 +134,8 @@ namespace ContactZoo.UI
                     }
                     else if (point is IChairPoint)
                     {
-                        if ((point as IChairPoint).CurrentState == LevelObjectState.FOR_ADD && GameSettings.CurrentLevel.IsAdditionalChairBestseller ||
-                            (point as IChairPoint).CurrentState == LevelObjectState.ACTIVE && GameSettings.CurrentLevel.IsUpgradeChairBestseller)
+                        if (point.CurrentState == LevelObjectState.FOR_ADD && GameSettings.CurrentLevel.IsAdditionalChairBestseller ||
+                            point.CurrentState == LevelObjectState.ACTIVE && GameSettings.CurrentLevel.IsUpgradeChairBestseller)
                         {
                             upgradeButton.SetBestseller();
                         }
