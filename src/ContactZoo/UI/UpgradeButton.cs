@@ -139,7 +139,7 @@ namespace ContactZoo.UI
             {
                 if (ParentObject.CurrentState == LevelObjectState.FOR_ADD)
                 {
-                    _upgradePanel.Init(_price, this, station.StationObject.Sprite, station.StationConfig.UpgradeHeaderKey, station.StationConfig.AddTextKey); ;
+                    _upgradePanel.Init(_price, this, station.StationObject.Sprite, station.StationConfig.UpgradeHeaderKey, station.StationConfig.AddTextKey);
                     _upgradePanel.Toggle(true);
                 }
                 else if (ParentObject.CurrentState == LevelObjectState.ACTIVE)
@@ -158,7 +158,7 @@ namespace ContactZoo.UI
 
                     if (ParentObject.CurrentState == LevelObjectState.FOR_ADD)
                     {
-                        _upgradePanel.Init(_price, this, chairObject.Sprite, CHAIR_ADD_HEADER, CHAIR_ADD_TEXT); ;
+                        _upgradePanel.Init(_price, this, chairObject.Sprite, CHAIR_ADD_HEADER, CHAIR_ADD_TEXT);
                         _upgradePanel.Toggle(true);
                     }
                     else if (ParentObject.CurrentState == LevelObjectState.ACTIVE)
