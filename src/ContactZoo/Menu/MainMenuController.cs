@@ -112,8 +112,7 @@ namespace ContactZoo.Menu
         {
             SaveManager.Instance.SaveData.SetCurrentProfile(profileSave);
             GameSettings.IsHardMode = profileSave.IsHard;
-            string name = profileSave.Name;
-            _profileLabel.SetText(name);
+            _profileLabel.SetText(profileSave.Name);
 
             if (profileSave.IsFirstEnter)
             {
