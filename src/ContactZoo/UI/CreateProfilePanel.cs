@@ -98,9 +98,9 @@ namespace ContactZoo.UI
                 profileSave.Name = _inputField.text.Trim();
                 // Checked before the add so that only the first profile becomes the current one
                 // automatically.
-                bool isFirstName = SaveManager.Instance.SaveData.CurrentProfile == null;
+                bool isFirstProfile = SaveManager.Instance.SaveData.CurrentProfile == null;
                 SaveManager.Instance.SaveData.ProfileSaves.Add(profileSave);
-                if (isFirstName)
+                if (isFirstProfile)
                     SaveManager.Instance.SaveData.CurrentProfileName = profileSave.Name;
                 SaveManager.Instance.Save();
                 // The callback runs before the panel closes and is then cleared so a later confirm
