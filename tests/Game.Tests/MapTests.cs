@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using ContactZoo;
 using ContactZoo.Chapter;
 using ContactZoo.Configs;
@@ -124,7 +123,7 @@ namespace Game.Tests
                     Done(s, Tutorial);
                     ChapterNode[] nodes = GameSettings.ChaptersList.CurrentChapters[0].ChapterObject.GetComponentsInChildren<ChapterNode>(true);
                     ChapterNode tutorial = nodes.Single(n => n.LevelConfig.ID == Tutorial), level1 = nodes.Single(n => n.LevelConfig.ID == Level1);
-                    typeof(ChapterNode).GetField("_nextNodes", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(tutorial,
+                    Engine.SetField(tutorial, "_nextNodes",
                         doneFirst ? new[] { level1.NextNodes[0], level1 } : new[] { level1, level1.NextNodes[0] });
                 });
                 Assert.Equal(new[] { "open", "open" }, new[] { State(Level1), State(Bonus) });
