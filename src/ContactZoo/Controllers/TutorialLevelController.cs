@@ -61,7 +61,8 @@ namespace ContactZoo.Controllers
 
         /// <summary>
         /// Always takes the lowest unused config index, so tutorial customers arrive in config
-        /// order. Needs at least one unused config, because availableIndexes[0] throws on an empty list.
+        /// order. Needs at least one unused config, because availableIndexes[0] throws on an
+        /// empty list.
         /// </summary>
         protected override void GenerateCustomer()
         {

@@ -321,8 +321,8 @@ namespace ContactZoo.Level
             {
                 Customer = customer;
                 CustomerController customerController = Customer as CustomerController;
-                // Throws here for a non-CustomerController, because customerController is used before the null
-                // checks below.
+                // Throws here for a non-CustomerController, because customerController is used
+                // before the null checks below.
                 customerController.UI.HideWish();
                 // The streak grows only when the previous customer had the same gender and the
                 // streak is below MaxCombo. Otherwise it restarts at 1 with the new gender. For

@@ -36,8 +36,8 @@ namespace ContactZoo.Pathfinding
                     float yPos = y * _nodeSizeY;
 
                     // The shift is half the grid extent minus half a cell, so cell centres span
-                    // symmetrically. With 50 cells of
-                    // 0.5, x=0 lands at -12.25 and x=49 at +12.25 from the transform.
+                    // symmetrically. With 50 cells of 0.5, x=0 lands at -12.25 and x=49 at +12.25
+                    // from the transform.
                     float xOffset = ((_maxX * _nodeSizeX) / 2f) - (_nodeSizeX / 2f) + _offset.x;
                     float yOffset = ((_maxY * _nodeSizeY) / 2f) - (_nodeSizeY / 2f) + _offset.y;
 
